@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using Launcher.Core.Versioning;
+
+namespace Launcher.Core
+{
+	public partial class PatchDefinition : IJSONSerializable
+	{
+		public void From_To(JSONNode input)
+		{
+			// Each field is assigned only when its key is present; a missing key leaves the value
+			// from any earlier load in place, unlike Entries.
+			if (input.HasKey("From"))
+			{
+				// A new Version is built from the string value on every load, replacing any
+				// previous object.
+				From = new Version(input["From"].Value);
+			}
+			if (input.HasKey("To"))
+			{
+				To = new Version(input["To"].Value);
+			}
+			if (input.HasKey("Hash"))
+			{
+				Hash = input["Hash"].Value;
+			}
+			if (input.HasKey("TotalSize"))
+			{
+				// AsLong reads the size as a 64-bit value, so packages over 2 GB fit.
+				TotalSize = input["TotalSize"].AsLong;
+			}
+
+			// Entries is always replaced with a new list, even when the input has no "Entries"
+			// key, so earlier entries never carry over between loads.
+			Entries = new List<PatchDefinitionEntry>();
+
+			if (input.HasKey("Entries"))
+			{
+				var rows = input["Entries"].AsArray;
+
+				for (int i = 0; i < rows.Count; i++)
+				{
+					var row = rows[i];
+					// Each row gets a new entry object, so the list never shares instances with an
+					// earlier load.
+					PatchDefinitionEntry entry = new PatchDefinitionEntry();
+					entry.From_To(row);
+					Entries.Add(entry);
+				}
+			}
+		}
+
+		public void To_From(JSONNode input)
+		{
+			if (input.HasKey("From"))
+			{
+				From = new Version(input["From"].Value);
+			}
+			if (input.HasKey("To"))
+			{
+				To = new Version(input["To"].Value);
+			}
+			if (input.HasKey("Hash"))
+			{
+				Hash = input["Hash"].Value;
+			}
+			if (input.HasKey("TotalSize"))
+			{
+				TotalSize = input["TotalSize"].AsLong;
+			}
+
+			// As in From_To, the list is rebuilt on every call, whether or not entries follow.
+			Entries = new List<PatchDefinitionEntry>();
+
+			if (input.HasKey("Entries"))
+			{
+				var rows = input["Entries"].AsArray;
+
+				for (int i = 1; i < rows.Count; i++)
+				{
+					var row = rows[i];
+					PatchDefinitionEntry entry = new PatchDefinitionEntry();
+					entry.To_From(row);
+					Entries.Add(entry);
+				}
+			}
+		}
+
+		public string To_From_Header()
+		{
+			var header = To_From_Definition();
+			// The text is written into a fresh builder, so each call returns a separate string and
+			// keeps no state on the object.
+			var definition = new System.Text.StringBuilder();
+			header.AppendTo(definition, 7, 4, JSONTextMode.Compact);
+			return definition.ToString();
+		}
+
+		public string From_To_Header()
+		{
+			var header = From_To_Definition();
+			var definition = new System.Text.StringBuilder();
+			header.AppendTo(definition, 2, 2, JSONTextMode.Indent);
+			return definition.ToString();
+		}
+		public void To_From_Body(JSONNode input)
+		{
+			if (input.HasKey("From"))
+			{
+				From = new Version(input["From"].Value);
+			}
+			if (input.HasKey("To"))
+			{
+				To = new Version(input["To"].Value);
+			}
+			if (input.HasKey("Hash"))
+			{
+				Hash = input["Hash"].Value;
+			}
+			if (input.HasKey("TotalSize"))
+			{
+				TotalSize = input["TotalSize"].AsLong;
+			}
+
+			Entries = new List<PatchDefinitionEntry>();
+
+			if (input.HasKey("Entries"))
+			{
+				var rows = input["Entries"].AsArray;
+
+				for (int i = 1; i < rows.Count; i++)
+				{
+					var row = rows[i];
+					PatchDefinitionEntry entry = new PatchDefinitionEntry();
+					entry.FromBody(row);
+					Entries.Add(entry);
+				}
+			}
+		}
+
+		public void From_To_Body(JSONNode input)
+		{
+			if (input.HasKey("From"))
+			{
+				From = new Version(input["From"].Value);
+			}
+			if (input.HasKey("To"))
+			{
+				To = new Version(input["To"].Value);
+			}
+			if (input.HasKey("Hash"))
+			{
+				Hash = input["Hash"].Value;
+			}
+			if (input.HasKey("TotalSize"))
+			{
+				TotalSize = input["TotalSize"].AsLong;
+			}
+
+			Entries = new List<PatchDefinitionEntry>();
+
+			if (input.HasKey("Entries"))
+			{
+				var rows = input["Entries"].AsArray;
+
+				for (int i = 1; i < rows.Count; i++)
+				{
+					var row = rows[i];
+					PatchDefinitionEntry entry = new PatchDefinitionEntry();
+					entry.From_To_Body(row);
+					Entries.Add(entry);
+				}
+			}
+		}
+
+		public string From_To_Body()
+		{
+			var body = From_To_Definition_Body();
+			var definition = new System.Text.StringBuilder();
+			body.AppendTo(definition, 4, 8, JSONTextMode.Compact);
+			return definition.ToString();
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using System;
+
+namespace Launcher.Core
+{
+    /// <summary>
+    /// Launcher self-update package description; round-trips through a JSON tree with the keys
+    /// "Version" and "Entries".
+    /// </summary>
+    [Serializable]
+    public class UpdaterDefinition : IJsonSerializable
+    {
+        public string Version;
+        public UpdaterDefinitionEntry[] Entries;
+
+        public JSONNode Serialize()
+        {
+            JSONObject serviceResult = new JSONObject();
+            serviceResult.Add("Version", JSONNode.FromString(Version));
+            JSONArray serviceEntries = new JSONArray();
+            // Entries must be non-null here, so a default-constructed instance must have Entries
+            // assigned before serializing.
+            for (int i = 0; i < Entries.Length; i++)
+            {
+                UpdaterDefinitionEntry entry = Entries[i];
+                serviceEntries.Add(entry.Serialize());
+            }
+
+            serviceResult.Add("Entries", serviceEntries);
+            return serviceResult;
+        }
+
+        public void Deserialize(JSONNode node)
+        {
+            // A missing "Version" becomes an empty string rather than null.
+            if (node.HasKey("Version"))
+                Version = node["Version"].Value;
+            else
+                Version = string.Empty;
+
+            // A missing "Entries" key or a non-array value both yield an empty array, so after
+            // Deserialize Entries is never null.
+            if (!node.HasKey("Entries"))
+            {
+                Entries = Array.Empty<UpdaterDefinitionEntry>();
+                return;
+            }
+
+            JSONNode entries = node["Entries"];
+            if (entries.IsArray)
+            {
+                JSONArray serviceEntries = entries.AsArray;
+
+                // Keeps the source order; each slot is filled by index, so entry i matches JSON
+                // element i.
+                Entries = new UpdaterDefinitionEntry[serviceEntries.Count];
+                for (int i = 0; i < serviceEntries.Count; i++)
+                {
+                    JSONNode serviceEntry = serviceEntries[i];
+                    UpdaterDefinitionEntry updaterEntry = new UpdaterDefinitionEntry();
+                    updaterEntry.Deserialize(serviceEntry);
+                    Entries[i] = updaterEntry;
+                }
+            }
+            else
+                Entries = Array.Empty<UpdaterDefinitionEntry>();
+        }
+
+        public UpdaterDefinition()
+        {
+        }
+    }
+}

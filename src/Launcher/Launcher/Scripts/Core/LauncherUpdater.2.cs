@@ -1,0 +1,34 @@
+using ICSharpCode.SharpZipLib.Zip;
+using Launcher.Launcher.Scripts.Core;
+using UnityEngine;
+
+using Debug = UnityEngine.Debug;
+using Launcher.Launcher.Scripts;
+
+namespace launcher.launcher.scripts.Core
+{
+    /// <summary>
+    /// Caches the LauncherData on its own GameObject into a static field shared by all instances.
+    /// </summary>
+    public sealed class LauncherUpdater : MonoBehaviour
+    {
+        public static LauncherData _launcherData;
+        private void Start()
+        {
+            CacheLauncherData();
+        }
+        private void Update()
+        {
+            Refresh();
+        }
+        public void CacheLauncherData()
+        {
+            // Returns null if the component is absent. The last instance to start wins.
+            _launcherData = gameObject.GetComponent(typeof(LauncherData)) as LauncherData;
+        }
+        public void Refresh()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Launcher.Launcher.Scripts.Core;
+using Launcher.Launcher.Scripts;
+
+namespace launcher.launcher.scripts.Core
+{
+    /// <summary>
+    /// A static holder for a shared LauncherData. Nothing shown here assigns it.
+    /// </summary>
+    static class MainWindowManager
+    {
+        public static LauncherData _launcherData;
+    }
+}
