@@ -6,7 +6,7 @@ public static class ProcessLauncher
     // macOS
     public static void LaunchMacApp(string path, string args)
     {
-        CreateProcess("open", path, "-a '" + path + "' -n --args " + args).Start();
+        CreateProcess("open", path, "-a \"" + path + "\" -n --args " + args).Start();
     }
 
     // LINUX
@@ -17,7 +17,7 @@ public static class ProcessLauncher
 
     public static void RestartApplication(string path, string args, float delaySeconds)
     {
-#if UNITY_STANDALONE_LINUX && !UNITY_EDITOR
+#if UNITY_STANDALONE_WIN && !UNITY_EDITOR
         RestartWindows(path, args, delaySeconds);
 #endif
     }

@@ -86,13 +86,12 @@ namespace Launcher.Launcher.Scripts
             return ApplicationName + "Repairing process completed. Checked {0} files, repaired {1} files, skipped {2} files.";
         }
         /// <summary>
-        /// The bar update runs through Dispatcher.Invoke and the log through EnqueueAction. Whether
-        /// the log text lands before or after the bar update depends on how those two dispatcher
-        /// calls order work.
+        /// The bar update and the log both run through Dispatcher.EnqueueAction, which keeps their
+        /// order, so the log text lands after the bar update.
         /// </summary>
         public void UpdateDownloadProgress(UpdateProgress progress)
         {
-            Dispatcher.Invoke(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 // Clamping to at least 1 avoids dividing by zero when the total size is still 0.
                 // Example: 0 of 0 bytes gives 0/1, so the bar shows 0.
@@ -115,12 +114,12 @@ namespace Launcher.Launcher.Scripts
             animationTimer.Dispose();
         }
         /// <summary>
-        /// The same progress update as UpdateDownloadProgress, but queued with InvokeLater. The log
+        /// The same progress update as UpdateDownloadProgress, queued the same way. The log
         /// line is still queued through Log.
         /// </summary>
         public void UpdateDownloadProgressLater(UpdateProgress progress)
         {
-            Dispatcher.InvokeLater(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
                 PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
@@ -198,12 +197,11 @@ namespace Launcher.Launcher.Scripts
             PbTotal.Progress = 1650f;
         }
         /// <summary>
-        /// The same write as Log, but through Dispatcher.Post. LogViaSend, LogViaSchedule and Log
-        /// differ only in which dispatcher entry point they use.
+        /// The same write as Log. LogViaSend, LogViaSchedule and Log are the same queued write.
         /// </summary>
         public void LogViaPost(string message)
         {
-            Dispatcher.Post(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 MessageTxt.text = message;
             });
@@ -214,7 +212,7 @@ namespace Launcher.Launcher.Scripts
         /// </summary>
         public void UpdateProgressStep(UpdateProgress progress)
         {
-            Dispatcher.Invoke(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
                 PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
@@ -261,14 +259,14 @@ namespace Launcher.Launcher.Scripts
         }
         public void LogViaSend(string message)
         {
-            Dispatcher.Send(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 MessageTxt.text = message;
             });
         }
         public void DispatchProgressStep(UpdateProgress progress)
         {
-            Dispatcher.Dispatch(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
                 PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
@@ -290,7 +288,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void LogViaSchedule(string message)
         {
-            Dispatcher.Schedule(() =>
+            Dispatcher.EnqueueAction(() =>
             {
                 MessageTxt.text = message;
             });
@@ -324,8 +322,8 @@ namespace Launcher.Launcher.Scripts
             }, null, TimeSpan.Zero, TimeSpan.FromSeconds(703d));
         }
         /// <summary>
-        /// The log goes through Schedule while the bar goes through EnqueueAction, so the two are
-        /// queued by different mechanisms.
+        /// The log goes through LogViaSchedule while the bar goes through EnqueueAction; both end in
+        /// the same queue.
         /// </summary>
         public void EnqueueProgressLog(UpdateProgress progress)
         {
