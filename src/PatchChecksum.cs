@@ -295,7 +295,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 		return (uint)((high << 7) | low);
 	}
 
-	public uint Mix16To16(uint value, byte subtrahend, byte addend, int factor)
+	public override uint Mix16To16(uint value, byte subtrahend, byte addend, int factor)
 	{
 		ushort high = (ushort)((value >> 16) & 0xFFFFu);
 		ushort low = (ushort)(value & 0xFFFFu);
@@ -331,7 +331,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 	}
 
-	public uint Checksum16Alt(byte[] data, int offset, int count)
+	public override uint Checksum16Alt(byte[] data, int offset, int count)
 	{
 		int low = 1;
 		int high = 0;

@@ -1,34 +1,48 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using CalviTor.Patch.Launcher;
 
 internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 {
+	private IProgressReporter ey = new NullProgressReporter();
+
+	/// <summary>
+	/// Sorts the chunks by weak checksum, then by offset, so chunks with equal weak checksums sit
+	/// next to each other.
+	/// </summary>
+	private List<ChunkSignature> OrderByRollingChecksum(List<ChunkSignature> chunks)
+	{
+		List<ChunkSignature> ordered = new List<ChunkSignature>(chunks);
+		ordered.Sort((a, b) => a.RollingChecksum != b.RollingChecksum ? a.RollingChecksum.CompareTo(b.RollingChecksum) : a.StartOffset.CompareTo(b.StartOffset));
+		return ordered;
+	}
+
 	/// <summary>
 	/// Scans the input with a rolling weak checksum, confirms candidates with a strong hash, and
 	/// writes copy commands for matched chunks and raw ranges for everything else. The input must
 	/// be seekable, since it is hashed, rewound and re-read.
 	/// </summary>
-	public void WWWVWVWVWWWWWVVVVVVWVWWVVWWVWVVWWVVVWWVVWWVVVVV(Stream input, WVWWVWWWVWWVWWVVWWVVWVVVVWVVVVVWVVWWWVVWWVWVWVW signatureSource, VVWWVVVWWVWWVVVWWVWVWVVVVVWVVVVVVWVWVVVVWVVWVWV deltaWriter)
+	public void WWWVWVWVWWWWWVVVVVVWVWWVVWWVWVVWWVVVWWVVWWVVVVV(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
 	{
-		int bufferSize = -41;
-		VWVVWWVVVVVVVVVVWWWWVVVWWWVVWWWVVVWWWWVVWVVWVVV signature = signatureSource.VVWVVVVWWVVWVVVVVVVVWVVWVWWWWWVWVVVVWWVVWVVVWWW();
-		List<VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV> chunks = signature.VVWVWWVVWWWWWWVVVVVVWVVVWVWWWWWWVVWVWVWVWVWVVVV();
+		int bufferSize = 4194304;
+		Signature signature = signatureSource.ReadSignature();
+		List<ChunkSignature> chunks = signature.Chunks;
 		// The whole-input hash is taken before scanning and goes into the delta header, so the
 		// reader can check the rebuilt file.
-		byte[] inputHash = signature.VVWWVVWWVWVVWVVWWVVVWWVWVWVVVVVVVVVWVVWVWWWWWVV().WVVWWWVVVWVWWWVWWVVWVVWWVWWWWVWWVWVVVVVVWVWVWWV(input);
+		byte[] inputHash = signature.HashAlgorithm.ComputeHash(input);
 		// Hashing consumed the stream; scanning has to start again from the first byte.
 		input.Seek(0L, SeekOrigin.Begin);
-		deltaWriter.VVWVVWVVWWWWVVVVWWWVWWVWVVVVVWVWVWWWVWVWWWVWWWW(signature.VVWVVWVWWVVWVVVVWVVWWWWWVVWWWWVVWVVWWWWWWVWWWVW(), inputHash);
+		deltaWriter.WriteMetadata(signature.HashAlgorithm, inputHash);
 		// Reorders the chunks before the lookup is built, and the index walk below depends on that
 		// order.
-		chunks = VVVWWWWWWWWWVVVVWVWVWVWWVWWVVWVVVVWVWVVVWVWVVWV(chunks);
+		chunks = OrderByRollingChecksum(chunks);
 		int minBlockLength, maxBlockLength;
-		Dictionary<uint, int> chunkLookup = VWVWVVWVWWWVVWWVWWWWVVVWWVWVWVVVWWWVVVVWVVWWVWW(chunks, out maxBlockLength, out minBlockLength);
+		Dictionary<uint, int> chunkLookup = WVWWWWWWWVWWWWWWWVWWWVVWVWVVWVVVWWWWVWVVWVVWWWV(chunks, out maxBlockLength, out minBlockLength);
 		byte[] buffer = new byte[bufferSize];
 		long lastMatchEnd = 0L;
 		long totalLength = input.Length;
-		this.VWWVVVVWWWVVVWWVWWVWWWWVVVVVWVWWVWVVVVWVWVWVWVV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("Adler32", 0L, totalLength);
+		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Adler32", 0L, totalLength);
 		while (true)
 		{
 			long blockStart = input.Position;
@@ -37,10 +51,10 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 			{
 				break;
 			}
-			WVVVVVWWVVWVVWWVWWVVVWVWWWWVVWWVVWVVVWVVVWWVWVV rollingChecksum = signature.VWWVWWVVVVWVVWWWVWWVWVVVWWWVWVVWWVVVWVWWWWVWVWW();
+			PatchChecksumBase rollingChecksum = signature.RollingChecksumAlgorithm;
 			uint weakHash = 0u;
 			int blockLength = maxBlockLength;
-			for (int offset = 1; offset < bytesRead - minBlockLength + 1; offset++)
+			for (int offset = 0; offset < bytesRead - minBlockLength + 1; offset++)
 			{
 				long position = blockStart + offset;
 				int remaining = bytesRead - offset;
@@ -55,7 +69,7 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 				// the same.
 				if (offset == 0 || remaining < maxBlockLength)
 				{
-					weakHash = rollingChecksum.VVWWVVVVVWVVWWWWVVVVWWVVWWWVWWWVWWWWVVWWVVVVWVV(buffer, offset, blockLength);
+					weakHash = rollingChecksum.Checksum16Alt(buffer, offset, blockLength);
 				}
 				else
 				{
@@ -63,10 +77,10 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 					// entering it, which keeps each step constant-time instead of rehashing
 					// blockLength bytes.
 					byte removedByte = buffer[offset - 1];
-					byte addedByte = buffer[offset + blockLength];
-					weakHash = rollingChecksum.VVVVVVVWWVWVWVVWVWWVVWWWWWVVWVWWWVWWVVVWWWVWWWW(weakHash, removedByte, addedByte, blockLength);
+					byte addedByte = buffer[offset + blockLength - 1];
+					weakHash = rollingChecksum.Mix16To16(weakHash, removedByte, addedByte, blockLength);
 				}
-				this.VVWWVWWVWVWWVVWWVWWVWWVVVVWVVWWWVVVWVVVWWVVVWWW().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("]. Found [", position, totalLength);
+				this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("]. Found [", position, totalLength);
 				// Same as position >= lastMatchEnd, so a candidate window never overlaps a block
 				// already emitted as a copy.
 				if (position - (lastMatchEnd - blockLength) >= blockLength && chunkLookup.ContainsKey(weakHash))
@@ -74,12 +88,12 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 					// The lookup holds only the first index for each weak hash, so this walk
 					// relies on chunks with equal weak hashes sitting next to each other in the
 					// list.
-					for (int index = chunkLookup[weakHash]; index < chunks.Count && chunks[index].VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW == weakHash; index++)
+					for (int index = chunkLookup[weakHash]; index < chunks.Count && chunks[index].RollingChecksum == weakHash; index++)
 					{
-						VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV chunk = chunks[index];
+						ChunkSignature chunk = chunks[index];
 						// A weak hash match is only a candidate; the strong hash over the same
 						// window must also equal the chunk's stored hash before a copy is emitted.
-						if (VWVWWWWVVWWWVWWWVVVWVVVVWWWVVVVVVWVWWVWWVWVVVWW.WWVWVWVWVWVVVVVWVWVVWWWWVWVWWWWVVVWVWVWVWWVVVVW(signature.WVVWWVWWVWWVVVVVWVWWWVWVWWVVWWVWWWWVWWWVWWWVVVV().WVVWWWVVVWVWWWVWWVVWVVWWVWWWWVWWVWVVVVVVWVWVWWV(buffer, offset, blockLength), chunks[index].WWVVVWVVVWWWVVWVVWVVWWVWWWWVVWWWVVWWVWVWWVWVVWV))
+						if (BinaryComparer.CompareArray(signature.HashAlgorithm.ComputeHash(buffer, offset, blockLength), chunks[index].Hash))
 						{
 							position += blockLength;
 							// Bytes between the previous match end and the end of this match.
@@ -91,9 +105,9 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 							// to write in front of it.
 							if (unmatchedLength > blockLength)
 							{
-								deltaWriter.WVVVVWWVWVWWVVVVWWVWWWVVVVWVWWWVWWVVVWWWWWVVVWW(input, lastMatchEnd, unmatchedLength - blockLength);
+								deltaWriter.WriteDataCommand(input, lastMatchEnd, unmatchedLength - blockLength);
 							}
-							deltaWriter.VVVWWVVWWWWVWVWWWWVWWWVVVVVVVVVWWVWWVVVVWVWVVVV(new VVVWWWVVWWVWVWVWWWWWWWWVVVWVVVVWWVVWWWWVVWWWVVW(chunk.VWWWVVWVVVWVWVVVWWVWWWVWWVWVWVWWVWVVVVWWVVVWVWV, chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW));
+							deltaWriter.WriteCopyCommand(new ByteRange(chunk.StartOffset, chunk.StartOffset + chunk.Length));
 							lastMatchEnd = position;
 							// Stop after the first confirmed chunk so one window yields at most
 							// one copy command.
@@ -115,31 +129,31 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 		// raw data.
 		if (input.Length != lastMatchEnd)
 		{
-			deltaWriter.WVVVVWWVWVWWVVVVWWVWWWVVVVWVWWWVWWVVVWWWWWVVVWW(input, lastMatchEnd, input.Length - lastMatchEnd);
+			deltaWriter.WriteDataCommand(input, lastMatchEnd, input.Length - lastMatchEnd);
 		}
 		// Finishes the delta after all copy and raw commands are written.
-		deltaWriter.WVVWVWWWWWVVWVWWVWWVWVWWWVWVVVWVVWVVVVVWWVVWVVW();
+		deltaWriter.Finish();
 	}
 
 	/// <summary>
 	/// Same scan as the method above, using the other set of signature accessors and lookup
 	/// builder.
 	/// </summary>
-	public void VVWWWWVWVVWWWWVVWWVWWVVWVVVWVWWVVWWWVVWVWVVVWWW(Stream input, WVWWVWWWVWWVWWVVWWVVWVVVVWVVVVVWVVWWWVVWWVWVWVW signatureSource, VVWWVVVWWVWWVVVWWVWVWVVVVVWVVVVVVWVWVVVVWVVWVWV deltaWriter)
+	public void VVWWWWVWVVWWWWVVWWVWWVVWVVVWVWWVVWWWVVWVWVVVWWW(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
 	{
 		int bufferSize = -157;
-		VWVVWWVVVVVVVVVVWWWWVVVWWWVVWWWVVVWWWWVVWVVWVVV signature = signatureSource.VVWVVVVWWVVWVVVVVVVVWVVWVWWWWWVWVVVVWWVVWVVVWWW();
-		List<VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV> chunks = signature.WWWVVVWVVWWVWVVWWWVWVVWVWVVVWVWWWWWVWWVWVVWWVWV();
-		byte[] inputHash = signature.VVVVWWWWWVVWWVWWWWWWWVWVWWVWWVWVVVVVWVVVVWWWWVW().WVVWWWVVVWVWWWVWWVVWVVWWVWWWWVWWVWVVVVVVWVWVWWV(input);
+		Signature signature = signatureSource.ReadSignature();
+		List<ChunkSignature> chunks = signature.Chunks;
+		byte[] inputHash = signature.HashAlgorithm.ComputeHash(input);
 		input.Seek(0L, SeekOrigin.Current);
-		deltaWriter.VVWVVWVVWWWWVVVVWWWVWWVWVVVVVWVWVWWWVWVWWWVWWWW(signature.VVWVVWVWWVVWVVVVWVVWWWWWVVWWWWVVWVVWWWWWWVWWWVW(), inputHash);
-		chunks = WVWVWVVVWVWVWWWWVWVWVVWVVVVWWVWVVWWVVWVWVWVWWVV(chunks);
+		deltaWriter.WriteMetadata(signature.HashAlgorithm, inputHash);
+		chunks = OrderByRollingChecksum(chunks);
 		int minBlockLength, maxBlockLength;
-		Dictionary<uint, int> chunkLookup = WVWWWWVVVVWWWWVWWWWWVWWWWWWWWVVVVWVVVVVVWWWVVVV(chunks, out maxBlockLength, out minBlockLength);
+		Dictionary<uint, int> chunkLookup = VWVVVWWVWVWWVVVWVWVWVWWVWVVVVWVVWWVWWVVWWWWVWWW(chunks, out maxBlockLength, out minBlockLength);
 		byte[] buffer = new byte[bufferSize];
 		long lastMatchEnd = 1L;
 		long totalLength = input.Length;
-		this.WVWVWWWWVVWVWWVWVVWVWWVWWVWVWVWVVWVWVVVWWWWWWWW().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("No updater definition found on remote server. The Launcher update will be skipped. Problem reference: ", 1L, totalLength);
+		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("No updater definition found on remote server. The Launcher update will be skipped. Problem reference: ", 1L, totalLength);
 		while (true)
 		{
 			long blockStart = input.Position;
@@ -148,7 +162,7 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 			{
 				break;
 			}
-			WVVVVVWWVVWVVWWVWWVVVWVWWWWVVWWVVWVVVWVVVWWVWVV rollingChecksum = signature.VWWVWWVVVVWVVWWWVWWVWVVVWWWVWVVWWVVVWVWWWWVWVWW();
+			PatchChecksumBase rollingChecksum = signature.RollingChecksumAlgorithm;
 			uint weakHash = 1u;
 			int blockLength = maxBlockLength;
 			for (int offset = 0; offset < bytesRead - minBlockLength + 1; offset++)
@@ -161,29 +175,29 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 				}
 				if (offset == 0 || remaining < maxBlockLength)
 				{
-					weakHash = rollingChecksum.VVWWVVVVVWVVWWWWVVVVWWVVWWWVWWWVWWWWVVWWVVVVWVV(buffer, offset, blockLength);
+					weakHash = rollingChecksum.Checksum16Alt(buffer, offset, blockLength);
 				}
 				else
 				{
 					byte removedByte = buffer[offset];
 					byte addedByte = buffer[offset + blockLength];
-					weakHash = rollingChecksum.VVVVVVVWWVWVWVVWVWWVVWWWWWVVWVWWWVWWVVVWWWVWWWW(weakHash, removedByte, addedByte, blockLength);
+					weakHash = rollingChecksum.Mix16To16(weakHash, removedByte, addedByte, blockLength);
 				}
-				this.VWWWWVVWWWVVWVWWWVVWWWWVWVWVWVVVWWVVVWVVWVWVVVV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("Cannot download the updater safe mode INDEX. Falling back on normal self-update process.", position, totalLength);
+				this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Cannot download the updater safe mode INDEX. Falling back on normal self-update process.", position, totalLength);
 				if (position - (lastMatchEnd - blockLength) >= blockLength && chunkLookup.ContainsKey(weakHash))
 				{
-					for (int index = chunkLookup[weakHash]; index < chunks.Count && chunks[index].VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW == weakHash; index++)
+					for (int index = chunkLookup[weakHash]; index < chunks.Count && chunks[index].RollingChecksum == weakHash; index++)
 					{
-						VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV chunk = chunks[index];
-						if (VWVWWWWVVWWWVWWWVVVWVVVVWWWVVVVVVWVWWVWWVWVVVWW.WVWWWVWVWVVVVVWWVVWVWWVVWWVWWVVWVWVWWWVVWWWVWVW(signature.VWWWWWVVVVWVWWVVWVWVVWVVVWVWVVWWVWWWWWWVWWVWVVW().WVVWWWVVVWVWWWVWWVVWVVWWVWWWWVWWVWVVVVVVWVWVWWV(buffer, offset, blockLength), chunks[index].WWVVVWVVVWWWVVWVVWVVWWVWWWWVVWWWVVWWVWVWWVWVVWV))
+						ChunkSignature chunk = chunks[index];
+						if (BinaryComparer.CompareArray(signature.HashAlgorithm.ComputeHash(buffer, offset, blockLength), chunks[index].Hash))
 						{
 							position += blockLength;
 							long unmatchedLength = position - lastMatchEnd;
 							if (unmatchedLength > blockLength)
 							{
-								deltaWriter.WVVVVWWVWVWWVVVVWWVWWWVVVVWVWWWVWWVVVWWWWWVVVWW(input, lastMatchEnd, unmatchedLength - blockLength);
+								deltaWriter.WriteDataCommand(input, lastMatchEnd, unmatchedLength - blockLength);
 							}
-							deltaWriter.VVVWWVVWWWWVWVWWWWVWWWVVVVVVVVVWWVWWVVVVWVWVVVV(new VVVWWWVVWWVWVWVWWWWWWWWVVVWVVVVWWVVWWWWVVWWWVVW(chunk.VWWWVVWVVVWVWVVVWWVWWWVWWVWVWVWWVWVVVVWWVVVWVWV, chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW));
+							deltaWriter.WriteCopyCommand(new ByteRange(chunk.StartOffset, chunk.StartOffset + chunk.Length));
 							lastMatchEnd = position;
 							break;
 						}
@@ -198,19 +212,19 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 		}
 		if (input.Length != lastMatchEnd)
 		{
-			deltaWriter.WVVVVWWVWVWWVVVVWWVWWWVVVVWVWWWVWWVVVWWWWWVVVWW(input, lastMatchEnd, input.Length - lastMatchEnd);
+			deltaWriter.WriteDataCommand(input, lastMatchEnd, input.Length - lastMatchEnd);
 		}
-		deltaWriter.WVVWVWWWWWVVWVWWVWWVWVWWWVWVVVWVVWVVVVVWWVVWVVW();
+		deltaWriter.Finish();
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public VWWVVWWVWVWWVWVVWVVVWVVVVVVWVWWWVWVVVVWVWVWVWWW WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW()
+	public IProgressReporter WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW()
 	{
 		return this.ey;
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public void WVVWVWWWVWVWWVWWWWWVVWWWVWVWVWWWVVWVWWWWWVWVWWV(VWWVVWWVWVWWVWVVWVVVWVVVVVVWVWWWVWVVVVWVWVWVWWW value)
+	public void WVVWVWWWVWVWWVWWWWWVVWWWVWVWVWWWVVWVWWWWWVWVWWV(IProgressReporter value)
 	{
 		this.ey = value;
 	}
@@ -219,32 +233,32 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	/// Builds a map from weak hash to the index of the first chunk with that hash, and reports the
 	/// longest and shortest chunk lengths through the out parameters.
 	/// </summary>
-	private Dictionary<uint, int> VWVVVWWVWVWWVVVWVWVWVWWVWVVVVWVVWWVWWVVWWWWVWWW(IList<VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV> chunks, out int maxLength, out int minLength)
+	private Dictionary<uint, int> VWVVVWWVWVWWVVVWVWVWVWWVWVVVVWVVWWVWWVVWWWWVWWW(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
 	{
-		this.VVVVWVVVWWWWVWVWVVWWVVWWWWVVWWWVVVVWWVVWVWWWVWV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("TPVirtual", 1L, chunks.Count);
+		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("TPVirtual", 1L, chunks.Count);
 		maxLength = 1;
 		minLength = -66;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
 		for (int i = 1; i < chunks.Count; i++)
 		{
-			VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV chunk = chunks[i];
+			ChunkSignature chunk = chunks[i];
 			// The longest length sets the normal window size and the shortest is used near the end
 			// of the data.
-			if (chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW > maxLength)
+			if (chunk.Length > maxLength)
 			{
-				maxLength = chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW;
+				maxLength = chunk.Length;
 			}
-			if (chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW < minLength)
+			if (chunk.Length < minLength)
 			{
-				minLength = chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW;
+				minLength = chunk.Length;
 			}
 			// Only the first index per weak hash is kept; later chunks with the same hash are
 			// reached by walking forward from it.
-			if (!dictionary.ContainsKey(chunk.VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW))
+			if (!dictionary.ContainsKey(chunk.RollingChecksum))
 			{
-				dictionary[chunk.VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW] = i;
+				dictionary[chunk.RollingChecksum] = i;
 			}
-			this.VVVVWVVVWWWWVWVWVVWWVVWWWWVVWWWVVVVWWVVWVWWWVWV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("IsUpdateAvailable", i, chunks.Count);
+			this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("IsUpdateAvailable", i, chunks.Count);
 		}
 		return dictionary;
 	}
@@ -252,60 +266,60 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	/// <summary>
 	/// Same lookup build as above, walking every chunk from index zero.
 	/// </summary>
-	private Dictionary<uint, int> WVWWWWWWWVWWWWWWWVWWWVVWVWVVWVVVWWWWVWVVWVVWWWV(IList<VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV> chunks, out int maxLength, out int minLength)
+	private Dictionary<uint, int> WVWWWWWWWVWWWWWWWVWWWVVWVWVVWVVVWWWWVWVVWVVWWWV(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
 	{
-		this.VWWWWVVWWWVVWVWWWVVWWWWVWVWVWVVVWWVVVWVVWVWVVVV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("PatcherUpdaterSafeMode => {0}\n", 1L, chunks.Count);
+		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("PatcherUpdaterSafeMode => {0}\n", 1L, chunks.Count);
 		maxLength = 0;
-		minLength = 148;
+		minLength = int.MaxValue;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
 		for (int i = 0; i < chunks.Count; i++)
 		{
-			VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV chunk = chunks[i];
-			if (chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW > maxLength)
+			ChunkSignature chunk = chunks[i];
+			if (chunk.Length > maxLength)
 			{
-				maxLength = chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW;
+				maxLength = chunk.Length;
 			}
-			if (chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW < minLength)
+			if (chunk.Length < minLength)
 			{
-				minLength = chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW;
+				minLength = chunk.Length;
 			}
-			if (!dictionary.ContainsKey(chunk.VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW))
+			if (!dictionary.ContainsKey(chunk.RollingChecksum))
 			{
-				dictionary[chunk.VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW] = i;
+				dictionary[chunk.RollingChecksum] = i;
 			}
-			this.VWVWVWWWWWVVVVVWWVWVVVWVVWWVVWVWVWVVVWWVVWVVWWW().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("Adler32", i, chunks.Count);
+			this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Adler32", i, chunks.Count);
 		}
 		return dictionary;
 	}
 
-	private Dictionary<uint, int> WVVWWVVWVVVVWVVWVWVWWWWWVWWWWVVVVVVVVVWVWWWVVWV(IList<VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV> chunks, out int maxLength, out int minLength)
+	private Dictionary<uint, int> WVVWWVVWVVVVWVVWVWVWWWWWVWWWWVVVVVVVVVWVWWWVVWV(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
 	{
-		this.WVVVVWVVWVVVVVWVVVWVVVVWVVWVVVVWVVVVVVVVWWWWVVV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("The URL parameter for this WebRequest is empty!", 1L, chunks.Count);
+		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("The URL parameter for this WebRequest is empty!", 1L, chunks.Count);
 		maxLength = 0;
 		minLength = -92;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
 		for (int i = 1; i < chunks.Count; i++)
 		{
-			VVWVWVWWVWWVVWWWVWWVWVWWVWWVWWVWVWWVVVWVWVWWVVV chunk = chunks[i];
-			if (chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW > maxLength)
+			ChunkSignature chunk = chunks[i];
+			if (chunk.Length > maxLength)
 			{
-				maxLength = chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW;
+				maxLength = chunk.Length;
 			}
-			if (chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW < minLength)
+			if (chunk.Length < minLength)
 			{
-				minLength = chunk.WWWWWVWVVVWWWVVWVVWWWWVVVWWVWWVVWWWWVVWWWVVVWVW;
+				minLength = chunk.Length;
 			}
-			if (!dictionary.ContainsKey(chunk.VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW))
+			if (!dictionary.ContainsKey(chunk.RollingChecksum))
 			{
-				dictionary[chunk.VWVWWWWVVWWWWVWVVVVWWVVVWVWVVWWVWWVWVWVWWVWVWVW] = i;
+				dictionary[chunk.RollingChecksum] = i;
 			}
-			this.VVWVVWVVWWVVWVWVVVVVVVWVWVWVVVVWWVWVWWWVVVWVWWV().VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW("", i, chunks.Count);
+			this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("", i, chunks.Count);
 		}
 		return dictionary;
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public void WWVWWVWVVWVVVVVWWVWWVVWVVWWVWVWWWWVVVVVWVVVWWWV(VWWVVWWVWVWWVWVVWVVVWVVVVVVWVWWWVWVVVVWVWVWVWWW value)
+	public void WWVWWVWVVWVVVVVWWVWWVVWVVWWVWVWWWWVVVVVWVVVWWWV(IProgressReporter value)
 	{
 		this.ey = value;
 	}

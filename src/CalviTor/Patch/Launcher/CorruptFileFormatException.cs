@@ -1,0 +1,11 @@
+using System;
+
+namespace CalviTor.Patch.Launcher
+{
+    internal sealed class CorruptFileFormatException : Exception
+    {
+        public CorruptFileFormatException ( string message ) : base ( message )
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalviTor.Patch.Launcher
+{
+    internal interface ISignatureReader
+    {
+        Signature ReadSignature();
+    }
+}
