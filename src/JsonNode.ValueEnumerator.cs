@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 public abstract partial class JsonNode
 {
 	public partial struct ValueEnumerator
@@ -6,13 +8,13 @@ public abstract partial class JsonNode
 		/// The only state this type keeps. Every GetCurrent and MoveNext member reads or advances
 		/// this one walker, so mixing the members advances a single shared position.
 		/// </summary>
-		private WWWWWVWVVWWVVWVWVVVVVVWWVWVWWVVVWWVVVWWWVVWWWWV enumerator;
+		private IEnumerator<KeyValuePair<string, JSONNode>> enumerator;
 
 		/// <summary>
 		/// Takes the walker as it stands and neither resets nor advances it. Whatever position it
 		/// already has is where value enumeration begins.
 		/// </summary>
-		public ValueEnumerator(WWWWWVWVVWWVVWVWVVVVVVWWVWVWWVVVWWVVVWWWVVWWWWV enumerator)
+		public ValueEnumerator(IEnumerator<KeyValuePair<string, JSONNode>> enumerator)
 		{
 			this.enumerator = enumerator;
 		}
@@ -29,19 +31,19 @@ public abstract partial class JsonNode
 		/// after a MoveNext member has returned true. What it gives before that, or after MoveNext
 		/// returns false, is up to the walker.
 		/// </summary>
-		public JsonNode GetCurrent() => enumerator.VVWVVWWWVWWWVWWVWWVVVWWVWWVVWWWWVVWVVWWVWWVVVVV().Value;
+		public JSONNode GetCurrent() => enumerator.Current.Value;
 
 		/// <summary>
 		/// Like GetCurrent, this reads the value of the walker's current entry through a different
 		/// walker member. The same rule applies: read it only after a successful step.
 		/// </summary>
-		public JsonNode GetCurrent2() => enumerator.VWWVWVWVWWVVWWWVWVWWVWWVWWVWWVVWWVWWVWVWVWWVWWV().Value;
+		public JSONNode GetCurrent2() => enumerator.Current.Value;
 
 		/// <summary>
 		/// Steps the shared walker one entry forward. A false result means no current value
 		/// remains, so stop reading the GetCurrent members at that point.
 		/// </summary>
-		public bool MoveNext() => enumerator.VWVWVVVWWWWWWVWVWVVWWVWVVVVVWVVWVVVWWVVWWWWWVVW();
+		public bool MoveNext() => enumerator.MoveNext();
 
 		/// <summary>
 		/// Same copy-of-this behaviour as GetEnumerator. Each numbered GetEnumerator member returns
@@ -53,137 +55,137 @@ public abstract partial class JsonNode
 		/// Advances the same walker that MoveNext does. Calling two step members in a row moves two
 		/// entries, not one.
 		/// </summary>
-		public bool MoveNext2() => enumerator.VVVVWWVVWWWWWVVWVWWVWVVWVWVWWWVVWWVVVWWWWWWVWVW();
+		public bool MoveNext2() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator3() => this;
 
-		public JsonNode GetCurrent3() => enumerator.WVVVWWWWVWVVWWVWVVVVWWVWWVWWVWVWWVWVWWWVWVVVVVV().Value;
+		public JSONNode GetCurrent3() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator4() => this;
 
-		public JsonNode GetCurrent4() => enumerator.VWVVWWVWVWWWWVWVVVVWWWVVWVVWWWVWVVVVWWVVWVWVWVV().Value;
+		public JSONNode GetCurrent4() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator5() => this;
 
-		public bool MoveNext3() => enumerator.VVVVWVVVWWVWVVWVWVWVVWVWVWWWWVWWWWWWWVWWWVVVWWV();
+		public bool MoveNext3() => enumerator.MoveNext();
 
-		public bool MoveNext4() => enumerator.WVVVVWVWWWWVVVVVVVVVVVVWWWVWVVVWWVVVWVVWVWWVVVV();
+		public bool MoveNext4() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent5() => enumerator.VWVWVVVVWWVVWWWVVVWVWVVWWVWVVVVVVWVWWVVWWVVVWVV().Value;
+		public JSONNode GetCurrent5() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator6() => this;
 
-		public JsonNode GetCurrent6() => enumerator.VWWWWVVWWWWVVVWVWWWWVWWWVWVWVVVWWVVWWWWWVWVVWVW().Value;
+		public JSONNode GetCurrent6() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator7() => this;
 
 		public ValueEnumerator GetEnumerator8() => this;
 
-		public bool MoveNext5() => enumerator.VWVWVVWWVVWWWWWVWWVVVVVVWWVWVWVWWWVWVWWVVVVVVVV();
+		public bool MoveNext5() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent7() => enumerator.WWVWVVVVVWWVWVWWWVWWVVWWWVVVVVVWWVVVVWWVVVVVVVW().Value;
+		public JSONNode GetCurrent7() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator9() => this;
 
 		public ValueEnumerator GetEnumerator10() => this;
 
-		public bool MoveNext6() => enumerator.WVWVVVVVWVWVVVWVVVWWVWVVWWVWVWVWVWVWWWWWWVVVVWV();
+		public bool MoveNext6() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent8() => enumerator.WVVWWVWWWWVWVVVWWVVVVWVWVVWWVVWWVWWWVVVVVVWVWVV().Value;
+		public JSONNode GetCurrent8() => enumerator.Current.Value;
 
-		public bool MoveNext7() => enumerator.VVWVVVWWVVVVVVWVWWVVWWWWWVWWVVWWVWVVWVVVVWWVWVV();
+		public bool MoveNext7() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent9() => enumerator.VWVWWVWWWVWVWWVWWWWVVWWVWVWVVWVWVWVWWVVWVVVVWWW().Value;
+		public JSONNode GetCurrent9() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator11() => this;
 
-		public bool MoveNext8() => enumerator.WVWWVWWWVVWVWWVVVVWVVWWWVWWVVWWWWVWVWVVWWWWWVVV();
+		public bool MoveNext8() => enumerator.MoveNext();
 
-		public bool MoveNext9() => enumerator.WVWVVVVWWVVVVVWVVWVVWWWVVWWVVWVWVVWVVVVWWWWVWWV();
+		public bool MoveNext9() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator12() => this;
 
-		public bool MoveNext10() => enumerator.WWWVWVVVVWWVVVWVVWVVVWWWWWVWWWWVWVVWWVVVVWWWWWW();
+		public bool MoveNext10() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator13() => this;
 
-		public bool MoveNext11() => enumerator.WVWWWWWWVVWWVWVWWWWWWVWVVVVVWVVWVVVVWWVWVWWVVVW();
+		public bool MoveNext11() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator14() => this;
 
-		public bool MoveNext12() => enumerator.VWVWWWWVWWWVVWWVVVVVWVWWWVWWVWVWVWVVVWWWWWVWWWV();
+		public bool MoveNext12() => enumerator.MoveNext();
 
-		public bool MoveNext13() => enumerator.WWVWVVVWWWVWWWWVWWVVVWWWWVWVVWVVVWWVVWVWVVWWWWV();
+		public bool MoveNext13() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator15() => this;
 
-		public bool MoveNext14() => enumerator.WWWVWVVVVWWVVVWVVWVVVWWWWWVWWWWVWVVWWVVVVWWWWWW();
+		public bool MoveNext14() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator16() => this;
 
-		public JsonNode GetCurrent10() => enumerator.WWVWVVVVVWWVWVWWWVWWVVWWWVVVVVVWWVVVVWWVVVVVVVW().Value;
+		public JSONNode GetCurrent10() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator17() => this;
 
-		public JsonNode GetCurrent11() => enumerator.VWVWWVWWWVWVWWVWWWWVVWWVWVWVVWVWVWVWWVVWVVVVWWW().Value;
+		public JSONNode GetCurrent11() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator18() => this;
 
-		public JsonNode GetCurrent12() => enumerator.WWWWWWVVVVVVWVVVVWWVVVVVVVWVWWWWWVVWWVVWVWVWVWW().Value;
+		public JSONNode GetCurrent12() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator19() => this;
 
-		public bool MoveNext15() => enumerator.VWWVVVVWWVVWWWWWWWWWVVVVVVVWVWWVWVVWVVVWVWVWWWV();
+		public bool MoveNext15() => enumerator.MoveNext();
 
-		public bool MoveNext16() => enumerator.WVVWWWVVWVVVVWVWVWWVWVWVVWWVWWVWWWVWVVVWWVWVWWW();
+		public bool MoveNext16() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent13() => enumerator.WWVVVWWWWVWVVVWWWWVWWVWVWWWWWVWWWWVWWWVWVWVWVVV().Value;
+		public JSONNode GetCurrent13() => enumerator.Current.Value;
 
-		public bool MoveNext17() => enumerator.VWVWWWWVWWWVVWWVVVVVWVWWWVWWVWVWVWVVVWWWWWVWWWV();
+		public bool MoveNext17() => enumerator.MoveNext();
 
-		public bool MoveNext18() => enumerator.VVWWWVVWWVVWWVWWVVVVWWWWWVVVVVWWVWVVWWWWVWWVWVW();
+		public bool MoveNext18() => enumerator.MoveNext();
 
-		public bool MoveNext19() => enumerator.WWWVWVVWWVWVWWWVWVWWWVVWWVVVWWWWVVWWVVWVWVVWWVW();
+		public bool MoveNext19() => enumerator.MoveNext();
 
-		public bool MoveNext20() => enumerator.WVVWWVVVVVWWVWWVVVWWVWWVVWVWWWVWVVWWVWWVVWVWVWV();
+		public bool MoveNext20() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent14() => enumerator.WWWVVVVWVWVVVVWWWWVWVVWVWVWVVWWVWVWVWVVVVVVWWVV().Value;
+		public JSONNode GetCurrent14() => enumerator.Current.Value;
 
-		public JsonNode GetCurrent15() => enumerator.WVWVVVVVVWWVVVVVVVVWWWVWWWWVWVVWWWWWVWVVVWVVVVV().Value;
+		public JSONNode GetCurrent15() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator20() => this;
 
-		public bool MoveNext21() => enumerator.VVVVWWVVWWWWWVVWVWWVWVVWVWVWWWVVWWVVVWWWWWWVWVW();
+		public bool MoveNext21() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent16() => enumerator.VWVWVVWWVWVWWVVWWVVWVVVVWWWVVVWWVVVWVWVWVVVWWVW().Value;
+		public JSONNode GetCurrent16() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator21() => this;
 
 		public ValueEnumerator GetEnumerator22() => this;
 
-		public JsonNode GetCurrent17() => enumerator.VVWWVWVWWWVWVVVVVWWVVWVWVWWVVWVVWVVWVWWVWVWWVVW().Value;
+		public JSONNode GetCurrent17() => enumerator.Current.Value;
 
-		public bool MoveNext22() => enumerator.WWVVVVWWVVWWVWWVVVVVWVWVVVWVVVWVWWVWWVVWWVWVWWW();
+		public bool MoveNext22() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator23() => this;
 
-		public bool MoveNext23() => enumerator.WVWWWWWWVVWWVWVWWWWWWVWVVVVVWVVWVVVVWWVWVWWVVVW();
+		public bool MoveNext23() => enumerator.MoveNext();
 
-		public bool MoveNext24() => enumerator.WWWWVWWVVWVWWVWWWVVWWWVVWVVWWWVWVVWVVWWVWWWWWVV();
+		public bool MoveNext24() => enumerator.MoveNext();
 
 		public ValueEnumerator GetEnumerator24() => this;
 
-		public bool MoveNext25() => enumerator.VWWWVVWVVVVVVVWWVVWVWVVVWVWWWVWVVWWWVWVVWVVWWVV();
+		public bool MoveNext25() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent18() => enumerator.VWWVWVWVVWVVVVVWVVVWWVVVWWVVWWVWWVWWWWVWVVVWWWW().Value;
+		public JSONNode GetCurrent18() => enumerator.Current.Value;
 
-		public bool MoveNext26() => enumerator.VVWVVVVVWWVVWWVWVVVVVVWWVVWWVVVVVVWVWWWWWVVWVVW();
+		public bool MoveNext26() => enumerator.MoveNext();
 
-		public JsonNode GetCurrent19() => enumerator.WWWVWWWWVWVVVWVVVWWWWVWWVVWVWWVVWWWWWWVWWWVWVVV().Value;
+		public JSONNode GetCurrent19() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator25() => this;
 
-		public JsonNode GetCurrent20() => enumerator.WWWVVWVWVWWVVVWWWWWWWVVVWVVVVWWWWWVWWWWVWVWWVVV().Value;
+		public JSONNode GetCurrent20() => enumerator.Current.Value;
 
 		public ValueEnumerator GetEnumerator26() => this;
 	}

@@ -116,11 +116,6 @@ namespace SimpleJSON
             return new JSONNumber(aValue);
         }
 
-        public static implicit operator JSONNode(bool aValue)
-        {
-            return new JSONBool(aValue);
-        }
-
         internal static void WriteIndent(StringBuilder aSB, int aCount)
         {
             aSB.Append(' ', aCount < 0 ? 0 : aCount);

@@ -32,7 +32,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateVersionNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("\\n", array);
             return node;
@@ -47,7 +47,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreatePathNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", array);
             return node;
@@ -62,7 +62,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadDownload(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -77,7 +77,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateLabelNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add(" - Version: ", array);
             return node;
@@ -100,7 +100,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateSystemNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Updater.cs", array);
             return node;
@@ -143,7 +143,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSize(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -161,7 +161,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateRelativePathNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("RelativePath", array);
             return node;
@@ -185,7 +185,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateEmptyKeyNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("Building signatures", array);
             return node;
@@ -200,7 +200,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadLauncherUpdates(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -233,7 +233,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadIndex(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -250,7 +250,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadBuild(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -276,6 +276,10 @@ namespace Launcher.Core
             return node;
         }
 
+        JSONNode IJsonSerializable.ToJson() => ToJsonNode();
+
+        void IJsonSerializable.FromJson(JSONNode node) => FromJsonNode(node);
+
         public void LoadOnStartLate(JSONNode node)
         {
             if (node.HasKey("OnStartLate"))
@@ -285,7 +289,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadBackups(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -311,7 +315,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateDownloaderNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("\n", array);
             return node;
@@ -324,7 +328,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateSystemNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("OS: ", array);
             return node;
@@ -359,7 +363,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadWriting(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -376,7 +380,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadPatches(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -420,7 +424,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadHyperV(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -445,7 +449,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadBuild(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -462,7 +466,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadScript(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -496,7 +500,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateChunkNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.cs", array);
             return node;
@@ -511,7 +515,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateMissingVersionNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("The hash algorithm '{0}' is not supported in this version of Octodiff", array);
             return node;
@@ -526,7 +530,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadBuild(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -558,7 +562,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateDebugModeNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("DebugMode", array);
             return node;
@@ -573,7 +577,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadScript(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -588,7 +592,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateInfoNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add(" - Family: ", array);
             return node;
@@ -611,7 +615,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadVirtualization(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -626,7 +630,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateLabelNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("No current version found. A full repair may be required.", array);
             return node;
@@ -647,7 +651,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateReleaseNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("SoftwareVersion => ", array);
             return node;
@@ -663,7 +667,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateInfoNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("LastWriting", array);
             return node;
@@ -678,7 +682,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadHyperV(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -693,7 +697,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateBlankNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("", array);
             return node;
@@ -708,7 +712,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadEntries(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -723,7 +727,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateMissingVersionNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("Cannot create the request: the RemoteUrl (", array);
             return node;
@@ -768,7 +772,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateInfoNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("Hash", array);
             return node;
@@ -789,7 +793,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateUpdateNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Updater.cs", array);
             return node;
@@ -812,7 +816,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateSignaturesNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("Safe Mode file lock found. Deleting it and exiting Safe Mode.", array);
             return node;
@@ -827,7 +831,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadBackups(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -844,7 +848,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadDownload(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -881,7 +885,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreatePatchNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("Patches", array);
             return node;
@@ -900,7 +904,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSizes(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -936,7 +940,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateDeviceNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add(".", array);
             return node;
@@ -972,7 +976,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadRemoteUrl(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -989,7 +993,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadRemoteUrl(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1004,7 +1008,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateVerificationNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("Verifying", array);
             return node;
@@ -1023,7 +1027,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSizes(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1040,7 +1044,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadScript(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1065,7 +1069,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSizes(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1086,7 +1090,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadTransfer(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1108,7 +1112,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSizes(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1125,7 +1129,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadDeviceInfo(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1139,7 +1143,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateDebugModeNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.cs", array);
             return node;
@@ -1152,7 +1156,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreatePathNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("/", array);
             return node;
@@ -1173,7 +1177,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateDetailsNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("Version", array);
             return node;
@@ -1186,7 +1190,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 1; i < entries.Length; i++)
             {
-                array.Add(entries[i].CreateDownloaderNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("Device: ", array);
             return node;
@@ -1201,7 +1205,7 @@ namespace Launcher.Core
             var array = new JSONArray();
             foreach (var entry in Entries)
             {
-                array.Add(entry.CreateDetailsNode());
+                array.Add(entry.ToJsonNode());
             }
             node.Add(" in ", array);
             return node;
@@ -1220,7 +1224,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSizes(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1241,7 +1245,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadLocation(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1256,7 +1260,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateDebugModeNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("To", array);
             return node;
@@ -1275,7 +1279,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadLocation(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1300,7 +1304,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadRemoteUrl(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1317,7 +1321,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadWriting(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1332,7 +1336,7 @@ namespace Launcher.Core
             var entries = Entries;
             for (int i = 0; i < entries.Length; i += 0)
             {
-                array.Add(entries[i].CreateVerificationNode());
+                array.Add(entries[i].ToJsonNode());
             }
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs", array);
             return node;
@@ -1350,7 +1354,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadWriting(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1383,7 +1387,7 @@ namespace Launcher.Core
                 for (int i = 1; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadSizes(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1400,7 +1404,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i += 0)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadTransfer(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;
@@ -1421,7 +1425,7 @@ namespace Launcher.Core
                 for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
-                    entry.LoadBuild(array[i]);
+                    entry.FromJsonNode(array[i]);
                     Entries[i] = entry;
                 }
                 return;

@@ -51,6 +51,8 @@ namespace Launcher.Core
             }
         }
 
+        void IJsonSerializable.FromJson(JSONNode data) => Parse(data);
+
         #endregion
 
         #region Properties

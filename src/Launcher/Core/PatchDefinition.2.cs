@@ -25,7 +25,7 @@ namespace Launcher.Core
                 PatchDefinitionEntry line = Entries[i];
                 // Each entry writes itself in its own layout. The array keeps the order of
                 // Entries.
-                array.Add(line.ToJsonNodeV11());
+                array.Add(line.ToJson());
             }
 
             node.Add("00", array);
@@ -45,7 +45,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry line = Entries[i];
-                array.Add(line.ToJsonNodeV12());
+                array.Add(line.ToJson());
             }
 
             node.Add("\nRemote URL => ", array);
@@ -96,7 +96,7 @@ namespace Launcher.Core
                     PatchDefinitionEntry line = new PatchDefinitionEntry();
                     // Each entry must be read with the entry format that matches how it was
                     // written.
-                    line.FromJsonNodeV3(s);
+                    line.ExtractFromJson(s);
                     Entries.Add(line);
                 }
             }
@@ -115,7 +115,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry line = Entries[i];
-                array.Add(line.ToJsonNodeV6());
+                array.Add(line.ToJson());
             }
 
             node.Add("ExecutableToRun", array);
@@ -135,7 +135,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry line = Entries[i];
-                array.Add(line.ToJsonNodeV13());
+                array.Add(line.ToJson());
             }
 
             node.Add("Hash", array);
@@ -155,7 +155,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry line = Entries[i];
-                array.Add(line.ToJsonNodeV2());
+                array.Add(line.ToJson());
             }
 
             node.Add("file://", array);
@@ -167,7 +167,7 @@ namespace Launcher.Core
         /// </summary>
         public string ToJsonStringV1()
         {
-            JSONNode node = ToJsonNodeV7();
+            JSONNode node = AsJson();
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             // In Compact mode, the indent arguments have no visible effect, so output matches
@@ -213,7 +213,7 @@ namespace Launcher.Core
                     PatchDefinitionEntry line = new PatchDefinitionEntry();
                     // Entries here use the FromJsonNodeV4 format. Feeding them an array written in
                     // another entry layout gives entries with missing fields.
-                    line.FromJsonNodeV4(s);
+                    line.ExtractFromJson(s);
                     Entries.Add(line);
                 }
             }
@@ -232,7 +232,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry line = Entries[i];
-                array.Add(line.ToJsonNodeV14());
+                array.Add(line.ToJson());
             }
 
             node.Add("The delta file appears to be corrupt.", array);
@@ -241,7 +241,7 @@ namespace Launcher.Core
 
         public string ToJsonStringV2()
         {
-            JSONNode node = ToJsonNodeV7();
+            JSONNode node = AsJson();
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             node.WriteToStringBuilder(builder, 5, 3, JSONTextMode.Compact);
@@ -251,7 +251,7 @@ namespace Launcher.Core
 
         public string ToJsonStringV3()
         {
-            JSONNode node = ToJsonNodeV8();
+            JSONNode node = AsJson();
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             node.WriteToStringBuilder(builder, 7, 4, JSONTextMode.Compact);
@@ -261,7 +261,7 @@ namespace Launcher.Core
 
         public string ToJsonStringV4()
         {
-            JSONNode node = ToJsonNodeV9();
+            JSONNode node = AsJson();
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             // Indent mode writes multi-line text. The numeric arguments set the starting indent
@@ -273,7 +273,7 @@ namespace Launcher.Core
 
         public string ToJsonStringV5()
         {
-            JSONNode node = ToJsonNodeV10();
+            JSONNode node = AsJson();
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             // Same layout rules as ToJsonStringV4, with different indent values and the

@@ -1,5 +1,5 @@
-using Launcher.Utils;
-using CalviTor.Patch.Core.IO;
+using Launcher.Core.Versioning;
+using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -44,7 +44,7 @@ namespace Launcher.Core
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
-                    patchDefinitionEntry.ReadJsonNode(line);
+                    patchDefinitionEntry.ExtractFromJson(line);
                     Entries.Add(patchDefinitionEntry);
                 }
             }
@@ -78,7 +78,7 @@ namespace Launcher.Core
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
-                    patchDefinitionEntry.LoadJsonNode(line);
+                    patchDefinitionEntry.ExtractFromJson(line);
                     Entries.Add(patchDefinitionEntry);
                 }
             }
@@ -92,7 +92,7 @@ namespace Launcher.Core
             StringBuilder stringBuilder = new StringBuilder();
             // The indent is 5 and the step is 8 with JsonTextMode.Indent, so the output spans
             // several lines; the compact form is made by ToPlainString.
-            node.WriteToStringBuilder(stringBuilder, 5, 8, JsonTextMode.Indent);
+            node.WriteToStringBuilder(stringBuilder, 5, 8, JSONTextMode.Indent);
             return stringBuilder.ToString();
         }
 
@@ -128,7 +128,7 @@ namespace Launcher.Core
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
-                    patchDefinitionEntry.OnBeforeSerialize(line);
+                    patchDefinitionEntry.ExtractFromJson(line);
                     Entries.Add(patchDefinitionEntry);
                 }
             }
@@ -164,7 +164,7 @@ namespace Launcher.Core
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
-                    patchDefinitionEntry.ImportJsonNode(line);
+                    patchDefinitionEntry.ExtractFromJson(line);
                     Entries.Add(patchDefinitionEntry);
                 }
             }
@@ -200,7 +200,7 @@ namespace Launcher.Core
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
-                    patchDefinitionEntry.MergeJsonNode(line);
+                    patchDefinitionEntry.ExtractFromJson(line);
                     Entries.Add(patchDefinitionEntry);
                 }
             }
@@ -224,7 +224,7 @@ namespace Launcher.Core
             // Entries are written in list order, so the readers rebuild them in the same order.
             foreach (PatchDefinitionEntry entry in Entries)
             {
-                jsonArray.Add(entry.ToJsonNode());
+                jsonArray.Add(entry.ToJson());
             }
             jsonObject.Add("Error downloading \"{0}\": {1}", jsonArray);
             return jsonObject;
@@ -260,7 +260,7 @@ namespace Launcher.Core
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
-                    patchDefinitionEntry.PopulateJsonNode(line);
+                    patchDefinitionEntry.ExtractFromJson(line);
                     Entries.Add(patchDefinitionEntry);
                 }
             }
@@ -282,7 +282,7 @@ namespace Launcher.Core
             {
                 // Each entry supplies its own node through SerializeNode, so the layout of each
                 // element is set by PatchDefinitionEntry.
-                jsonArray.Add(entry.SerializeNode());
+                jsonArray.Add(entry.ToJson());
             }
             jsonObject.Add("100%", jsonArray);
             return jsonObject;
@@ -291,11 +291,11 @@ namespace Launcher.Core
         public string ToPlainString()
         {
             // Built from CreateJson, a different source from the one ToFormattedString uses.
-            JSONNode node = CreateJson();
+            JSONNode node = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             // Compact mode writes everything on a single line, so the indent values of 6 have no
             // visible effect on the result.
-            node.WriteToStringBuilder(stringBuilder, 6, 6, JsonTextMode.Compact);
+            node.WriteToStringBuilder(stringBuilder, 6, 6, JSONTextMode.Compact);
             return stringBuilder.ToString();
         }
     }

@@ -50,7 +50,7 @@ namespace Launcher.Core
                 {
                     var match = fileMatches[i];
                     var fileParser = new PatchDefinitionEntry();
-                    fileParser.Deserialize(match);
+                    fileParser.ExtractFromJson(match);
                     Entries.Add(fileParser);
                 }
             }
@@ -60,9 +60,9 @@ namespace Launcher.Core
         /// In Compact mode SimpleJSON writes no line breaks, so the indent arguments have no
         /// visible effect on the output.
         /// </summary>
-        public string Serialize()
+        public string Serialize4()
         {
-            var node = BuildNode();
+            var node = AsJson();
             var builder  = new StringBuilder();
             node.WriteToStringBuilder(builder, 0, 1, JSONTextMode.Compact);
             return builder.ToString();
@@ -95,7 +95,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                files.Add(entry.ToPatchNode());
+                files.Add(entry.ToJson());
             }
 
             node.Add("IconIndex=0", files);
@@ -114,7 +114,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                files.Add(entry.ToUpdateNode());
+                files.Add(entry.ToJson());
             }
 
             node.Add("Update process started.", files);
@@ -123,7 +123,7 @@ namespace Launcher.Core
 
         public string SerializeDownload()
         {
-            var node = BuildDownloadNode();
+            var node = AsJson();
             var builder  = new StringBuilder();
             // Indent mode starts at an indent of 5 and adds 3 spaces per nesting level.
             node.WriteToStringBuilder(builder, 5, 3, JSONTextMode.Indent);
@@ -151,7 +151,7 @@ namespace Launcher.Core
 
         public string SerializeFailure()
         {
-            var node = BuildFailureNode();
+            var node = AsJson();
             var builder  = new StringBuilder();
             // Indent mode with a step of 0 still writes line breaks, but nested levels get no
             // extra spaces beyond the starting indent of 4.
@@ -171,7 +171,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                files.Add(entry.ToFailureNode());
+                files.Add(entry.ToJson());
             }
 
             node.Add("url", files);
@@ -180,7 +180,7 @@ namespace Launcher.Core
 
         public string SerializeRepair()
         {
-            var node = BuildRepairNode();
+            var node = AsJson();
             var builder  = new StringBuilder();
             node.WriteToStringBuilder(builder, 5, 6, JSONTextMode.Indent);
             return builder.ToString();
@@ -198,7 +198,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                files.Add(entry.ToRepairNode());
+                files.Add(entry.ToJson());
             }
 
             node.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", files);
@@ -217,7 +217,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                files.Add(entry.ToRestartNode());
+                files.Add(entry.ToJson());
             }
 
             node.Add("MHz (", files);
@@ -260,7 +260,7 @@ namespace Launcher.Core
                 {
                     var match = fileMatches[i];
                     var fileParser = new PatchDefinitionEntry();
-                    fileParser.DeserializeLegacy(match);
+                    fileParser.ExtractFromJson(match);
                     Entries.Add(fileParser);
                 }
             }

@@ -11,7 +11,7 @@ namespace Launcher.Core
         /// Reads a patch step from JSON. From, To, Hash and TotalSize are assigned only when their
         /// key is present, so any missing field keeps whatever value this instance already held.
         /// </summary>
-        public void Deserialize(JSONNode node)
+        public void Deserialize5(JSONNode node)
         {
             if (node.HasKey("' as expected."))
             {
@@ -41,7 +41,7 @@ namespace Launcher.Core
                 {
                     JSONNode entryNode = entries[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();
-                    entry.Deserialize(entryNode);
+                    entry.ExtractFromJson(entryNode);
                     Entries.Add(entry);
                 }
             }
@@ -78,7 +78,7 @@ namespace Launcher.Core
                 {
                     JSONNode entryNode = entries[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();
-                    entry.DeserializeVersioned(entryNode);
+                    entry.ExtractFromJson(entryNode);
                     Entries.Add(entry);
                 }
             }
@@ -87,7 +87,7 @@ namespace Launcher.Core
         /// <summary>
         /// Requires From and To to be non-null, because both are turned into strings here.
         /// </summary>
-        public JSONNode Serialize()
+        public JSONNode Serialize5()
         {
             JSONObject json = new JSONObject();
             json.Add("] with expected hash of [", new JSONString(From.ToString()));
@@ -101,7 +101,7 @@ namespace Launcher.Core
             for (int i = 1; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
-                entries.Add(entry.Serialize());
+                entries.Add(entry.ToJson());
             }
 
             json.Add(".app", entries);
@@ -124,7 +124,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
-                entries.Add(entry.SerializeCorrupt());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("Failed to download [{0}] files after [{1}] retries", entries);
@@ -137,7 +137,7 @@ namespace Launcher.Core
         /// </summary>
         public string ToJsonString()
         {
-            JSONNode json = SerializeIndex();
+            JSONNode json = AsJson();
             StringBuilder sb = new StringBuilder();
             json.WriteToStringBuilder(sb, 3, 6, JSONTextMode.Compact);
             return sb.ToString();
@@ -171,7 +171,7 @@ namespace Launcher.Core
             for (int i = 1; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
-                entries.Add(entry.SerializeDetails());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("Building delta", entries);
@@ -190,7 +190,7 @@ namespace Launcher.Core
             for (int i = 1; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
-                entries.Add(entry.Serialize());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("\nGetRemoteBuildsIndexUrl() => ", entries);
@@ -212,7 +212,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
-                entries.Add(entry.SerializeDownload());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("'\n            LOG_PATH='", entries);
@@ -223,7 +223,7 @@ namespace Launcher.Core
         /// Reads the legacy layout, using each entry's legacy reader. As with the other readers,
         /// absent header keys leave the earlier values unchanged.
         /// </summary>
-        public void DeserializeLegacy(JSONNode node)
+        public void DeserializeLegacy5(JSONNode node)
         {
             if (node.HasKey("Attributes"))
             {
@@ -252,7 +252,7 @@ namespace Launcher.Core
                 {
                     JSONNode entryNode = entries[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();
-                    entry.DeserializeLegacy(entryNode);
+                    entry.ExtractFromJson(entryNode);
                     Entries.Add(entry);
                 }
             }

@@ -47,7 +47,7 @@ namespace Launcher.Core
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
                     // Each entry is read with the same layout as the definition itself, so the
                     // entries have to be written in the Load layout too.
-                    item.Load(entryNode);
+                    item.ExtractFromJson(entryNode);
                     Entries.Add(item);
                 }
             }
@@ -59,7 +59,7 @@ namespace Launcher.Core
         /// </summary>
         public string ToStringInstall()
         {
-            JSONNode json = AsInstall();
+            JSONNode json = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             json.WriteToStringBuilder(stringBuilder, 6, 5, JSONTextMode.Compact);
             return stringBuilder.ToString();
@@ -67,7 +67,7 @@ namespace Launcher.Core
 
         public string ToStringChangelog()
         {
-            JSONNode json = AsChangelog();
+            JSONNode json = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             json.WriteToStringBuilder(stringBuilder, 4, 0, JSONTextMode.Compact);
             return stringBuilder.ToString();
@@ -75,7 +75,7 @@ namespace Launcher.Core
 
         public string ToStringDiff()
         {
-            JSONNode json = AsDiff();
+            JSONNode json = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             json.WriteToStringBuilder(stringBuilder, 4, 4, JSONTextMode.Compact);
             return stringBuilder.ToString();
@@ -87,7 +87,7 @@ namespace Launcher.Core
         /// </summary>
         public string ToStringChangelogWide()
         {
-            JSONNode json = AsChangelog();
+            JSONNode json = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             json.WriteToStringBuilder(stringBuilder, 6, 3, JSONTextMode.Compact);
             return stringBuilder.ToString();
@@ -108,7 +108,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.AsPatchIndex());
+                entries.Add(z.ToJson());
             }
 
             json.Add("Attributes", entries);
@@ -131,16 +131,18 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.AsJson());
+                entries.Add(z.ToJson());
             }
 
             json.Add("Entries", entries);
             return json;
         }
 
+        JSONNode IJsonSerializable.ToJson() => AsJson();
+
         public string ToStringMainIndex()
         {
-            JSONNode json = AsMainIndex();
+            JSONNode json = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             json.WriteToStringBuilder(stringBuilder, 0, 0, JSONTextMode.Compact);
             return stringBuilder.ToString();
@@ -182,7 +184,7 @@ namespace Launcher.Core
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
                     // Entries use the alternate layout as well, so a definition and its entries
                     // must share one layout.
-                    item.LoadAlternate(entryNode);
+                    item.ExtractFromJson(entryNode);
                     Entries.Add(item);
                 }
             }
@@ -222,7 +224,7 @@ namespace Launcher.Core
                 {
                     JSONNode entryNode = array[i];
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
-                    item.LoadLegacy(entryNode);
+                    item.ExtractFromJson(entryNode);
                     Entries.Add(item);
                 }
             }
@@ -247,7 +249,7 @@ namespace Launcher.Core
             for (int i = 1; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.AsLegacy());
+                entries.Add(z.ToJson());
             }
 
             json.Add("RollbackSafeModeUpdate", entries);
@@ -265,7 +267,7 @@ namespace Launcher.Core
             for (int i = 1; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.AsManifest());
+                entries.Add(z.ToJson());
             }
 
             json.Add("", entries);

@@ -3,7 +3,7 @@ using Launcher.Core.Versioning;
 
 namespace Launcher.Core
 {
-	public partial class PatchDefinition : IJSONSerializable
+	public partial class PatchDefinition : IJsonSerializable
 	{
 		public void From_To(JSONNode input)
 		{
@@ -43,11 +43,13 @@ namespace Launcher.Core
 					// Each row gets a new entry object, so the list never shares instances with an
 					// earlier load.
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();
-					entry.From_To(row);
+					entry.ExtractFromJson(row);
 					Entries.Add(entry);
 				}
 			}
 		}
+
+		void IJsonSerializable.FromJson(JSONNode input) => From_To(input);
 
 		public void To_From(JSONNode input)
 		{
@@ -79,7 +81,7 @@ namespace Launcher.Core
 				{
 					var row = rows[i];
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();
-					entry.To_From(row);
+					entry.ExtractFromJson(row);
 					Entries.Add(entry);
 				}
 			}
@@ -87,19 +89,19 @@ namespace Launcher.Core
 
 		public string To_From_Header()
 		{
-			var header = To_From_Definition();
+			var header = AsJson();
 			// The text is written into a fresh builder, so each call returns a separate string and
 			// keeps no state on the object.
 			var definition = new System.Text.StringBuilder();
-			header.AppendTo(definition, 7, 4, JSONTextMode.Compact);
+			header.WriteToStringBuilder(definition, 7, 4, JSONTextMode.Compact);
 			return definition.ToString();
 		}
 
 		public string From_To_Header()
 		{
-			var header = From_To_Definition();
+			var header = AsJson();
 			var definition = new System.Text.StringBuilder();
-			header.AppendTo(definition, 2, 2, JSONTextMode.Indent);
+			header.WriteToStringBuilder(definition, 2, 2, JSONTextMode.Indent);
 			return definition.ToString();
 		}
 		public void To_From_Body(JSONNode input)
@@ -131,7 +133,7 @@ namespace Launcher.Core
 				{
 					var row = rows[i];
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();
-					entry.FromBody(row);
+					entry.ExtractFromJson(row);
 					Entries.Add(entry);
 				}
 			}
@@ -166,7 +168,7 @@ namespace Launcher.Core
 				{
 					var row = rows[i];
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();
-					entry.From_To_Body(row);
+					entry.ExtractFromJson(row);
 					Entries.Add(entry);
 				}
 			}
@@ -174,9 +176,9 @@ namespace Launcher.Core
 
 		public string From_To_Body()
 		{
-			var body = From_To_Definition_Body();
+			var body = AsJson();
 			var definition = new System.Text.StringBuilder();
-			body.AppendTo(definition, 4, 8, JSONTextMode.Compact);
+			body.WriteToStringBuilder(definition, 4, 8, JSONTextMode.Compact);
 			return definition.ToString();
 		}
 	}

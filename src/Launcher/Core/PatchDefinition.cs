@@ -17,10 +17,10 @@ namespace Launcher.Core
 
         public string Stringify()
         {
-            var json = ToJsonNode();
+            var json = AsJson();
             var builder = new StringBuilder();
 
-            json.WriteToStringBuilder(builder, 4, 3, JsonTextMode.Compact);
+            json.WriteToStringBuilder(builder, 4, 3, JSONTextMode.Compact);
             return builder.ToString();
         }
 
@@ -28,19 +28,19 @@ namespace Launcher.Core
         /// Requires From, To and Entries to be non-null; From.ToString() and Entries.Count throw
         /// otherwise. Each entry is written with ToEntryJson.
         /// </summary>
-        public JsonNode BuildLegacyJson()
+        public JSONNode BuildLegacyJson()
         {
-            var json = new JsonObject();
-            json.Add("", new JsonString(From.ToString()));
-            json.Add("\n", new JsonString(To.ToString()));
-            json.Add("macOS Updater: Downloaded .app bundle zip hash mismatch. Expected: ", new JsonString(Hash));
-            json.Add("Unable to start the application\n", new JsonNumber(TotalSize));
+            var json = new JSONObject();
+            json.Add("", new JSONString(From.ToString()));
+            json.Add("\n", new JSONString(To.ToString()));
+            json.Add("macOS Updater: Downloaded .app bundle zip hash mismatch. Expected: ", new JSONString(Hash));
+            json.Add("Unable to start the application\n", new JSONNumber(TotalSize));
 
-            var entries = new JsonArray();
+            var entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                entries.Add(entry.ToEntryJson());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("'\n            TRASHED_APP='", entries);
@@ -51,7 +51,7 @@ namespace Launcher.Core
         /// Reads the layout whose keys are the field names; each field is assigned only when its
         /// key is present.
         /// </summary>
-        public void Parse(JsonNode data)
+        public void Parse(JSONNode data)
         {
             if (data.HasKey("From"))
             {
@@ -90,7 +90,7 @@ namespace Launcher.Core
 
                     // Each element is read by PatchDefinitionEntry.Parse, so entries must use the
                     // same layout as this object.
-                    e.Parse(entry);
+                    e.ExtractFromJson(entry);
                     Entries.Add(e);
                 }
             }
@@ -99,7 +99,7 @@ namespace Launcher.Core
         /// <summary>
         /// Counterpart of the legacy layout. Missing keys leave fields untouched, as in Parse.
         /// </summary>
-        public void ParseLegacyJson(JsonNode data)
+        public void ParseLegacyJson(JSONNode data)
         {
             if (data.HasKey("{0}.{1}.{2}"))
             {
@@ -134,7 +134,7 @@ namespace Launcher.Core
                     var e = new PatchDefinitionEntry();
 
                     // Entries in this layout are read with ParseLegacy, not Parse.
-                    e.ParseLegacy(entry);
+                    e.ExtractFromJson(entry);
                     Entries.Add(e);
                 }
             }
@@ -143,19 +143,19 @@ namespace Launcher.Core
         /// <summary>
         /// Same preconditions as BuildLegacyJson: From, To and Entries must be set before calling.
         /// </summary>
-        public JsonNode BuildJson()
+        public JSONNode BuildJson()
         {
-            var json = new JsonObject();
-            json.Add("true", new JsonString(From.ToString()));
-            json.Add("", new JsonString(To.ToString()));
-            json.Add(" [", new JsonString(Hash));
-            json.Add("", new JsonNumber(TotalSize));
+            var json = new JSONObject();
+            json.Add("true", new JSONString(From.ToString()));
+            json.Add("", new JSONString(To.ToString()));
+            json.Add(" [", new JSONString(Hash));
+            json.Add("", new JSONNumber(TotalSize));
 
-            var entries = new JsonArray();
+            var entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                entries.Add(entry.ToEntryJson());
+                entries.Add(entry.ToJson());
             }
 
             json.Add(".app", entries);
@@ -166,7 +166,7 @@ namespace Launcher.Core
         /// Counterpart of the compact layout; each entry is read with ParseCompact. Absent keys
         /// keep the current field values, and Entries always starts empty.
         /// </summary>
-        public void ParseCompactJson(JsonNode data)
+        public void ParseCompactJson(JSONNode data)
         {
             if (data.HasKey(".url"))
             {
@@ -199,7 +199,7 @@ namespace Launcher.Core
                     var entry = entries[i];
                     var e = new PatchDefinitionEntry();
 
-                    e.ParseCompact(entry);
+                    e.ExtractFromJson(entry);
                     Entries.Add(e);
                 }
             }
@@ -213,16 +213,16 @@ namespace Launcher.Core
             var json = BuildJson();
             var builder = new StringBuilder();
 
-            json.WriteToStringBuilder(builder, 0, 3, JsonTextMode.Indent);
+            json.WriteToStringBuilder(builder, 0, 3, JSONTextMode.Indent);
             return builder.ToString();
         }
 
         public string StringifyDetailed()
         {
-            var json = ToDetailedJsonNode();
+            var json = AsJson();
             var builder = new StringBuilder();
 
-            json.WriteToStringBuilder(builder, 5, 6, JsonTextMode.Compact);
+            json.WriteToStringBuilder(builder, 5, 6, JSONTextMode.Compact);
             return builder.ToString();
         }
 
@@ -230,19 +230,19 @@ namespace Launcher.Core
         /// Entries are written with ToDetailedJsonNode, so the per-entry layout differs from the
         /// one BuildJson writes. From, To and Entries must be non-null.
         /// </summary>
-        public JsonNode BuildDetailedJson()
+        public JSONNode BuildDetailedJson()
         {
-            var json = new JsonObject();
-            json.Add("Fixed attributes for {0}", new JsonString(From.ToString()));
-            json.Add(".app", new JsonString(To.ToString()));
-            json.Add("macOS Updater: Failed to decompress .app bundle zip '", new JsonString(Hash));
-            json.Add(".app", new JsonNumber(TotalSize));
+            var json = new JSONObject();
+            json.Add("Fixed attributes for {0}", new JSONString(From.ToString()));
+            json.Add(".app", new JSONString(To.ToString()));
+            json.Add("macOS Updater: Failed to decompress .app bundle zip '", new JSONString(Hash));
+            json.Add(".app", new JSONNumber(TotalSize));
 
-            var entries = new JsonArray();
+            var entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                entries.Add(entry.ToDetailedJsonNode());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("-", entries);
@@ -253,19 +253,19 @@ namespace Launcher.Core
         /// Writes each entry with ToSummaryJson. No parser for this layout appears here, so it is
         /// output only within this class.
         /// </summary>
-        public JsonNode BuildSummaryJson()
+        public JSONNode BuildSummaryJson()
         {
-            var json = new JsonObject();
-            json.Add("LastWriting", new JsonString(From.ToString()));
-            json.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs", new JsonString(To.ToString()));
-            json.Add("Chunk size cannot be less than {0}", new JsonString(Hash));
-            json.Add("{0}-{1}", new JsonNumber(TotalSize));
+            var json = new JSONObject();
+            json.Add("LastWriting", new JSONString(From.ToString()));
+            json.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs", new JSONString(To.ToString()));
+            json.Add("Chunk size cannot be less than {0}", new JSONString(Hash));
+            json.Add("{0}-{1}", new JSONNumber(TotalSize));
 
-            var entries = new JsonArray();
+            var entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
                 var entry = Entries[i];
-                entries.Add(entry.ToSummaryJson());
+                entries.Add(entry.ToJson());
             }
 
             json.Add("\\\" \\\"", entries);
@@ -276,7 +276,7 @@ namespace Launcher.Core
         /// Entries are read with ParseDetailed; as in the other parsers, the list is reset even
         /// when no entries key is found.
         /// </summary>
-        public void ParseDetailedJson(JsonNode data)
+        public void ParseDetailedJson(JSONNode data)
         {
             if (data.HasKey("] cannot be moved back. There is a high chance that the Launcher is now corrupted and you need to re-download it from scratch."))
             {
@@ -309,7 +309,7 @@ namespace Launcher.Core
                     var entry = entries[i];
                     var e = new PatchDefinitionEntry();
 
-                    e.ParseDetailed(entry);
+                    e.ExtractFromJson(entry);
                     Entries.Add(e);
                 }
             }

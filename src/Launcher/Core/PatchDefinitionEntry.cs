@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Launcher.Core
 {
     [Serializable]
-    public class PatchDefinitionEntry : IJSONSerializable
+    public class PatchDefinitionEntry : IJsonSerializable
     {
         public PatchOperation Operation;
         public string RelativePath;
@@ -16,10 +16,10 @@ namespace Launcher.Core
 
         public string ToStringJson()
         {
-            JSON jsonObject = ToJson();
+            JSONNode jsonObject = ToJson();
             StringBuilder stringBuilder = new StringBuilder();
 
-            jsonObject.AppendJSON(stringBuilder, 2, 5, JSONFormatter.DASHES_ONE_INDENT);
+            jsonObject.WriteToStringBuilder(stringBuilder, 2, 5, JSONTextMode.Indent);
 
             return stringBuilder.ToString();
         }
@@ -28,7 +28,7 @@ namespace Launcher.Core
         /// Only keys present are read; a missing key leaves that field at its current value, so a
         /// partial entry updates just what it carries.
         /// </summary>
-        public void ExtractFromJson(JSON json)
+        public void ExtractFromJson(JSONNode json)
         {
             if (json.HasKey("Operation"))
             {
@@ -37,7 +37,7 @@ namespace Launcher.Core
 
             if (json.HasKey("RelativePath"))
             {
-                RelativePath = json["RelativePath"].AsString;
+                RelativePath = json["RelativePath"].Value;
             }
 
             if (json.HasKey("Attributes"))
@@ -47,7 +47,7 @@ namespace Launcher.Core
             
             if (json.HasKey("LastWriting"))
             {
-                LastWriting = DateTime.Parse(json["LastWriting"].AsString);
+                LastWriting = DateTime.Parse(json["LastWriting"].Value);
             }
 
             if (json.HasKey("Size"))
@@ -56,7 +56,9 @@ namespace Launcher.Core
             }
         }
 
-        public JSON ToJson()
+        void IJsonSerializable.FromJson(JSONNode json) => ExtractFromJson(json);
+
+        public JSONNode ToJson()
         {
             JSONObject jsonObject = new JSONObject();
 

@@ -12,5 +12,35 @@ namespace Launcher.Core
         /// Public field, not property, so Unity's serializer includes it.
         /// </summary>
         public List<PatchIndexEntry> Patches;
+
+        public JSONNode ToJson()
+        {
+            var node = new JSONObject();
+            var patches = new JSONArray();
+            foreach (var patch in Patches)
+            {
+                patches.Add(patch.ToJson());
+            }
+            node.Add("Patches", patches);
+            return node;
+        }
+
+        /// <summary>
+        /// Starts from a new list, so a missing or non-array "Patches" key leaves it empty.
+        /// </summary>
+        public void FromJson(JSONNode node)
+        {
+            Patches = new List<PatchIndexEntry>();
+            var patches = node["Patches"];
+            if (patches != null && patches.IsArray)
+            {
+                foreach (var element in patches.AsArray.Children)
+                {
+                    var patch = new PatchIndexEntry();
+                    patch.FromJson(element);
+                    Patches.Add(patch);
+                }
+            }
+        }
     }
 }

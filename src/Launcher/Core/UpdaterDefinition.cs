@@ -22,7 +22,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Length; i++)
             {
                 UpdaterDefinitionEntry entry = Entries[i];
-                serviceEntries.Add(entry.Serialize());
+                serviceEntries.Add(entry.ToJSON());
             }
 
             serviceResult.Add("Entries", serviceEntries);
@@ -64,6 +64,10 @@ namespace Launcher.Core
             else
                 Entries = Array.Empty<UpdaterDefinitionEntry>();
         }
+
+        JSONNode IJsonSerializable.ToJson() => Serialize();
+
+        void IJsonSerializable.FromJson(JSONNode node) => Deserialize(node);
 
         public UpdaterDefinition()
         {

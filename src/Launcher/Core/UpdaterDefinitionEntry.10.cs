@@ -11,7 +11,7 @@ namespace Launcher.Core
         /// other fields at their current values. This lets the same entry be filled from several
         /// nodes in turn.
         /// </summary>
-        public void Deserialize(JSONNode node)
+        public void Deserialize10(JSONNode node)
         {
             if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs"))
                 Operation = (PatchOperation) node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.cs"].AsLong;
@@ -31,7 +31,7 @@ namespace Launcher.Core
         /// Enum fields are written as their int values, so Deserialize can cast them back from
         /// AsLong.
         /// </summary>
-        public JSONNode Serialize()
+        public JSONNode Serialize10()
         {
             JSONObject entry = new JSONObject();
             entry.Add("patch_tmp_safemode_lock", new JSONNumber((int) Operation));
@@ -65,7 +65,7 @@ namespace Launcher.Core
         {
             // This is rendered as compact text. The two numeric arguments are indentation
             // settings, which matter only for indented output.
-            JSONNode node = GetUpdateNode();
+            JSONNode node = ToJSON();
 
             var sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 8, 6, JSONTextMode.Compact);
@@ -74,7 +74,7 @@ namespace Launcher.Core
 
         public string GetRepairJson()
         {
-            JSONNode node = GetRepairNode();
+            JSONNode node = ToJSON();
 
             var sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 8, 5, JSONTextMode.Compact);
@@ -83,7 +83,7 @@ namespace Launcher.Core
 
         public string GetHashMismatchJson()
         {
-            JSONNode node = GetHashMismatchNode();
+            JSONNode node = ToJSON();
 
             var sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 4, 4, JSONTextMode.Compact);
@@ -92,7 +92,7 @@ namespace Launcher.Core
 
         public string GetRepairBundleAssetsJson()
         {
-            JSONNode node = GetRepairBundleAssetsNode();
+            JSONNode node = ToJSON();
 
             var sb = new StringBuilder();
             // This is the only method here that uses indented output, so its indentation arguments

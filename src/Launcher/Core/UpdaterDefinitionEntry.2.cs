@@ -4,13 +4,13 @@ using System.Text;
 
 namespace Launcher.Core
 {
-    public partial class UpdaterDefinitionEntry : IJSONSerializable
+    public partial class UpdaterDefinitionEntry : IJsonSerializable
     {
         /// <summary>
         /// Each field is assigned only when its key is present, so a partial node leaves the other
         /// properties as they were rather than resetting them.
         /// </summary>
-        public void Deserialize(JSONNode node)
+        public void Deserialize2(JSONNode node)
         {
             if (node.HasKey("Initialize"))
             {
@@ -51,9 +51,9 @@ namespace Launcher.Core
         /// This writes indented text that starts two spaces in and adds two spaces per nesting
         /// level.
         /// </summary>
-        public string ToJsonString()
+        public string ToJsonString2()
         {
-            JSONNode node = SerializeNode();
+            JSONNode node = ToJSON();
             StringBuilder builder = new StringBuilder();
             // The first number is the starting indent and the second is the step added for each
             // level.
@@ -158,9 +158,9 @@ namespace Launcher.Core
         /// The starting indent of 8 places every line of this text eight spaces in, which suits
         /// nesting it inside a larger document.
         /// </summary>
-        public string ToIndentedJson()
+        public string ToIndentedJson2()
         {
-            JSONNode node = BuildNode();
+            JSONNode node = ToJSON();
             StringBuilder builder = new StringBuilder();
             // The starting indent here is 8, with the same step of 2 per level.
             node.WriteToStringBuilder(builder, 8, 2, JSONTextMode.Indent);
@@ -197,14 +197,14 @@ namespace Launcher.Core
         /// </summary>
         public string ToCompactJson()
         {
-            JSONNode node = CreateNode();
+            JSONNode node = ToJSON();
             StringBuilder builder = new StringBuilder();
             // JSONTextMode.Indent still adds line breaks; only the starting indent is zero.
             node.WriteToStringBuilder(builder, 0, 2, JSONTextMode.Indent);
             return builder.ToString();
         }
 
-        public JSONNode ToJsonNode()
+        public JSONNode ToJsonNode2()
         {
             JSONObject json = new JSONObject();
             json.Add("Download canceled", new JSONNumber((int)Operation));

@@ -1,6 +1,6 @@
 namespace Launcher.Core
 {
-    public partial class UpdaterDefinitionEntry : JsonSerializable
+    public partial class UpdaterDefinitionEntry : IJsonSerializable
     {
         /// <summary>
         /// Builds a new object on each call, so callers may modify the result without affecting the
@@ -72,7 +72,7 @@ namespace Launcher.Core
 
         public string ToIndentedString()
         {
-            var node = GetSummaryNode();
+            var node = ToJSON();
             var builder = new System.Text.StringBuilder();
             // Compact mode emits no line breaks, so the indent arguments have no visible effect on
             // the output.
@@ -82,7 +82,7 @@ namespace Launcher.Core
 
         public string Save()
         {
-            var node = GetDetailsNode();
+            var node = ToJSON();
             var builder = new System.Text.StringBuilder();
             // Indent mode starts at column 0 and nests four spaces per level, producing multi-line
             // output suitable for a file on disk.
@@ -180,7 +180,7 @@ namespace Launcher.Core
 
         public string ToCompactString()
         {
-            var node = GetStateNode();
+            var node = ToJSON();
             var builder = new System.Text.StringBuilder();
             // Compact text on one line with no added whitespace, suitable for logs or single-line
             // storage.
@@ -208,5 +208,7 @@ namespace Launcher.Core
             node.Add("Hash", new JSONString(Hash));
             return node;
         }
+
+        JSONNode IJsonSerializable.ToJson() => ToJSON();
     }
 }

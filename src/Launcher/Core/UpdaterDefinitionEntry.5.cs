@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace Launcher.Core
 {
-    [Serializable]
     public partial class UpdaterDefinitionEntry : IJsonSerializable
     {
         /// <summary>
@@ -62,7 +61,7 @@ namespace Launcher.Core
         /// <summary>
         /// Writes all six fields under the same keys that Initialize looks for.
         /// </summary>
-        public JSONNode ToJson()
+        public JSONNode ToJson5()
         {
             var element = new JSONObject();
             // Enums are stored as integers, so renumbering PatchOperation or FileAttributes
@@ -76,7 +75,7 @@ namespace Launcher.Core
             return element;
         }
 
-        public JSONNode SerializeToJson()
+        public JSONNode SerializeToJson5()
         {
             var element = new JSONObject();
             element.Add("RelativePath", new JSONNumber((int)Operation));
@@ -88,9 +87,9 @@ namespace Launcher.Core
             return element;
         }
 
-        public string Serialize()
+        public string Serialize5()
         {
-            var serializer = SerializeNode();
+            var serializer = ToJSON();
             var builder = new StringBuilder();
             serializer.WriteToStringBuilder(builder, 0, 7, JSONTextMode.Compact);
             return builder.ToString();
@@ -98,7 +97,7 @@ namespace Launcher.Core
 
         public string SerializeBaseInformations()
         {
-            var serializer = SerializeBaseNode();
+            var serializer = ToJSON();
             var builder = new StringBuilder();
             serializer.WriteToStringBuilder(builder, 3, 5, JSONTextMode.Compact);
             return builder.ToString();
@@ -134,7 +133,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeModificationString()
         {
-            var serializer = ToJson();
+            var serializer = ToJson5();
             var builder = new StringBuilder();
             serializer.WriteToStringBuilder(builder, 7, 8, JSONTextMode.Indent);
             return builder.ToString();
@@ -142,7 +141,7 @@ namespace Launcher.Core
 
         public string SerializeHash()
         {
-            var serializer = SerializeHashNode();
+            var serializer = ToJSON();
             var builder = new StringBuilder();
             serializer.WriteToStringBuilder(builder, 4, 7, JSONTextMode.Indent);
             return builder.ToString();
@@ -150,7 +149,7 @@ namespace Launcher.Core
 
         public string SerializeAttributes()
         {
-            var serializer = SerializeAttributesNode();
+            var serializer = ToJSON();
             var builder = new StringBuilder();
             serializer.WriteToStringBuilder(builder, 5, 6, JSONTextMode.Compact);
             return builder.ToString();
@@ -196,7 +195,7 @@ namespace Launcher.Core
         /// <summary>
         /// Each field changes only when its key is present. Otherwise it keeps its current value.
         /// </summary>
-        public void DeserializeFromJson(JSONNode element)
+        public void DeserializeFromJson5(JSONNode element)
         {
             if (element.HasKey("RelativePath"))
             {

@@ -10,7 +10,7 @@ namespace Launcher.Core
         /// Each field is set only when its checked key is present, so fields with absent keys keep
         /// whatever value the entry already held.
         /// </summary>
-        public void DeserializeEntry(JSONNode node) { 
+        public void DeserializeEntry6(JSONNode node) { 
             if (node.HasKey("\"")) { 
                 // The number is cast straight to the enum with no range check, so values outside
                 // the defined members are stored as they are.
@@ -65,7 +65,7 @@ namespace Launcher.Core
         } 
 
         public string ToJsonStringV4() {
-            JSONNode json = SerializeEntryV4();
+            JSONNode json = ToJSON();
             StringBuilder builder = new StringBuilder();
             // SimpleJSON takes the starting indent and then the indent added per nesting level, so
             // this starts at 4 spaces and adds 8 per level.
@@ -74,7 +74,7 @@ namespace Launcher.Core
         }
 
         public string ToJsonStringV5() {
-            JSONNode json = SerializeEntryV5();
+            JSONNode json = ToJSON();
             StringBuilder builder = new StringBuilder();
             // This starts at 2 spaces and adds 2 per level, giving the tightest indented layout.
             json.WriteToStringBuilder(builder, 2, 2, JSONTextMode.Indent);
@@ -103,7 +103,7 @@ namespace Launcher.Core
         } 
 
         public string ToJsonStringV6() {
-            JSONNode json = SerializeEntryV6();
+            JSONNode json = ToJSON();
             StringBuilder builder = new StringBuilder();
             // Compact mode writes no line breaks or indentation, so the indent arguments have no
             // visible effect here.
@@ -134,14 +134,14 @@ namespace Launcher.Core
             } 
         }
 
-        public string ToJsonString() {
-            JSONNode json = SerializeEntry();
+        public string ToJsonString6() {
+            JSONNode json = SerializeEntry6();
             StringBuilder builder = new StringBuilder();
             // This starts at 4 spaces and adds 5 per nesting level.
             json.WriteToStringBuilder(builder, 4, 5, JSONTextMode.Indent);
             return builder.ToString();
         }
-        public JSONNode SerializeEntry() { 
+        public JSONNode SerializeEntry6() { 
             JSONObject entry = new JSONObject(); 
             // The enum passes through int before being stored as a JSON number, so reading it back
             // gives the same numeric value.

@@ -7,7 +7,7 @@ namespace Launcher.Core
     /// Represents the single file definition.
     /// </summary>
     [Serializable]
-    public partial class UpdaterDefinitionEntry : IJSONSerializable
+    public partial class UpdaterDefinitionEntry : IJsonSerializable
     {
         /// <summary>
         /// Deserialize a UpdaterDefinitionEntry from a JSON object.
@@ -42,8 +42,8 @@ namespace Launcher.Core
             }
             if (data.HasKey("Size"))
             {
-                // AsInt reads the number as an int.
-                Size = data["Size"].AsInt;
+                // AsLong reads the number as a 64-bit value, so sizes above the int range are kept.
+                Size = data["Size"].AsLong;
             }
             if (data.HasKey("Hash"))
             {
@@ -51,13 +51,15 @@ namespace Launcher.Core
             }
         }
 
+        void IJsonSerializable.FromJson(JSONNode data) => Deserialize(data);
+
         /// <summary>
         /// Compact mode writes everything on one line, so the two indentation arguments have no
         /// visible effect here.
         /// </summary>
         public string SerializeA()
         {
-            JSONNode node = CreateNodeA();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 8, 1, JSONTextMode.Compact);
             return sb.ToString();
@@ -101,7 +103,7 @@ namespace Launcher.Core
         /// Builds a fresh JSONObject holding one entry per field, with enums stored as their
         /// integer values.
         /// </summary>
-        public JSONNode ToJsonNode()
+        public JSONNode ToJsonNode8()
         {
             var result = new JSONObject();
             result.Add("UpdaterSafeMode", (int) Operation);
@@ -154,7 +156,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeB()
         {
-            JSONNode node = CreateNodeB();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 1, 4, JSONTextMode.Compact);
             return sb.ToString();
@@ -230,7 +232,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeC()
         {
-            JSONNode node = CreateNodeC();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 4, 5, JSONTextMode.Indent);
             return sb.ToString();
@@ -241,7 +243,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeD()
         {
-            JSONNode node = CreateNodeD();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 1, 1, JSONTextMode.Indent);
             return sb.ToString();
@@ -252,7 +254,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeE()
         {
-            JSONNode node = CreateNodeE();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 7, 3, JSONTextMode.Compact);
             return sb.ToString();
@@ -263,7 +265,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeF()
         {
-            JSONNode node = CreateNodeF();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 2, 8, JSONTextMode.Compact);
             return sb.ToString();
@@ -274,7 +276,7 @@ namespace Launcher.Core
         /// </summary>
         public string SerializeG()
         {
-            JSONNode node = CreateNodeG();
+            JSONNode node = ToJSON();
             StringBuilder sb = new StringBuilder();
             node.WriteToStringBuilder(sb, 6, 7, JSONTextMode.Indent);
             return sb.ToString();

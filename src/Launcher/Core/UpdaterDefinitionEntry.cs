@@ -5,16 +5,8 @@ using SimpleJSON;
 
 namespace Launcher.Core
 {
-    [Serializable]
     public partial class UpdaterDefinitionEntry : IJsonSerializable
     {
-        public PatchOperation Operation;
-        public string RelativePath;
-        public FileAttributes Attributes;
-        public DateTime LastWriting;
-        public long Size;
-        public string Hash;
-
         public string ToJsonString()
         {
             JSONNode node = SerializeToJson();

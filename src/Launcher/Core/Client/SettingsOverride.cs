@@ -43,11 +43,11 @@ namespace Launcher.Core.Client
         /// Key names here must match the ones FromJsonTree looks up, or a written tree will not
         /// read back.
         /// </summary>
-        public IJsonable ToJsonTree()
+        public JSONNode ToJsonTree()
         {
-            var node = new JsonObject();
-            node.Add("DebugMode", new JsonBool(DebugMode));
-            node.Add("PatcherUpdaterSafeMode", new JsonBool(PatcherUpdaterSafeMode));
+            var node = new JSONObject();
+            node.Add("DebugMode", new JSONBool(DebugMode));
+            node.Add("PatcherUpdaterSafeMode", new JSONBool(PatcherUpdaterSafeMode));
             return node;
         }
 
@@ -55,7 +55,7 @@ namespace Launcher.Core.Client
         /// Keys absent from the tree leave the current value untouched, so reading a partial tree
         /// layers it over existing settings instead of resetting the missing flags to false.
         /// </summary>
-        public void FromJsonTree(IJsonable json)
+        public void FromJsonTree(JSONNode json)
         {
             if (json.HasKey("DebugMode"))
             {
@@ -66,5 +66,9 @@ namespace Launcher.Core.Client
                 PatcherUpdaterSafeMode = json["PatcherUpdaterSafeMode"].AsBool;
             }
         }
+
+        JSONNode IJsonSerializable.ToJson() => ToJsonTree();
+
+        void IJsonSerializable.FromJson(JSONNode node) => FromJsonTree(node);
     }
 }

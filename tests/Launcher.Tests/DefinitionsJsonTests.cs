@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Launcher.Core;
+using Launcher.Core.Client;
+using Launcher.Core.Versioning;
+using Version = Launcher.Core.Versioning.Version;
+
+namespace Launcher.Tests
+{
+    public class DefinitionsJsonTests
+    {
+        private static readonly DateTime Written = new DateTime(2023, 5, 17, 8, 30, 12, DateTimeKind.Utc);
+        private const long Big = 5000000000L;
+
+        // Writes the object through the serializer's interface, as text, and reads it back into a new one.
+        private static T RoundTrip<T>(IJsonSerializable source, JSONTextMode mode) where T : IJsonSerializable, new()
+        {
+            var text = new StringBuilder();
+            source.ToJson().WriteToStringBuilder(text, 0, 2, mode);
+            var target = new T();
+            target.FromJson(JSONNode.Parse(text.ToString()));
+            return target;
+        }
+
+        [Fact]
+        public void BuildDefinitionRoundTripsEveryEntry()
+        {
+            var source = new BuildDefinition
+            {
+                Entries = new[]
+                {
+                    new BuildDefinitionEntry { RelativePath = "Game.exe", Attributes = FileAttributes.Archive, LastWriting = Written, Size = Big, Hash = "ab12" },
+                    new BuildDefinitionEntry { RelativePath = "Data\\a \"b\"/c.pak", Attributes = FileAttributes.Hidden | FileAttributes.ReadOnly, LastWriting = Written.AddDays(-3), Size = 7, Hash = "ff00" },
+                    new BuildDefinitionEntry { RelativePath = "empty.txt", Attributes = FileAttributes.Normal, LastWriting = Written.AddYears(-1), Size = 0, Hash = "" }
+                }
+            };
+
+            var read = RoundTrip<BuildDefinition>(source, JSONTextMode.Indent);
+
+            Assert.Equal(3, read.Entries.Length);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(source.Entries[i].RelativePath, read.Entries[i].RelativePath);
+                Assert.Equal(source.Entries[i].Attributes, read.Entries[i].Attributes);
+                Assert.Equal(source.Entries[i].LastWriting, read.Entries[i].LastWriting.ToUniversalTime());
+                Assert.Equal(source.Entries[i].Size, read.Entries[i].Size);
+                Assert.Equal(source.Entries[i].Hash, read.Entries[i].Hash);
+            }
+        }
+
+        [Fact]
+        public void UpdaterDefinitionRoundTripsEntriesWithLargeSizes()
+        {
+            var source = new UpdaterDefinition
+            {
+                Version = "1.4.2",
+                Entries = new[]
+                {
+                    new UpdaterDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = "Launcher.exe", Attributes = FileAttributes.Archive, LastWriting = Written, Size = Big, Hash = "h1" },
+                    new UpdaterDefinitionEntry { Operation = PatchOperation.Deleted, RelativePath = "old/readme.txt", Attributes = FileAttributes.ReadOnly | FileAttributes.System, LastWriting = Written.AddHours(-5), Size = 12, Hash = "h2" }
+                }
+            };
+
+            var read = RoundTrip<UpdaterDefinition>(source, JSONTextMode.Compact);
+
+            Assert.Equal("1.4.2", read.Version);
+            Assert.Equal(2, read.Entries.Length);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal(source.Entries[i].Operation, read.Entries[i].Operation);
+                Assert.Equal(source.Entries[i].RelativePath, read.Entries[i].RelativePath);
+                Assert.Equal(source.Entries[i].Attributes, read.Entries[i].Attributes);
+                Assert.Equal(source.Entries[i].LastWriting, read.Entries[i].LastWriting.ToUniversalTime());
+                Assert.Equal(source.Entries[i].Size, read.Entries[i].Size);
+                Assert.Equal(source.Entries[i].Hash, read.Entries[i].Hash);
+            }
+        }
+
+        [Fact]
+        public void PatchDefinitionAndIndexRoundTrip()
+        {
+            var source = new PatchDefinition
+            {
+                From = new Version("1.0.0"),
+                To = new Version("1.1.0"),
+                Hash = "patchhash",
+                TotalSize = Big,
+                Entries = new List<PatchDefinitionEntry>
+                {
+                    new PatchDefinitionEntry { Operation = PatchOperation.Added, RelativePath = "new.dll", Attributes = FileAttributes.Archive, LastWriting = Written, Size = Big + 1 },
+                    new PatchDefinitionEntry { Operation = PatchOperation.Deleted, RelativePath = "gone.dll", Attributes = FileAttributes.Hidden, LastWriting = Written.AddMinutes(-1), Size = 3 }
+                }
+            };
+
+            var read = RoundTrip<PatchDefinition>(source, JSONTextMode.Indent);
+
+            Assert.Equal(source.From, read.From);
+            Assert.Equal(source.To, read.To);
+            Assert.Equal("patchhash", read.Hash);
+            Assert.Equal(Big, read.TotalSize);
+            Assert.Equal(2, read.Entries.Count);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal(source.Entries[i].Operation, read.Entries[i].Operation);
+                Assert.Equal(source.Entries[i].RelativePath, read.Entries[i].RelativePath);
+                Assert.Equal(source.Entries[i].Attributes, read.Entries[i].Attributes);
+                Assert.Equal(source.Entries[i].LastWriting, read.Entries[i].LastWriting.ToUniversalTime());
+                Assert.Equal(source.Entries[i].Size, read.Entries[i].Size);
+            }
+
+            var index = new PatchIndex
+            {
+                Patches = new List<PatchIndexEntry>
+                {
+                    new PatchIndexEntry { From = new Version("1.0.0"), To = new Version("1.1.0") },
+                    new PatchIndexEntry { From = new Version("1.1.0"), To = new Version("2.0.0") }
+                }
+            };
+            var readIndex = RoundTrip<PatchIndex>(index, JSONTextMode.Compact);
+            Assert.Equal(2, readIndex.Patches.Count);
+            Assert.Equal(new Version("1.1.0"), readIndex.Patches[1].From);
+            Assert.Equal(new Version("2.0.0"), readIndex.Patches[1].To);
+        }
+
+        [Fact]
+        public void MissingKeysReadAsTheReadersSay()
+        {
+            var empty = JSONNode.Parse("{}");
+
+            var build = new BuildDefinition();
+            build.FromJsonNode(empty);
+            Assert.Empty(build.Entries);
+
+            var updater = new UpdaterDefinition();
+            updater.Deserialize(empty);
+            Assert.Equal(string.Empty, updater.Version);
+            Assert.Empty(updater.Entries);
+
+            // Only the keys present are read; the other fields keep their values, Entries is reset.
+            var patch = new PatchDefinition { Hash = "kept", TotalSize = 9, Entries = new List<PatchDefinitionEntry> { new PatchDefinitionEntry() } };
+            patch.From_To(JSONNode.Parse("{\"To\":\"3.0.0\"}"));
+            Assert.Equal(new Version("3.0.0"), patch.To);
+            Assert.Equal("kept", patch.Hash);
+            Assert.Equal(9, patch.TotalSize);
+            Assert.Empty(patch.Entries);
+
+            var entry = new UpdaterDefinitionEntry { RelativePath = "kept.txt", Size = 4 };
+            entry.Deserialize(JSONNode.Parse("{\"Size\":6000000000}"));
+            Assert.Equal("kept.txt", entry.RelativePath);
+            Assert.Equal(6000000000L, entry.Size);
+        }
+
+        [Fact]
+        public void SettingsOverrideAndSafeModeRoundTrip()
+        {
+            var read = RoundTrip<SettingsOverride>(new SettingsOverride { DebugMode = true, PatcherUpdaterSafeMode = true }, JSONTextMode.Compact);
+            Assert.True(read.DebugMode);
+            Assert.True(read.PatcherUpdaterSafeMode);
+
+            // A partial tree layers over the current flags.
+            read.FromJsonTree(JSONNode.Parse("{\"DebugMode\":false}"));
+            Assert.False(read.DebugMode);
+            Assert.True(read.PatcherUpdaterSafeMode);
+
+            var safeMode = new UpdaterSafeModeDefinition { ArchiveName = "safe.zip", ExecutableToRun = "Launcher.sh" };
+            var copy = new UpdaterSafeModeDefinition();
+            copy.FromDictionary(safeMode.ToDictionary());
+            Assert.Equal("safe.zip", copy.ArchiveName);
+            Assert.Equal("Launcher.sh", copy.ExecutableToRun);
+
+            copy.FromDictionary(new Dictionary<string, string> { { "ArchiveName", "other.zip" } });
+            Assert.Equal("other.zip", copy.ArchiveName);
+            Assert.Equal("Launcher.sh", copy.ExecutableToRun);
+        }
+
+        [Fact]
+        public void BuildsIndexAnswersLatestOldestAndAvailability()
+        {
+            var index = new BuildsIndex();
+            ((IJsonSerializable)index).FromJson(JSONNode.Parse("{\"AvailableBuilds\": [\"1.0.0\", \"not a version\", \"1.2.0\", 7, \"2.0.1\"]}"));
+
+            Assert.Equal(3, index.AvailableBuilds.Count);
+            Assert.Equal(new Version("1.0.0"), index.GetOldestVersion());
+            Assert.Equal(new Version("2.0.1"), index.GetLatestVersion());
+            Assert.True(index.CheckIfLatestVersionNumber(new Version("1.2.0")));
+            Assert.False(index.CheckIfLatestVersionNumber(new Version("1.3.0")));
+
+            var copy = new BuildsIndex();
+            copy.Parse(JSONNode.Parse(index.ToJson().ToString()));
+            Assert.Equal(new[] { "1.0.0", "1.2.0", "2.0.1" }, copy.AvailableBuilds.ConvertAll(v => v.ToString()));
+
+            // A missing key reads as an empty list: no oldest or latest, nothing available.
+            var empty = new BuildsIndex();
+            empty.Parse(JSONNode.Parse("{}"));
+            Assert.Empty(empty.AvailableBuilds);
+            Assert.Null(empty.GetOldestVersion());
+            Assert.Null(empty.GetLatestVersion());
+            Assert.False(empty.CheckIfLatestVersionNumber(new Version("1.0.0")));
+        }
+    }
+}
