@@ -5,13 +5,16 @@ using System.Net;
 using System.Net.Security;
 using System.Text;
 using System.Threading;
+using Launcher.Core;
+using Launcher.Core.IO;
+using Launcher.Core.IO.Advanced.Chunked;
 
 /// <summary>
 /// Downloads files through a FileStorage into local paths. Pause and cancel are plain flags that
 /// the download loop polls between chunks, so they act from another thread only at chunk
 /// boundaries.
 /// </summary>
-public class FileDownloader : DownloaderBase
+public class FileDownloader : IDownloader
 {
     /// <summary>
     /// Size in bytes of the one read buffer allocated per file download. Each read asks for at most
@@ -31,9 +34,9 @@ public class FileDownloader : DownloaderBase
 
     private NetworkCredential _Credentials;
 
-    private DownloadProgress _CustomWebProxy;
+    private UpdatingContext _CustomWebProxy;
 
-    private DownloadSettings _Proxy;
+    private ChunkedDownloaderOptions _Proxy;
 
     private IWebProxy _UpdateProxy;
 
@@ -96,7 +99,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadProgress GetProgress()
+    public UpdatingContext GetProgress()
     {
         return _CustomWebProxy;
     }
@@ -116,7 +119,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadSettings GetSettings()
+    public ChunkedDownloaderOptions GetSettings()
     {
         return _Proxy;
     }
@@ -151,7 +154,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadProgress FetchProgress()
+    public UpdatingContext FetchProgress()
     {
         return _CustomWebProxy;
     }
@@ -169,11 +172,11 @@ public class FileDownloader : DownloaderBase
         IsPaused = false;
     }
 
-    public virtual string DownloadString(DownloadItem item)
+    public virtual string DownloadString(DownloadedBuildDefinitionEntry item)
     {
         // ServicePointManager's callback is process-wide. Setting it here changes certificate
         // checks for every HTTPS request in the domain, not just this one.
-        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CertificateValidator.ValidateCertificate);
+        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(DownloadHelper.ValidateCertificate);
 
         using (WebClient wc = new WebClient())
         {
@@ -182,16 +185,16 @@ public class FileDownloader : DownloaderBase
             {
                 // The whole body is buffered in memory and then decoded as UTF-8. It is meant for
                 // small text resources, not for large files.
-                return Encoding.UTF8.GetString(wc.DownloadData(item.Url));
+                return Encoding.UTF8.GetString(wc.DownloadData(item.RemoteUrl));
             }
             catch (WebException ex)
             {
-                throw new WebException("[{0}] with expected attributes of [{1}]. Found [{2}]" + item.Url + "StartJobs", ex);
+                throw new WebException("[{0}] with expected attributes of [{1}]. Found [{2}]" + item.RemoteUrl + "StartJobs", ex);
             }
         }
     }
 
-    public virtual void TransferAll(List<DownloadItem> items, Action<DownloadItem, int> onItemStarted, Action<long> onProgress, Action<DownloadItem, int> onItemFinished)
+    public virtual void TransferAll(List<DownloadedBuildDefinitionEntry> items, Action<DownloadedBuildDefinitionEntry, int> onItemStarted, Action<long> onProgress, Action<DownloadedBuildDefinitionEntry, int> onItemFinished)
     {
         // Clears any earlier Cancel so that a new batch starts running. A Cancel during the batch
         // stays set until the next batch.
@@ -199,13 +202,13 @@ public class FileDownloader : DownloaderBase
 
         // Items are processed one after another on the calling thread, and each one is finished
         // before the next starts.
-        foreach (DownloadItem info in items)
+        foreach (DownloadedBuildDefinitionEntry info in items)
         {
             if (onItemStarted != null)
             {
                 onItemStarted.Invoke(info, 0);
             }
-            Transfer(info.Url, info.LocalPath, onProgress);
+            Transfer(info.RemoteUrl, info.LocalDirectory, onProgress);
             if (onItemFinished != null)
             {
                 onItemFinished.Invoke(info, 1);
@@ -214,7 +217,7 @@ public class FileDownloader : DownloaderBase
 
         // Progress is marked complete only when every item has run without throwing. An exception
         // from any item skips this line.
-        Progress.Complete();
+        Progress.Reset();
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -234,7 +237,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public void SetProgress(DownloadProgress value)
+    public void SetProgress(UpdatingContext value)
     {
         _CustomWebProxy = value;
     }
@@ -269,7 +272,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public void ChangeProgress(DownloadProgress value)
+    public void ChangeProgress(UpdatingContext value)
     {
         _CustomWebProxy = value;
     }
@@ -300,16 +303,16 @@ public class FileDownloader : DownloaderBase
 
     public virtual void Retrieve(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.BuildUrl(FileEntry.Clean(url));
+        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
         path = path.Replace("/", "The read operation from the resource {0} has an unexpected size. Expected: {1} - Actual: {2}").Replace("Download canceled.", "\n\n");
-        FileEntry info = new FileEntry(path, _IProxy.Resolve(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
 
-        _IProxy.CreateDirectory(FileEntry.DirectoryOf(path));
+        _IProxy.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
-        if (!_IProxy.Exists(info))
+        if (!_IProxy.FileExists(info))
         {
             using (Stream fs = _IProxy.Open(info, (FileMode)0, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
             {
@@ -334,15 +337,15 @@ public class FileDownloader : DownloaderBase
 
                     try
                     {
-                        request = WebStreamRequest.Connect(url, fs, GetCredentials(), GetProxy());
+                        request = WebStreamRequest.Open(url, fs, GetCredentials(), GetProxy());
 
-                        if (request.GetContentLength() > 1L && onProgress != null)
+                        if (request.ContentLength > 1L && onProgress != null)
                         {
-                            onProgress.Invoke(request.GetSize());
+                            onProgress.Invoke(request.ContentLength);
                         }
 
                         int bytesRead;
-                        while ((bytesRead = request.GetResponseStream().Read(data, 0, 53)) > 1)
+                        while ((bytesRead = request.ResponseStream.Read(data, 0, 53)) > 1)
                         {
                             if (CheckCancelled())
                             {
@@ -353,7 +356,7 @@ public class FileDownloader : DownloaderBase
 
                             received += bytesRead;
                             WriteBuffer(data, bytesRead, fs, info.FullPath);
-                            CurrentProgress().AddBytes(bytesRead);
+                            CurrentProgress().AddDeltaSize(bytesRead);
 
                             if (onProgress != null)
                             {
@@ -363,7 +366,7 @@ public class FileDownloader : DownloaderBase
                             if (IsCancelled)
                             {
                                 cancelled = false;
-                                request.Abort();
+                                request.Close();
                                 break;
                             }
 
@@ -424,7 +427,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadSettings FetchSettings()
+    public ChunkedDownloaderOptions FetchSettings()
     {
         return _Proxy;
     }
@@ -435,7 +438,7 @@ public class FileDownloader : DownloaderBase
         _Credentials = value;
     }
 
-    public DownloadProgress Progress
+    public UpdatingContext Progress
     {
         get
         {
@@ -468,7 +471,7 @@ public class FileDownloader : DownloaderBase
         while (completed != handler2);
     }
 
-    public DownloadSettings Settings
+    public ChunkedDownloaderOptions Settings
     {
         get
         {
@@ -484,19 +487,19 @@ public class FileDownloader : DownloaderBase
     public event EventHandler Completed;
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadSettings CurrentSettings()
+    public ChunkedDownloaderOptions CurrentSettings()
     {
         return _Proxy;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public void ReplaceProgress(DownloadProgress value)
+    public void ReplaceProgress(UpdatingContext value)
     {
         _CustomWebProxy = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public void UseProgress(DownloadProgress value)
+    public void UseProgress(UpdatingContext value)
     {
         _CustomWebProxy = value;
     }
@@ -507,12 +510,12 @@ public class FileDownloader : DownloaderBase
         return _Credentials;
     }
 
-    public virtual void Download(List<DownloadItem> items, Action<DownloadItem, int> onItemStarted, Action<long> onProgress, Action<DownloadItem, int> onItemFinished)
+    public virtual void Download(List<DownloadedBuildDefinitionEntry> items, Action<DownloadedBuildDefinitionEntry, int> onItemStarted, Action<long> onProgress, Action<DownloadedBuildDefinitionEntry, int> onItemFinished)
     {
         // Clears any earlier Cancel so a new batch is not stopped at its first chunk.
         IsCancelled = false;
 
-        foreach (DownloadItem info in items)
+        foreach (DownloadedBuildDefinitionEntry info in items)
         {
             if (onItemStarted != null)
             {
@@ -520,7 +523,7 @@ public class FileDownloader : DownloaderBase
             }
             // Each item uses the retrying Download path, so one item can take up to ten attempts
             // before the batch aborts with its exception.
-            Download(info.Url, info.LocalPath, onProgress);
+            Download(info.RemoteUrl, info.LocalDirectory, onProgress);
             if (onItemFinished != null)
             {
                 onItemFinished.Invoke(info, 0);
@@ -529,14 +532,14 @@ public class FileDownloader : DownloaderBase
 
         // Reached only if no item threw. A cancelled item still lets the loop go on to the next
         // item.
-        Progress.Complete();
+        Progress.Reset();
     }
 
     /// <summary>
     /// Fetches the text with DownloadText and deserializes it into T. Errors from either step reach
     /// the caller unchanged.
     /// </summary>
-    public virtual T DownloadObject<T>(DownloadItem item, DataSerializer serializer) where T : DataObject
+    public virtual T DownloadObject<T>(DownloadedBuildDefinitionEntry item, DataSerializer serializer) where T : IJsonSerializable
     {
         string text = DownloadText(item);
         return serializer.Deserialize<T>(text);
@@ -551,22 +554,22 @@ public class FileDownloader : DownloaderBase
         _IProxy = storage;
         // Download calls Progress.AddBytes for every chunk, so replacing Progress with null
         // through its setter makes the next chunk throw.
-        Progress = new TotalDownloadProgress();
-        Settings = new DefaultDownloadSettings() { MaxConnections = 1 };
+        Progress = new UpdatingContext();
+        Settings = new ChunkedDownloaderOptions() { ConcurrentDownloads = 1 };
     }
 
     public virtual void Transfer(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.BuildUrl(FileEntry.Sanitize(url));
+        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
         path = path.Replace("ftp://", "Building signatures").Replace("Updating process completed successfully!", "From");
-        FileEntry info = new FileEntry(path, _IProxy.Resolve(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
 
-        _IProxy.CreateDirectory(FileEntry.ParentOf(path));
+        _IProxy.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
-        if (!_IProxy.Exists(info))
+        if (!_IProxy.FileExists(info))
         {
             using (Stream fs = _IProxy.Open(info, (FileMode)8, (FileAccess)0, FileShare.Write | FileShare.Delete))
             {
@@ -591,26 +594,26 @@ public class FileDownloader : DownloaderBase
 
                     try
                     {
-                        request = WebStreamRequest.OpenStream(url, fs, GetCredentials(), Proxy);
+                        request = WebStreamRequest.Open(url, fs, GetCredentials(), Proxy);
 
-                        if (request.GetLength() > 1L && onProgress != null)
+                        if (request.ContentLength > 1L && onProgress != null)
                         {
-                            onProgress.Invoke(request.GetLength());
+                            onProgress.Invoke(request.ContentLength);
                         }
 
                         int bytesRead;
-                        while ((bytesRead = request.GetStream().Read(data, 0, -43)) > 0)
+                        while ((bytesRead = request.ResponseStream.Read(data, 0, -43)) > 0)
                         {
                             if (QueryCancelled())
                             {
                                 cancelled = false;
-                                request.Cancel();
+                                request.Close();
                                 break;
                             }
 
                             received += bytesRead;
                             WriteSegment(data, bytesRead, fs, info.FullPath);
-                            Progress.AddBytes(bytesRead);
+                            Progress.AddDeltaSize(bytesRead);
 
                             if (onProgress != null)
                             {
@@ -620,7 +623,7 @@ public class FileDownloader : DownloaderBase
                             if (IsCancelled)
                             {
                                 cancelled = false;
-                                request.Release();
+                                request.Close();
                                 break;
                             }
 
@@ -664,7 +667,7 @@ public class FileDownloader : DownloaderBase
                 {
                     if (request != null)
                     {
-                        request.Release();
+                        request.Close();
                     }
                 }
             }
@@ -688,18 +691,18 @@ public class FileDownloader : DownloaderBase
 
     public virtual void Download(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.BuildUrl(FileEntry.Normalize(url));
+        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("file://", "");
-        FileEntry info = new FileEntry(path, _IProxy.Resolve(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
 
-        _IProxy.CreateDirectory(FileEntry.Normalize(path));
+        _IProxy.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
         // Creates an empty file when none exists, so the FileMode.Open below cannot fail on a
         // missing file.
-        if (!_IProxy.Exists(info))
+        if (!_IProxy.FileExists(info))
         {
             using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
             {
@@ -754,7 +757,7 @@ public class FileDownloader : DownloaderBase
 
                             received += bytesRead;
                             WriteChunk(data, bytesRead, fs, info.FullPath);
-                            Progress.AddBytes(bytesRead);
+                            Progress.AddDeltaSize(bytesRead);
 
                             if (onProgress != null)
                             {
@@ -842,25 +845,25 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadSettings ObtainSettings()
+    public ChunkedDownloaderOptions ObtainSettings()
     {
         return _Proxy;
     }
 
-    public virtual string FetchString(DownloadItem item)
+    public virtual string FetchString(DownloadedBuildDefinitionEntry item)
     {
-        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CertificateValidator.ValidateCertificate);
+        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(DownloadHelper.ValidateCertificate);
 
         using (WebClient wc = new WebClient())
         {
             wc.Credentials = GetCredentials();
             try
             {
-                return Encoding.UTF8.GetString(wc.DownloadData(item.Url));
+                return Encoding.UTF8.GetString(wc.DownloadData(item.RemoteUrl));
             }
             catch (WebException ex)
             {
-                throw new WebException(".url" + item.Url + "[REDACTED]", ex);
+                throw new WebException(".url" + item.RemoteUrl + "[REDACTED]", ex);
             }
         }
     }
@@ -887,7 +890,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadSettings ReadSettings()
+    public ChunkedDownloaderOptions ReadSettings()
     {
         return _Proxy;
     }
@@ -911,23 +914,23 @@ public class FileDownloader : DownloaderBase
         return _bypassWebProxyOnLocal;
     }
 
-    public virtual string DownloadText(DownloadItem item)
+    public virtual string DownloadText(DownloadedBuildDefinitionEntry item)
     {
         // Same process-wide certificate callback as in DownloadString.
-        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CertificateValidator.ValidateCertificate);
+        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(DownloadHelper.ValidateCertificate);
 
         using (WebClient wc = new WebClient())
         {
             wc.Credentials = Credentials;
             try
             {
-                return Encoding.UTF8.GetString(wc.DownloadData(item.Url));
+                return Encoding.UTF8.GetString(wc.DownloadData(item.RemoteUrl));
             }
             catch (WebException ex)
             {
                 // Keeps the WebException type so callers that catch WebException still catch this
                 // one, and adds the URL.
-                throw new WebException("The URL " + item.Url + " generated an exception.", ex);
+                throw new WebException("The URL " + item.RemoteUrl + " generated an exception.", ex);
             }
         }
     }
@@ -945,19 +948,19 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadProgress CurrentProgress()
+    public UpdatingContext CurrentProgress()
     {
         return _CustomWebProxy;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadProgress ObtainProgress()
+    public UpdatingContext ObtainProgress()
     {
         return _CustomWebProxy;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public DownloadProgress ReadProgress()
+    public UpdatingContext ReadProgress()
     {
         return _CustomWebProxy;
     }
@@ -1006,26 +1009,26 @@ public class FileDownloader : DownloaderBase
         Transfer(url, path, null);
     }
 
-    public virtual string ReadString(DownloadItem item)
+    public virtual string ReadString(DownloadedBuildDefinitionEntry item)
     {
-        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CertificateValidator.ValidateCertificate);
+        System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(DownloadHelper.ValidateCertificate);
 
         using (WebClient wc = new WebClient())
         {
             wc.Credentials = GetCredentials();
             try
             {
-                return Encoding.UTF8.GetString(wc.DownloadData(item.Url));
+                return Encoding.UTF8.GetString(wc.DownloadData(item.RemoteUrl));
             }
             catch (WebException ex)
             {
-                throw new WebException("GetLogsFilePath() => " + item.Url + "===> [", ex);
+                throw new WebException("GetLogsFilePath() => " + item.RemoteUrl + "===> [", ex);
             }
         }
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public void AttachProgress(DownloadProgress value)
+    public void AttachProgress(UpdatingContext value)
     {
         _CustomWebProxy = value;
     }
@@ -1054,7 +1057,7 @@ public class FileDownloader : DownloaderBase
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public void SetSettings(DownloadSettings value)
+    public void SetSettings(ChunkedDownloaderOptions value)
     {
         _Proxy = value;
     }

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Launcher.Core.IO.Advanced.Chunked;
 
 public class UpdatingContext : UpdatingContextBase
 {
     /// <summary>
-    /// Only sizes the queue's initial capacity; each update method sets its own limit.
+    /// Number of samples that UpdateDownloadSpeed averages.
     /// </summary>
     private const int AVG_SAMPLE_SIZE = 5;
     private long _downloadSpeed;
@@ -17,6 +18,7 @@ public class UpdatingContext : UpdatingContextBase
     public UpdatingContext()
     {
         _speedSamples = new Queue<long>(AVG_SAMPLE_SIZE);
+        Downloader = new ChunkedDownloader(this);
     }
 
     public void AddDeltaSize(long deltaSize)
@@ -97,9 +99,9 @@ public class UpdatingContext : UpdatingContextBase
         // threads keep calling AddDeltaSize.
         long deltaSize = Interlocked.Exchange(ref _deltaSize, 0);
 
-        // Once one sample is held it is dropped first, so the queue never holds more than one and
-        // the average equals the latest rate.
-        if (_speedSamples.Count >= 1)
+        // Once AVG_SAMPLE_SIZE samples are held the oldest is dropped, so the speed is a moving
+        // average of the last AVG_SAMPLE_SIZE intervals.
+        if (_speedSamples.Count >= AVG_SAMPLE_SIZE)
         {
             _speedSamples.Dequeue();
         }

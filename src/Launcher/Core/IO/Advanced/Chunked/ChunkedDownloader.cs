@@ -24,13 +24,14 @@ namespace Launcher.Core.IO.Advanced.Chunked
 
         private NetworkCredential _credentials;
         private IWebProxy _proxy;
-        private IDownloadMetrics _metrics;
-        private readonly IJobsMonitor _jobsMonitor;
+        private UpdatingContext _metrics;
+        private readonly JobsMonitor _jobsMonitor;
 
         private readonly UpdatingContext _context;
         private readonly ChunkedDownloaderOptions _options;
 
         public event EventHandler JobCompleted;
+        public event Action<long> ProgressChanged;
 
         /// <summary>
         /// The credentials needed for Web Authentication
@@ -53,13 +54,13 @@ namespace Launcher.Core.IO.Advanced.Chunked
         /// <summary>
         /// The metrics collected while downloading.
         /// </summary>
-        public IDownloadMetrics Metrics
+        public UpdatingContext Metrics
         {
             get { return _metrics; }
             set { _metrics = value; }
         }
 
-        public IJobsMonitor JobsMonitor
+        public JobsMonitor JobsMonitor
         {
             get { return _jobsMonitor; }
         }
@@ -88,7 +89,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
             _options = options;
             _jobs = new Task[_options.ConcurrentDownloads];
             _jobsMonitor = new JobsMonitor(_jobs);
-            Metrics = new DownloadMetrics(JobsMonitor);
+            Metrics = context;
 
             SetupServicePointManager();
         }
@@ -96,7 +97,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
         /// <summary>
         /// Forces the downloader to cancel all downloads.
         /// </summary>
-        public void CancelDownload()
+        public void Cancel()
         {
             _isCanceled = true;
         }
@@ -144,7 +145,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
             Download(url, destinationFolder, null);
         }
 
-        public T Download<T>(DownloadedBuildDefinitionEntry entry, IDownloaderSettings settings) where T : IDataContainer
+        public T Download<T>(DownloadedBuildDefinitionEntry entry, ChunkedDownloaderOptions settings) where T : IJsonSerializable
         {
             var str = ToText(entry);
 
@@ -180,7 +181,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
                 return;
             }
 
-            var callbacks = new DownloaderCallbacks(whenFileStarts, whenFileIsDownloaded, whenProgressChanges);
+            var callbacks = new DownloaderCallbacks(whenFileStarts, whenFileIsDownloaded, whenProgressChanges + ProgressChanged);
             CreateZeroSizedFiles(inputFiles, callbacks, attempt);
 
             var job = new ChunkedDownloaderJob
@@ -190,6 +191,10 @@ namespace Launcher.Core.IO.Advanced.Chunked
                 Attempt = attempt
             };
             StartJobs(job);
+            if (_isCanceled)
+            {
+                return;
+            }
 
             List<DownloadedBuildDefinitionEntry> invalidFiles;
             if (!DownloadHelper.VerifyFiles(inputFiles, _context.FileSystem, _context.Logger, out invalidFiles))
@@ -333,7 +338,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
                         contentSize -= read;
                         readBytes += read;
 
-                        Metrics.IncreaseDownloadedBytes(read);
+                        Metrics.AddDeltaSize(read);
                         job.Callbacks.OnProgress?.Invoke(read);
                     }
 
@@ -345,7 +350,6 @@ namespace Launcher.Core.IO.Advanced.Chunked
                     i++;
                     if (i >= _options.NumberOfRetries)
                     {
-                        _isCanceled = true;
                         throw new WebException($"Tried to download [{url}] for [{i}] times, but failed. Reason: {e.Message} - {e.StackTrace}");
                     }
                     Thread.Sleep(_options.RetryDelay + _options.RetryDelay * i);

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The network checker: is a usable network interface up, and does a URL answer.
+/// </summary>
+public interface WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV
+{
+    bool ProbeLoopbackInterfaces();
+
+    bool IsUrlReachable(string url, out Exception error);
+}
