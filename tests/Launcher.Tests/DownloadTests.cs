@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Launcher.Core;
+using Launcher.Core.Client;
+using Launcher.Core.IO.Advanced.Chunked;
+
+public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
+{
+    private readonly RemoteServerFixture _remote;
+    private readonly string _local = Path.Combine(Path.GetTempPath(), "launcher-local-" + Guid.NewGuid().ToString("N"));
+
+    public DownloadTests(RemoteServerFixture remote)
+    {
+        _remote = remote;
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(_local))
+        {
+            Directory.Delete(_local, true);
+        }
+    }
+
+    private static byte[] Bytes(int size, int seed)
+    {
+        byte[] bytes = new byte[size];
+        new Random(seed).NextBytes(bytes);
+        return bytes;
+    }
+
+    private DownloadedBuildDefinitionEntry Entry(string url, long size)
+    {
+        string name = url.Substring(url.LastIndexOf('/') + 1);
+        return new DownloadedBuildDefinitionEntry(url, null, _local, Path.Combine(_local, name), new BuildDefinitionEntry { Size = size });
+    }
+
+    [Fact]
+    public void ChunkedDownload_SplitsFilesIntoRanges_WritesThemByteForByte_AndReportsEveryByte()
+    {
+        UpdatingContext context = new UpdatingContext();
+        ChunkedDownloader downloader = new ChunkedDownloader(context, new ChunkedDownloaderOptions { ChunkSize = 1000, ConcurrentDownloads = 3 });
+        int[] sizes = { 0, 999, 1000, 3500 };
+        byte[][] contents = sizes.Select((size, i) => Bytes(size, i)).ToArray();
+        List<DownloadedBuildDefinitionEntry> entries = sizes.Select((size, i) => Entry(_remote.Serve("build/file" + i + ".bin", contents[i]), size)).ToList();
+        // A longer file left by an earlier version is cut to the size of the new one.
+        Directory.CreateDirectory(_local);
+        File.WriteAllBytes(entries[3].LocalPath, Bytes(5000, 9));
+
+        long progress = 0, events = 0;
+        ConcurrentBag<string> started = new ConcurrentBag<string>(), completed = new ConcurrentBag<string>();
+        downloader.ProgressChanged += bytes => Interlocked.Add(ref events, bytes);
+        downloader.Download(entries, (e, attempt) => started.Add(e.LocalPath), bytes => Interlocked.Add(ref progress, bytes), (e, attempt) => completed.Add(e.LocalPath));
+
+        for (int i = 0; i < sizes.Length; i++)
+        {
+            Assert.Equal(contents[i], File.ReadAllBytes(entries[i].LocalPath));
+        }
+        Assert.Equal(sizes.Sum(), progress);
+        Assert.Equal(sizes.Sum(), events);
+        Assert.Equal(entries.Select(e => e.LocalPath).OrderBy(p => p), started.OrderBy(p => p));
+        Assert.Equal(entries.Select(e => e.LocalPath).OrderBy(p => p), completed.OrderBy(p => p));
+        // The downloaded bytes reach the context's speed meter.
+        context.UpdateDownloadSpeed();
+        Assert.True(context.PeakDownloadSpeed > 0);
+    }
+
+    [Fact]
+    public void ChunkedDownload_FileTheServerLacks_EndsInWebExceptionAfterRetries()
+    {
+        ChunkedDownloader downloader = new ChunkedDownloader(new UpdatingContext(), new ChunkedDownloaderOptions { NumberOfRetries = 1, RetryDelay = 1 });
+        List<DownloadedBuildDefinitionEntry> entries = new List<DownloadedBuildDefinitionEntry> { Entry(_remote.BaseUrl + "missing.bin", 10) };
+
+        WebException e = Assert.Throws<WebException>(() => downloader.Download(entries, null, null, null));
+        Assert.Equal("Failed to download [1] files after [5] retries", e.Message);
+    }
+
+    [Fact]
+    public void ChunkedDownload_CancelStopsBetweenChunks_WithoutStartingAgain()
+    {
+        ChunkedDownloader downloader = new ChunkedDownloader(new UpdatingContext(), new ChunkedDownloaderOptions { ChunkSize = 1000, ConcurrentDownloads = 1, RetryDelay = 1 });
+        List<DownloadedBuildDefinitionEntry> entries = new List<DownloadedBuildDefinitionEntry> { Entry(_remote.Serve("cancel/big.bin", Bytes(10000, 1)), 10000) };
+        long progress = 0;
+
+        downloader.Download(entries, null, bytes => { progress += bytes; downloader.Cancel(); }, null);
+
+        Assert.True(downloader.IsCanceled);
+        Assert.InRange(progress, 1, 1000);
+    }
+
+    [Fact]
+    public void ChunkedDownload_OneUrlIntoAFolder_AndAJsonObject()
+    {
+        UpdatingContext context = new UpdatingContext();
+        byte[] content = Bytes(2500, 3);
+
+        context.Downloader.Download(_remote.Serve("single/data.bin", content), _local);
+        string json = _remote.Serve("single/override.json", Encoding.UTF8.GetBytes("{\"DebugMode\": true, \"PatcherUpdaterSafeMode\": false}"));
+        SettingsOverride settings = context.Downloader.Download<SettingsOverride>(Entry(json, 0), null);
+
+        Assert.Equal(content, File.ReadAllBytes(Path.Combine(_local, "data.bin")));
+        Assert.True(settings.DebugMode);
+        Assert.False(settings.PatcherUpdaterSafeMode);
+    }
+
+    [Fact]
+    public void FileDownloader_FetchesAUrlIntoAFolder_AListOfItems_TheTextAndTheJsonOfAnItem()
+    {
+        UpdatingContext context = new UpdatingContext();
+        FileDownloader downloader = new FileDownloader(context.FileSystem);
+        byte[] content = Bytes(70000, 5);
+        string url = _remote.Serve("simple/file.bin", content);
+        // A longer file from before is written again from its start.
+        Directory.CreateDirectory(_local);
+        File.WriteAllBytes(Path.Combine(_local, "file.bin"), Bytes(90000, 6));
+        List<long> calls = new List<long>();
+
+        downloader.Download(url, _local, calls.Add);
+        downloader.Download(new List<DownloadedBuildDefinitionEntry> { Entry(_remote.Serve("simple/second.bin", content.Take(10).ToArray()), 10) }, null, null, null);
+
+        Assert.Equal(content, File.ReadAllBytes(Path.Combine(_local, "file.bin")));
+        Assert.Equal(content.Take(10), File.ReadAllBytes(Path.Combine(_local, "second.bin")));
+        // The first call gives the total, the others the bytes of each read.
+        Assert.Equal(content.Length, calls[0]);
+        Assert.Equal(content.Length, calls.Skip(1).Sum());
+        string text = _remote.Serve("simple/settings.json", Encoding.UTF8.GetBytes("{\"DebugMode\": true}"));
+        Assert.Equal("{\"DebugMode\": true}", downloader.DownloadText(Entry(text, 0)));
+        Assert.True(downloader.DownloadObject<SettingsOverride>(Entry(text, 0), context.Serializer).DebugMode);
+    }
+
+    [Fact]
+    public void ConnectivityProbe_ServedUrlAnswers200_OthersFail_ClosedPortWithItsError()
+    {
+        WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV checker = new ConnectivityProbe();
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        string closed = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+        listener.Stop();
+        Exception error;
+
+        Assert.True(checker.IsUrlReachable(_remote.Serve("ping.txt", new byte[] { 1 }), out error));
+        Assert.Null(error);
+        Assert.False(checker.IsUrlReachable(_remote.BaseUrl + "absent.txt", out error));
+        Assert.Null(error);
+        Assert.False(checker.IsUrlReachable(closed, out error));
+        Assert.NotNull(error);
+    }
+
+    [Fact]
+    public void SpeedMeter_AveragesItsSamples_AndThePeakOnlyGrows()
+    {
+        UpdatingContext meter = new UpdatingContext();
+        Stopwatch watch = Stopwatch.StartNew();
+        Parallel.For(0, 4, i =>
+        {
+            for (int n = 0; n < 1000; n++)
+            {
+                meter.AddDeltaSize(250);
+            }
+        });
+        Thread.Sleep(50);
+        double seconds = watch.Elapsed.TotalSeconds;
+
+        meter.UpdateDownloadSpeed();
+        long first = meter.DownloadSpeed;
+        Thread.Sleep(50);
+        meter.UpdateDownloadSpeed();
+
+        // 1,000,000 bytes over at least the measured time; then an interval without bytes halves
+        // the average of the two samples.
+        Assert.InRange(first, 1, (long)(1000000 / seconds));
+        Assert.Equal(first / 2, meter.DownloadSpeed);
+        Assert.Equal(first, meter.PeakDownloadSpeed);
+        Assert.Equal(FormatUtility.FormatSize(first / 2, 2) + "/s", meter.DownloadSpeedAsString);
+        meter.Reset();
+        Assert.Equal(0, meter.DownloadSpeed);
+        Assert.Equal(first, meter.PeakDownloadSpeed);
+    }
+}
