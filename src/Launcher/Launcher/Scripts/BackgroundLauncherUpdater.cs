@@ -31,9 +31,9 @@ namespace Launcher.Launcher.Scripts {
                 originalSettings.PatcherUpdaterSafeMode = settingsOverride.PatcherUpdaterSafeMode;
             });
 
-            Context.Downloader.ProgressChanged += Data.DownloadProgressChanged;
+            Context.Downloader.ProgressChanged += Data.UpdateDownloadProgress;
 
-            NetworkChecker = new NetworkChecker();
+            NetworkChecker = new ConnectivityProbe();
             _updater = new LauncherUpdater(context);
             context.RegisterUpdateStep(_updater);
 
@@ -49,8 +49,8 @@ namespace Launcher.Launcher.Scripts {
                     foreach (string reason in reasons) {
                         files = files + reason + ", ";
                     }
-                    // Drops the trailing separator, so "a, b, " becomes "a, b".
-                    files = files.Substring(0, files.Length - 2);
+                    // Drops the trailing separator, so "a, b, " becomes "a, b" and no reasons give "".
+                    files = files.TrimEnd(',', ' ');
 
                     context.Logger.Warning("Context is set to dirty: updater restart required. The files " + files + " have been replaced.", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 84L, "Initialize");
 
@@ -70,7 +70,7 @@ namespace Launcher.Launcher.Scripts {
             // at once instead of waiting TimeoutSeconds.
             _timer = TimeoutSeconds;
             _canCheckForUpdates = true;
-            Data.ProgressBar.gameObject.SetActive(false);
+            Data.PbTotal.gameObject.SetActive(false);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Launcher.Launcher.Scripts {
             Context.Settings.DebugMode = Data.DebugMode;
             // The progress scene is shown only in debug mode and only while the progress bar is
             // active.
-            UpdatingProgressScene.SetActive(Context.Settings.DebugMode && Data.ProgressBar.gameObject.activeSelf);
+            UpdatingProgressScene.SetActive(Context.Settings.DebugMode && Data.PbTotal.gameObject.activeSelf);
         }
 
         /// <summary>
@@ -129,11 +129,15 @@ namespace Launcher.Launcher.Scripts {
                 try {
                     Context.Logger.Info("===> [" + Vendor + "] process STARTED! <===", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 144L, "StartCheckingForLauncherUpdates");
                     if (!IsInternetConnectionAvailable()) {
-                        Data.Dispatcher.Invoke(() => Data.Dialog.ShowInfoDialog(Context.Localization.InternetNotAvailable, string.Empty, Data.Dialog.CloseDialog));
+                        Data.Dispatcher.EnqueueAction(() => Data.Dialog.ShowInfoDialog(Context.Localization.InternetNotAvailable, string.Empty, Data.Dialog.CloseDialog));
+                        // A failed connectivity check does not stop the loop; the check is retried
+                        // on the next interval.
+                        _canCheckForUpdates = true;
                         return;
                     }
                     if (!IsRemoteServerAvailable()) {
-                        Data.Dispatcher.Invoke(() => Data.Dialog.ShowInfoDialog(Context.Localization.ServerNotAvailable, string.Empty, Data.Dialog.CloseDialog));
+                        Data.Dispatcher.EnqueueAction(() => Data.Dialog.ShowInfoDialog(Context.Localization.ServerNotAvailable, string.Empty, Data.Dialog.CloseDialog));
+                        _canCheckForUpdates = true;
                         return;
                     }
 
@@ -145,7 +149,7 @@ namespace Launcher.Launcher.Scripts {
                     // check, and the progress bar stays hidden.
                     if (!_updater.IsUpdateAvailable()) {
                         _canCheckForUpdates = true;
-                        Data.Dispatcher.Invoke(() => Data.ProgressBar.gameObject.SetActive(false));
+                        Data.Dispatcher.EnqueueAction(() => Data.PbTotal.gameObject.SetActive(false));
                         return;
                     }
                     // The update runs as its own task, so this method returns while the flag stays
@@ -155,10 +159,10 @@ namespace Launcher.Launcher.Scripts {
                     UpdateFailed(e);
                 }
             } else {
-                Data.Dispatcher.Invoke(() => {
+                Data.Dispatcher.EnqueueAction(() => {
                     Data.Log(Context.Localization.NotEnoughPrivileges);
                     Data.Dialog.ShowErrorDialog(Context.Localization.NotEnoughPrivileges, Context.Settings.GetLogsDirectoryPath(), Data.Dialog.ConfirmDialog, Data.Dialog.CloseDialog);
-                    Data.ProgressBar.gameObject.SetActive(false);
+                    Data.PbTotal.gameObject.SetActive(false);
                 });
                 Context.Logger.Error(null, "Updating process FAILED! The Launcher has not enough privileges to write into its folder!", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 202L, "StartCheckingForLauncherUpdates");
                 // A non-writable launcher folder does not stop the loop; the check is retried on
@@ -169,9 +173,9 @@ namespace Launcher.Launcher.Scripts {
 
         protected override void UpdateStarted() {
             _canCheckForUpdates = false;
-            Data.Dispatcher.Invoke(() => {
-                Data.StartUpdatingDownloadSpeed(UpdateDownloadSpeed);
-                Data.ProgressBar.gameObject.SetActive(true);
+            Data.Dispatcher.EnqueueAction(() => {
+                Data.StartAnimationTimerEverySecond(UpdateDownloadSpeed);
+                Data.PbTotal.gameObject.SetActive(true);
             });
         }
 
@@ -179,19 +183,19 @@ namespace Launcher.Launcher.Scripts {
             Context.Downloader.Metrics.Refresh();
             // A zero speed clears the label instead of showing a zero rate.
             if (Context.Downloader.Metrics.DownloadSpeed > 0L) {
-                Data.Dispatcher.Invoke(() => Data.DownloadSpeed.text = Context.Downloader.Metrics.FormattedDownloadSpeed);
+                Data.Dispatcher.EnqueueAction(() => Data.DownloadSpeedTxt.text = Context.Downloader.Metrics.FormattedDownloadSpeed);
                 return;
             }
-            Data.Dispatcher.Invoke(() => Data.DownloadSpeed.text = string.Empty);
+            Data.Dispatcher.EnqueueAction(() => Data.DownloadSpeedTxt.text = string.Empty);
         }
 
         protected override void UpdateRunning() {
         }
 
         protected override void UpdateCompleted() {
-            Data.Dispatcher.Invoke(() => {
-                Data.ProgressBar.Value = 1f;
-                Data.ProgressPercentage.text = "100%";
+            Data.Dispatcher.EnqueueAction(() => {
+                Data.PbTotal.Progress = 1f;
+                Data.CompletedTxt.text = "100%";
             });
 
             UpdaterIntegrityChecker integrityChecker = new UpdaterIntegrityChecker(Context);
@@ -203,17 +207,17 @@ namespace Launcher.Launcher.Scripts {
                 return;
             }
 
-            Data.Dispatcher.Invoke(() => Data.Log(Context.Localization.UpdateProcessCompleted));
+            Data.Dispatcher.EnqueueAction(() => Data.Log(Context.Localization.UpdateProcessCompleted));
             Context.Logger.Info("===> [" + Vendor + "] process COMPLETED! <===", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 237L, "UpdateCompleted");
             // Only a completed update without a pending restart lets periodic checks resume.
             _canCheckForUpdates = true;
         }
 
         protected override void UpdateFailed(Exception e) {
-            Data.Dispatcher.Invoke(() => {
+            Data.Dispatcher.EnqueueAction(() => {
                 Data.Log(Context.Localization.UpdateProcessFailed);
                 Data.Dialog.ShowDialog(Context.Localization.UpdateProcessFailed, e.Message, Data.Dialog.CloseDialog, Data.Dialog.CloseDialog);
-                Data.ProgressBar.gameObject.SetActive(false);
+                Data.PbTotal.gameObject.SetActive(false);
                 Debug.LogException(e);
             });
             Context.Logger.Error(e, "===> [" + Vendor + "] process FAILED! <=== - " + e.Message + " - " + e.StackTrace, "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 257L, "UpdateFailed");
@@ -224,19 +228,19 @@ namespace Launcher.Launcher.Scripts {
         protected override void UpdateRestartNeeded(string executableName = "", string arguments = "") {
             string filePath;
 
-            Data.Dispatcher.Invoke(() => Data.Log(Context.Localization.UpdateRestartNeeded));
+            Data.Dispatcher.EnqueueAction(() => Data.Log(Context.Localization.UpdateRestartNeeded));
             Context.Logger.Info("===> [" + Vendor + "] process INCOMPLETE: restart is needed! <===", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 265L, "UpdateRestartNeeded");
             // Execute permission is set on the launcher executable before the user is offered a
             // relaunch.
-            EnsureExecutePermissions(PathsManager.Combine(Context.Settings.RootPath, Data.LauncherExecutableName));
+            EnsureExecutePermissions(Path.Combine(Context.Settings.RootPath, Data.ApplicationName));
 
             if (!string.IsNullOrWhiteSpace(executableName)) {
-                filePath = PathsManager.Combine(Context.Settings.RootPath, executableName);
+                filePath = Path.Combine(Context.Settings.RootPath, executableName);
             } else {
-                filePath = PathsManager.Combine(Context.Settings.RootPath, Data.LauncherExecutableName);
+                filePath = Path.Combine(Context.Settings.RootPath, Data.ApplicationName);
             }
 
-            Data.Dispatcher.Invoke(() => {
+            Data.Dispatcher.EnqueueAction(() => {
                 // The confirm action relaunches; closing the dialog leaves the pending restart in
                 // place.
                 Data.Dialog.ShowDialog("Pending update!", Context.Localization.UpdateRestartNeeded, Data.Dialog.CloseDialog, () => RestartLauncher(filePath));
@@ -249,10 +253,10 @@ namespace Launcher.Launcher.Scripts {
 
         private void RestartLauncher(string filePath) {
             try {
-                ProcessStarter.StartProcess(Path.Combine(Context.Settings.RootPath, Data.LauncherExecutableName), "");
+                ProcessLauncher.LaunchLinuxScript(filePath);
                 // Quit is dispatched to the main thread only after the new process has started; if
                 // the start throws, the app keeps running and reports the failure.
-                Data.Dispatcher.Invoke(Application.Quit);
+                Data.Dispatcher.EnqueueAction(Application.Quit);
             } catch (Exception e) {
                 Context.Logger.Error(null, "Unable to start the Launcher at " + filePath + ".", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 300L, "UpdateRestartNeeded");
                 UpdateFailed(e);

@@ -17,6 +17,7 @@ namespace Launcher.Launcher.Scripts
         public string ApplicationName;
         public bool FirstToggle;
         public bool SecondToggle;
+        public bool DebugMode;
         public Dispatcher Dispatcher;
         public ProgressBar PbTotal;
         public TextMeshProUGUI DownloadSpeedTxt;
