@@ -1,10 +1,10 @@
 using System;
-using System.Threading;
-using System.Threading.Tasks;
+using System.Globalization;
 using Launcher.Launcher.Scripts;
 using Launcher.Launcher.Scripts.Core;
 using Launcher.Launcher.Scripts.UI;
 using UnityEngine;
+using UnityEngine.Events;
 using LauncherUpdater = launcher.launcher.scripts.Core.LauncherUpdater;
 
 /// <summary>
@@ -12,31 +12,50 @@ using LauncherUpdater = launcher.launcher.scripts.Core.LauncherUpdater;
 /// </summary>
 internal static class Program
 {
-    private static int Main()
+    /// <summary>
+    /// Usage: LauncherHost REMOTE_URL [SECONDS]. Runs the scene until the launcher quits, a dialog
+    /// opens or SECONDS pass; a "Pending update!" dialog is confirmed as a user would.
+    /// </summary>
+    private static int Main(string[] args)
     {
         Scene scene = new Scene();
         LauncherData data = BuildLauncherScene(scene);
+        BackgroundLauncherUpdater updater = scene.Add<BackgroundLauncherUpdater>(data.gameObject);
+        updater.Data = data;
+        updater.RemoteUrl = args[0];
+        updater.TimeoutSeconds = 2f;
+        updater.UpdatingProgressScene = new GameObject("UpdatingProgressScene");
+        updater.FinishUpdateProcessEvent = new UnityEvent();
+        updater.FinishUpdateProcessEvent.AddListener(() => Console.WriteLine("[event      ] FinishUpdateProcessEvent"));
+        bool quit = false;
+        Application.quitting += () => quit = true;
 
         scene.Start();
         string shown = Print(data, "after Start");
-
-        // Until BackgroundLauncherUpdater joins the scene, a worker plays its calls on the screen:
-        // the one-second timer, progress updates and a status line, all from another thread.
-        Task updater = Task.Run(() => PlayUpdate(data));
-
-        scene.RunFrames(() => updater.IsCompleted, 0.05f, 10f, () =>
+        float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
+        Func<bool> ended = () => quit || data.Dialog.gameObject.activeSelf;
+        Action print = () =>
         {
-            string now = Screen(data);
-            if (now != shown)
+            if (Screen(data) != shown)
             {
                 shown = Print(data, "frame");
             }
-        });
-        scene.Frame();
-        data.StopTimer();
+        };
+        scene.RunFrames(ended, 0.05f, seconds, print);
+        if (data.Dialog.gameObject.activeSelf)
+        {
+            Console.WriteLine("[dialog     ] {0}: {1}", data.Dialog.TitleTxt.text, data.Dialog.MessageTxt.text);
+            if (data.Dialog.TitleTxt.text == "Pending update!")
+            {
+                Console.WriteLine("[dialog     ] confirm");
+                data.Dialog.OnConfirmButton();
+                scene.RunFrames(() => quit, 0.05f, 5f, print);
+            }
+        }
+        updater.GenerateDebugReport();
         scene.Stop();
-        Print(data, "end");
-        return updater.IsCompletedSuccessfully ? 0 : 1;
+        Print(data, quit ? "quit" : "end");
+        return 0;
     }
 
     /// <summary>
@@ -51,10 +70,13 @@ internal static class Program
         scene.Add<LauncherUpdater>(launcher);
         scene.Add<MacOSUpdater>(launcher);
 
-        data.ApplicationName = "Launcher";
+        data.ApplicationName = "launcher.sh";
         data.Dispatcher = dispatcher;
         data.PbTotal = scene.Add<ProgressBar>(new GameObject("ProgressBar"));
         data.Dialog = scene.Add<Dialog>(new GameObject("Dialog"));
+        data.Dialog.TitleTxt = scene.AddText("DialogTitle");
+        data.Dialog.MessageTxt = scene.AddText("DialogMessage");
+        data.Dialog.gameObject.SetActive(false);
         data.DownloadSpeedTxt = scene.AddText("DownloadSpeed");
         data.CompletedTxt = scene.AddText("Completed");
         data.MessageTxt = scene.AddText("Message");
@@ -62,25 +84,6 @@ internal static class Program
         data.SizeProgressTxt = scene.AddText("SizeProgress");
         data.DebugTxt = scene.AddText("Debug");
         return data;
-    }
-
-    private static void PlayUpdate(LauncherData data)
-    {
-        const long total = 4L * 1024L * 1024L;
-        long done = 0L;
-        DateTime started = DateTime.UtcNow;
-        data.StartAnimationTimerEverySecond(() =>
-        {
-            double seconds = Math.Max((DateTime.UtcNow - started).TotalSeconds, 1d);
-            data.DownloadSpeedTxt.text = FormatUtility.FormatSize((long)(Interlocked.Read(ref done) / seconds), 2) + "/s";
-        });
-        for (int step = 1; step <= 4; step++)
-        {
-            Thread.Sleep(700);
-            Interlocked.Add(ref done, total / 4L);
-            data.UpdateDownloadProgress(new UpdateProgress { TotalBytes = total, CurrentBytes = done, StepMessage = "Downloading" });
-        }
-        data.Log("Update completed");
     }
 
     private static string Screen(LauncherData data)

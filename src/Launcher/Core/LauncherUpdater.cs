@@ -52,6 +52,22 @@ namespace Launcher.Core
         public void Update()
         {
             _context.Logger.Info(string.Format("Launcher update started. The update contains {0} operations.", _operations.Count));
+            // The old files are unlinked before the new ones are written. A file the running
+            // launcher holds open stays loaded until the launcher restarts, so it makes the context
+            // dirty.
+            foreach (UpdaterDefinitionEntry entry in _operations)
+            {
+                string localPath = GetLocalPath(entry);
+                if (File.Exists(localPath))
+                {
+                    if (entry.Operation != PatchOperation.Deleted && IsInUse(localPath))
+                    {
+                        _context.SetDirty(entry.RelativePath, null);
+                    }
+                    File.Delete(localPath);
+                }
+            }
+
             if (_context.Settings.PatcherUpdaterSafeMode && TryUpdateInSafeMode())
             {
                 return;
@@ -60,24 +76,10 @@ namespace Launcher.Core
             List<DownloadedBuildDefinitionEntry> downloads = new List<DownloadedBuildDefinitionEntry>();
             foreach (UpdaterDefinitionEntry entry in _operations)
             {
-                string localPath = GetLocalPath(entry);
                 if (entry.Operation == PatchOperation.Deleted)
                 {
-                    File.Delete(localPath);
                     continue;
                 }
-
-                // The old file is unlinked and written anew. A file the running launcher holds open
-                // stays loaded until the launcher restarts, so it makes the context dirty.
-                if (File.Exists(localPath))
-                {
-                    if (IsInUse(localPath))
-                    {
-                        _context.SetDirty(entry.RelativePath, null);
-                    }
-                    File.Delete(localPath);
-                }
-
                 BuildDefinitionEntry definition = new BuildDefinitionEntry
                 {
                     RelativePath = entry.RelativePath,
@@ -86,6 +88,7 @@ namespace Launcher.Core
                     Size = entry.Size,
                     Hash = entry.Hash
                 };
+                string localPath = GetLocalPath(entry);
                 downloads.Add(new DownloadedBuildDefinitionEntry(_context.Settings.GetRemoteUpdaterUrl("files/" + entry.RelativePath), entry.RelativePath,
                     Path.GetDirectoryName(localPath), localPath, definition));
             }
@@ -104,10 +107,21 @@ namespace Launcher.Core
         {
             _context.Logger.Info("Launcher update SAFE MODE: ENABLED");
             string launcherPath = _context.Settings.GetLauncherPath();
-            UpdaterSafeModeDefinition definition;
+            UpdaterSafeModeDefinition definition = new UpdaterSafeModeDefinition();
             try
             {
-                definition = _context.Downloader.DownloadSafeModeDefinition(...);
+                string url = _context.Settings.GetRemoteUpdaterUrl("safemode.json");
+                JSONNode node = JSONNode.Parse(_context.Downloader.ToText(new DownloadedBuildDefinitionEntry(url, null, null, null, null)));
+                // The definition reads itself from a map holding the keys it writes.
+                Dictionary<string, string> values = new Dictionary<string, string>();
+                foreach (string key in definition.ToDictionary().Keys)
+                {
+                    if (node.HasKey(key))
+                    {
+                        values[key] = node[key].Value;
+                    }
+                }
+                definition.FromDictionary(values);
             }
             catch (Exception e)
             {
@@ -128,13 +142,6 @@ namespace Launcher.Core
 
             new FastZip().ExtractZip(archivePath, launcherPath, null);
             File.Delete(archivePath);
-            foreach (UpdaterDefinitionEntry entry in _operations)
-            {
-                if (entry.Operation == PatchOperation.Deleted)
-                {
-                    File.Delete(GetLocalPath(entry));
-                }
-            }
             ApplyMetadata();
 
             _context.SetDirty(definition.ArchiveName, definition);
