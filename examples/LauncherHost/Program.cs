@@ -52,7 +52,14 @@ internal static class Program
                 scene.RunFrames(() => quit, 0.05f, 5f, print);
             }
         }
-        updater.GenerateDebugReport();
+        try
+        {
+            updater.GenerateDebugReport();
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("[report     ] not written: " + e.Message);
+        }
         scene.Stop();
         Print(data, quit ? "quit" : "end");
         return 0;
