@@ -6,7 +6,7 @@ using Launcher.Core.Log;
 /// The updating context every part reads: the settings, the logger, the local file system, the
 /// JSON serializer and the downloader.
 /// </summary>
-public abstract class UpdatingContextBase
+public abstract partial class UpdatingContextBase
 {
     public LauncherSettings Settings { get; set; } = new LauncherSettings();
     public Logger Logger { get; } = new Logger();

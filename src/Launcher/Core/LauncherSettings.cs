@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Launcher.Core
 {
     /// <summary>
@@ -5,5 +7,15 @@ namespace Launcher.Core
     /// </summary>
     public class LauncherSettings
     {
+        public string RemoteUrl;
+        public string RootPath;
+        public bool DebugMode;
+        public bool PatcherUpdaterSafeMode;
+
+        public string GetLauncherPath() => RootPath;
+
+        public string GetLogsDirectoryPath() => Path.Combine(RootPath, "Logs");
+
+        public string GetRemoteUpdaterUrl(string fileName) => RemoteUrl + "/updater/" + fileName;
     }
 }

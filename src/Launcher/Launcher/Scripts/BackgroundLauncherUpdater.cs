@@ -1,7 +1,7 @@
 using Launcher.Core;
 using Launcher.Core.Client;
 using Launcher.Core.Files;
-using Launcher.Launcher.Scripts.Core.UI;
+using Launcher.Launcher.Scripts.Core;
 using Launcher.Launcher.Scripts.UI;
 using System;
 using System.Collections.Generic;
@@ -180,10 +180,10 @@ namespace Launcher.Launcher.Scripts {
         }
 
         protected override void UpdateDownloadSpeed() {
-            Context.Downloader.Metrics.Refresh();
+            Context.Downloader.Metrics.UpdateDownloadSpeed();
             // A zero speed clears the label instead of showing a zero rate.
             if (Context.Downloader.Metrics.DownloadSpeed > 0L) {
-                Data.Dispatcher.EnqueueAction(() => Data.DownloadSpeedTxt.text = Context.Downloader.Metrics.FormattedDownloadSpeed);
+                Data.Dispatcher.EnqueueAction(() => Data.DownloadSpeedTxt.text = Context.Downloader.Metrics.DownloadSpeedAsString);
                 return;
             }
             Data.Dispatcher.EnqueueAction(() => Data.DownloadSpeedTxt.text = string.Empty);

@@ -1,5 +1,4 @@
 using Launcher.Core;
-using Launcher.Core.IO.Advanced.Chunked;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,18 +46,17 @@ namespace Launcher.Launcher.Scripts {
 
             UpdatingContext context = new UpdatingContext();
             context.Settings = settings;
-            context.Downloader = new ChunkedDownloader(context);
             Context = context;
             Initialize(context);
         }
 
         protected bool IsInternetConnectionAvailable() {
-            return NetworkChecker.IsNetworkAvailable(0L);
+            return NetworkChecker.ProbeLoopbackInterfaces();
         }
 
         protected bool IsRemoteServerAvailable() {
             Exception error;
-            if (NetworkChecker.CheckRemoteStatus(Context.Settings.GetRemoteUpdaterUrl("index.json"), out error)) {
+            if (NetworkChecker.IsUrlReachable(Context.Settings.GetRemoteUpdaterUrl("index.json"), out error)) {
                 return true;
             }
             Context.Logger.Warning("The remote server at " + Context.Settings.RemoteUrl + " is not available: " + (error == null ? "no 200 answer" : error.Message));

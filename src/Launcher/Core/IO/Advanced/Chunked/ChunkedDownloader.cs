@@ -9,6 +9,7 @@ using System.Net.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using Launcher.Core.Log;
+using Launcher.Launcher.Scripts.Core;
 
 namespace Launcher.Core.IO.Advanced.Chunked
 {
@@ -31,7 +32,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
         private readonly ChunkedDownloaderOptions _options;
 
         public event EventHandler JobCompleted;
-        public event Action<long> ProgressChanged;
+        public event Action<UpdateProgress> ProgressChanged;
 
         /// <summary>
         /// The credentials needed for Web Authentication
@@ -181,7 +182,9 @@ namespace Launcher.Core.IO.Advanced.Chunked
                 return;
             }
 
-            var callbacks = new DownloaderCallbacks(whenFileStarts, whenFileIsDownloaded, whenProgressChanges + ProgressChanged);
+            long total = inputFiles.Sum(f => f.Definition.Size), current = 0;
+            Action<long> raiseProgress = read => ProgressChanged?.Invoke(new UpdateProgress { TotalBytes = total, CurrentBytes = Interlocked.Add(ref current, read), StepMessage = "Downloading" });
+            var callbacks = new DownloaderCallbacks(whenFileStarts, whenFileIsDownloaded, whenProgressChanges + raiseProgress);
             CreateZeroSizedFiles(inputFiles, callbacks, attempt);
 
             var job = new ChunkedDownloaderJob
