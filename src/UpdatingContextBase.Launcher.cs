@@ -53,12 +53,15 @@ public abstract partial class UpdatingContextBase
     }
 
     /// <summary>
-    /// Marks files in use as replaced: the launcher must restart to load them. The data tells the
-    /// restart what to run, e.g. an UpdaterSafeModeDefinition.
+    /// Marks the launcher as needing a restart: the reason names a replaced file it holds, the
+    /// data tells the restart what to run, e.g. an UpdaterSafeModeDefinition. Either may be null.
     /// </summary>
     public void SetDirty(string reason, object data)
     {
-        _dirtyReasons.Add(reason);
+        if (reason != null)
+        {
+            _dirtyReasons.Add(reason);
+        }
         if (data != null)
         {
             _dirtyData.Add(data);

@@ -58,7 +58,14 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
 
         long progress = 0, events = 0;
         ConcurrentBag<string> started = new ConcurrentBag<string>(), completed = new ConcurrentBag<string>();
-        downloader.ProgressChanged += bytes => Interlocked.Add(ref events, bytes);
+        // ProgressChanged carries the list's total and the bytes so far; the last one reaches it.
+        downloader.ProgressChanged += p =>
+        {
+            if (p.CurrentBytes == p.TotalBytes)
+            {
+                Interlocked.Exchange(ref events, p.TotalBytes);
+            }
+        };
         downloader.Download(entries, (e, attempt) => started.Add(e.LocalPath), bytes => Interlocked.Add(ref progress, bytes), (e, attempt) => completed.Add(e.LocalPath));
 
         for (int i = 0; i < sizes.Length; i++)

@@ -1,7 +1,8 @@
 namespace Launcher.Core
 {
     /// <summary>
-    /// One step of the update process that the context's runner performs.
+    /// One step of the update process: IsUpdateAvailable finds what to do, and Update, which the
+    /// context's runner calls, does it.
     /// </summary>
     public interface IUpdateStep
     {

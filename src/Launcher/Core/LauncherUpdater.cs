@@ -144,7 +144,7 @@ namespace Launcher.Core
             File.Delete(archivePath);
             ApplyMetadata();
 
-            _context.SetDirty(definition.ArchiveName, definition);
+            _context.SetDirty(null, definition);
             _context.Logger.Info("Launcher update SAFE MODE: COMPLETED");
             return true;
         }

@@ -21,10 +21,7 @@ namespace Launcher.Core
         {
             foreach (IUpdateStep step in _steps)
             {
-                if (step.IsUpdateAvailable())
-                {
-                    step.Update();
-                }
+                step.Update();
                 PerformedStep?.Invoke(this, step);
             }
         }
