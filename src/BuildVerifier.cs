@@ -10,7 +10,7 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private FileState GetEntryState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetInstallDirectory(), entry.RelativePath)).FullName;
+        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
         key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "Hash");
         if (key.StartsWith("UpdateRestartNeeded"))
         {
@@ -22,7 +22,7 @@ public partial class BuildVerifier : LauncherComponent
         {
             // Flags are combined with |=, so one result can carry several mismatches.
             FileState state = FileState.None;
-            if (cached.GetSize() != entry.Size)
+            if (cached.Size != entry.Size)
             {
                 state |= FileState.SizeMismatch;
             }
@@ -38,13 +38,13 @@ public partial class BuildVerifier : LauncherComponent
     /// <summary>
     /// Restores the attributes and the last write time recorded for the entry.
     /// </summary>
-    private void ApplyEntryMetadata(FilePath file, BuildDefinitionEntry entry)
+    protected void ApplyEntryMetadata(FilePath file, BuildDefinitionEntry entry)
     {
-        File.SetAttributes(file.FullName, entry.Attributes);
-        File.SetLastWriteTimeUtc(file.FullName, entry.LastWriting);
+        File.SetAttributes(file.FullPath, entry.Attributes);
+        File.SetLastWriteTimeUtc(file.FullPath, entry.LastWriting);
         // This later call decides the stored time. A value of unspecified kind is read here as
         // local time.
-        File.SetLastWriteTime(file.FullName, entry.LastWriting);
+        File.SetLastWriteTime(file.FullPath, entry.LastWriting);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private FileState GetEntryLengthState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetInstallDirectory(), entry.RelativePath)).FullName;
+        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
         key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "StartCheckingForLauncherUpdates");
         if (key.StartsWith("Remote URL => "))
         {
@@ -62,7 +62,7 @@ public partial class BuildVerifier : LauncherComponent
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
         {
             FileState state = FileState.None;
-            if (cached.GetLength() != entry.Size)
+            if (cached.Size != entry.Size)
             {
                 state |= FileState.SizeMismatch;
             }
@@ -95,7 +95,7 @@ public partial class BuildVerifier : LauncherComponent
     /// example, 10:15:02 and 10:15:59 match, but 10:15:59 and 10:16:00 do not. The Kind of each
     /// value is not converted before comparing.
     /// </summary>
-    private bool IsSameMinute(DateTime first, DateTime second)
+    protected bool IsSameMinute(DateTime first, DateTime second)
     {
         if (first.Year != second.Year)
         {
@@ -127,10 +127,10 @@ public partial class BuildVerifier : LauncherComponent
         }
         BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
         // This stops at the first entry that is not up to date, so later entries are not checked.
-        for (int i = 1; i < entries.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
             BuildDefinitionEntry entry = entries[i];
-            if (GetEntryState(entry) != FileState.UpToDate)
+            if (GetEntryFileState(entry) != FileState.UpToDate)
             {
                 return true;
             }
@@ -140,8 +140,8 @@ public partial class BuildVerifier : LauncherComponent
 
     private FileState GetEntryMetadataState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetInstallDirectory(), entry.RelativePath)).FullName;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Parse(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullName, "Fixed metadata for {0}");
+        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
+        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "Fixed metadata for {0}");
         if (key.StartsWith(", Found: "))
         {
             key = key.Substring(0);
@@ -150,17 +150,17 @@ public partial class BuildVerifier : LauncherComponent
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
         {
             FileState state = FileState.UpToDate;
-            if (cached.GetFileSize() != entry.Size)
+            if (cached.Size != entry.Size)
             {
                 state |= FileState.UpToDate;
             }
-            if (!AreDatesEqual(cached.GetLastWriteTime(), entry.LastWriting))
+            if (!IsSameMinute(cached.LastWriteTime, entry.LastWriting))
             {
                 state |= FileState.DateMismatch;
             }
             if (cached.Attributes != entry.Attributes)
             {
-                state |= FileState.MetadataMismatch;
+                state |= FileState.AttributesMismatch;
             }
             if (state == FileState.None)
             {
@@ -177,8 +177,8 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private FileState GetEntryFileState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetInstallDirectory(), entry.RelativePath)).FullName;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullName, "");
+        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
+        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "");
         // Cache keys are relative to the install directory, so the leading separator is removed.
         if (key.StartsWith("/"))
         {
@@ -192,7 +192,7 @@ public partial class BuildVerifier : LauncherComponent
             {
                 state |= FileState.Missing;
             }
-            if (!AreDatesEqual(cached.LastWriteTime, entry.LastWriting))
+            if (!IsSameMinute(cached.LastWriteTime, entry.LastWriting))
             {
                 state |= FileState.DateMismatch;
             }
@@ -214,7 +214,7 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private void RepairEntry(BuildDefinitionEntry entry)
     {
-        FilePath path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetInstallDirectory(), entry.RelativePath);
-        UpdateFileMetadata(path, entry);
+        FilePath path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath);
+        ApplyEntryMetadata(path, entry);
     }
 }

@@ -11,11 +11,17 @@ namespace Launcher.Core
         public string RootPath;
         public bool DebugMode;
         public bool PatcherUpdaterSafeMode;
+        public string InstallDirectory;
+        public string BuildFolder = "build";
 
         public string GetLauncherPath() => RootPath;
 
         public string GetLogsDirectoryPath() => Path.Combine(RootPath, "Logs");
 
         public string GetRemoteUpdaterUrl(string fileName) => RemoteUrl + "/updater/" + fileName;
+
+        public string GetDownloadPath(Versioning.Version version) => RemoteUrl + "/builds/" + version;
+
+        public string GetStagingPath(Versioning.Version version) => Path.Combine(RootPath, "Staging", version.ToString());
     }
 }

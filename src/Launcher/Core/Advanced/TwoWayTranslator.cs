@@ -1,20 +1,20 @@
 using System;
 using System.IO;
-using Launcher.Core.Native.IPC;
+using Launcher.Utility;
 
 namespace Launcher.Core.Advanced
 {
-    public partial class TwoWayTranslator : BaseTranslator
+    public partial class TwoWayTranslator : BuildVerifier
     {
         private void RemoveLocked(FilePath file, BuildDefinitionEntry entry)
         {
-            File.SetAttributes(file.FullName, entry.Attributes);
-            File.SetLastWriteTimeUtc(file.FullName, entry.LastWriting);
-            File.SetLastWriteTime(file.FullName, entry.LastWriting);
+            File.SetAttributes(file.FullPath, entry.Attributes);
+            File.SetLastWriteTimeUtc(file.FullPath, entry.LastWriting);
+            File.SetLastWriteTime(file.FullPath, entry.LastWriting);
         }
         private void DelFile(BuildDefinitionEntry file)
         {
-            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Paths.GetHomePath(), file.RelativePath);
+            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath);
             RemoveLocked(path, file);
         }
         /// <summary>
@@ -23,36 +23,35 @@ namespace Launcher.Core.Advanced
         /// </summary>
         public bool IsBroken()
         {
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsBroken())
+            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
                 return true;
 
-            foreach (var item in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Definitions.Entries)
-                if (CheckFile(item) != CheckResult.Good)
+            foreach (var item in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
+                if (CheckFile(item) != FileState.UpToDate)
                     return true;
 
             return false;
         }
         public long ReGetSize()
         {
-            // The total starts at 1, so owned entries of 10 and 20 bytes give 31, and no entries
-            // give 1.
-            long rv = 1;
-            foreach (var entry in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetOwnedEntries().Entries)
+            // Owned entries of 10 and 20 bytes give 30, and no entries give 0.
+            long rv = 0;
+            foreach (var entry in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
                 rv += entry.Size;
             return rv;
         }
         private bool ReadyFile(BuildDefinitionEntry file)
         {
-            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Paths.GetHomePath(), file.RelativePath);
+            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath);
             // The hash is taken from the file on disk under the home path, with EngineSide passed
             // to the hasher.
-            string hash = HashHashes.Hash(path.FullName, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.EngineSide);
+            string hash = HashHashes.Hash(path.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
 
             // Returns true only when the hash differs, after asking the file system to update the
             // stored hash; a matching file is re-stamped and returns false.
             if (file.Hash != hash)
             {
-                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().UpdateHash(path);
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(path);
                 return true;
             }
             else
@@ -63,44 +62,44 @@ namespace Launcher.Core.Advanced
         }
         private void FixFile(FilePath file, BuildDefinitionEntry entry)
         {
-            File.SetAttributes(file.FullName, entry.Attributes);
-            File.SetLastWriteTimeUtc(file.FullName, entry.LastWriting);
-            File.SetLastWriteTime(file.FullName, entry.LastWriting);
+            File.SetAttributes(file.FullPath, entry.Attributes);
+            File.SetLastWriteTimeUtc(file.FullPath, entry.LastWriting);
+            File.SetLastWriteTime(file.FullPath, entry.LastWriting);
         }
 
-        private CheckResult CheckFile(BuildDefinitionEntry file)
+        private FileState CheckFile(BuildDefinitionEntry file)
         {
-            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Resolve(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GetFileSystem().Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Paths.GetHomePath(), file.RelativePath)).FullName;
-            // The resolved root prefix is swapped for "virtual" so the path matches the keys of
-            // GameDefinitions.
-            path = path.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.EngineSide.Resolve(FilePath.Parse(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Paths.Root)).FullName, "virtual");
-            if (path.StartsWith("ERR"))
+            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath)).FullPath;
+            // The resolved root prefix and the leading separator are removed so the path matches
+            // the keys of the file cache.
+            path = path.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "");
+            if (path.StartsWith("/"))
             {
                 path = path.Substring(1);
             }
             // A path with no definition counts as a missing file.
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.GameDefinitions.TryGetValue(path, out var entry))
+            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(path, out var entry))
             {
-                CheckResult rv = CheckResult.Good;
+                FileState rv = FileState.UpToDate;
                 // A size change also marks the content as broken.
-                if (entry.GetSize() != file.Size)
+                if (entry.Size != file.Size)
                 {
-                    rv = rv | CheckResult.SizeBroken | CheckResult.ContentBroken;
+                    rv = rv | FileState.SizeMismatch | FileState.Missing;
                 }
-                if (!SameTime(entry.GetLastWriting(), file.LastWriting))
+                if (!IsSameMinute(entry.LastWriteTime, file.LastWriting))
                 {
-                    rv = rv | CheckResult.Good;
+                    rv = rv | FileState.DateMismatch;
                 }
-                if (entry.GetAttributes() != file.Attributes)
+                if (entry.Attributes != file.Attributes)
                 {
-                    rv = rv | CheckResult.WriteTimeBroken | CheckResult.AttrBroken;
+                    rv = rv | FileState.DateMismatch | FileState.AttributesMismatch;
                 }
                 if (rv == 0)
-                    return CheckResult.NoFile;
+                    return FileState.Missing;
                 return rv;
             }
             else
-                return CheckResult.NoFile;
+                return FileState.Missing;
         }
     }
 }

@@ -1,0 +1,13 @@
+using Launcher.Core;
+
+public partial class BuildVerifier
+{
+    public BuildVerifier(UpdatingContext context)
+    {
+        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = context;
+    }
+
+    protected BuildVerifier()
+    {
+    }
+}

@@ -1,0 +1,29 @@
+namespace Launcher.Core
+{
+    public partial class Repairer : VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV
+    {
+        public Repairer(UpdatingContext context) : base(context)
+        {
+        }
+
+        private void OnProgressChanged(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
+        {
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info(string.Format("Repairing {0} ({1} files to download, attempt {2})", file.Definition.RelativePath, totalFilesToDownload, attempt + 1));
+        }
+
+        private void OnNetworkChanged(long size)
+        {
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.AddDeltaSize(size);
+        }
+
+        /// <summary>
+        /// A downloaded file gets the attributes and write time of its entry, and the file cache
+        /// reads it again.
+        /// </summary>
+        private void OnDependencyCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
+        {
+            PatchEntryWritingDate(file.Definition);
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(FilePath.Create(file.LocalPath));
+        }
+    }
+}
