@@ -16,14 +16,9 @@ namespace Launcher.Core
             WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.AddDeltaSize(size);
         }
 
-        /// <summary>
-        /// A downloaded file gets the attributes and write time of its entry, and the file cache
-        /// reads it again.
-        /// </summary>
         private void OnDependencyCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
         {
-            PatchEntryWritingDate(file.Definition);
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(FilePath.Create(file.LocalPath));
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info("Downloaded " + file.Definition.RelativePath);
         }
     }
 }

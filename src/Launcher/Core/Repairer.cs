@@ -97,6 +97,13 @@ namespace Launcher.Core
                 size => OnNetworkChanged(size),
                 (file, index) => OnDependencyCompleted(file, index, downloadedFileCount, totalFilesToDownload));
 
+            // Attributes and write times are set once the downloader has closed every file.
+            foreach (var file in deltaList)
+            {
+                PatchEntryWritingDate(file.Definition);
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(FilePath.Create(file.LocalPath));
+            }
+
             // The report is built only in DebugMode, after Download has been called.
             if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.DebugMode)
             {
