@@ -1,0 +1,24 @@
+namespace Launcher.Core
+{
+    public partial class Repairer : VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV
+    {
+        public Repairer(UpdatingContext context) : base(context)
+        {
+        }
+
+        private void OnProgressChanged(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
+        {
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info(string.Format("Repairing {0} ({1} files to download, attempt {2})", file.Definition.RelativePath, totalFilesToDownload, attempt + 1));
+        }
+
+        private void OnNetworkChanged(long size)
+        {
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.AddDeltaSize(size);
+        }
+
+        private void OnDependencyCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
+        {
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info("Downloaded " + file.Definition.RelativePath);
+        }
+    }
+}
