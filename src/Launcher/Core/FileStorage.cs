@@ -41,5 +41,23 @@ namespace Launcher.Core
         {
             return new FileStream(path.FullPath, mode, access, share);
         }
+
+        /// <summary>
+        /// The absolute form of the path, so that two spellings of one place compare equal.
+        /// </summary>
+        public FilePath Normalize(FilePath path)
+        {
+            return FilePath.Create(Path.GetFullPath(path.FullPath));
+        }
+
+        public FilePath GetDirectoryInfo(FilePath path)
+        {
+            return FilePath.Create(Path.GetDirectoryName(path.FullPath));
+        }
+
+        public FilePath CombinePaths(string[] parts)
+        {
+            return FilePath.Create(Path.Combine(parts));
+        }
     }
 }
