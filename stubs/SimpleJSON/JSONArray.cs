@@ -16,7 +16,7 @@ namespace SimpleJSON
             get { return aIndex >= 0 && aIndex < m_List.Count ? m_List[aIndex] : null; }
         }
 
-        public override int Count
+        public int Count
         {
             get { return m_List.Count; }
         }
@@ -26,7 +26,7 @@ namespace SimpleJSON
             get { return true; }
         }
 
-        public override IEnumerable<JSONNode> Children
+        public IEnumerable<JSONNode> Children
         {
             get { return m_List; }
         }

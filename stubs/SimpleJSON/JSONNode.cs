@@ -21,11 +21,6 @@ namespace SimpleJSON
             get { return string.Empty; }
         }
 
-        public virtual int Count
-        {
-            get { return 0; }
-        }
-
         public virtual bool IsArray
         {
             get { return false; }
@@ -34,11 +29,6 @@ namespace SimpleJSON
         public virtual bool IsString
         {
             get { return false; }
-        }
-
-        public virtual IEnumerable<JSONNode> Children
-        {
-            get { yield break; }
         }
 
         public virtual bool HasKey(string aKey)

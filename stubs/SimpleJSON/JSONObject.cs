@@ -19,20 +19,6 @@ namespace SimpleJSON
             }
         }
 
-        public override int Count
-        {
-            get { return m_Keys.Count; }
-        }
-
-        public override IEnumerable<JSONNode> Children
-        {
-            get
-            {
-                foreach (string key in m_Keys)
-                    yield return m_Values[key];
-            }
-        }
-
         public override bool HasKey(string aKey)
         {
             return aKey != null && m_Values.ContainsKey(aKey);

@@ -14,11 +14,11 @@ namespace Launcher.Tests
         private static readonly DateTime Written = new DateTime(2023, 5, 17, 8, 30, 12, DateTimeKind.Utc);
         private const long Big = 5000000000L;
 
-        // Writes the object through the serializer's interface, as text, and reads it back into a new one.
-        private static T RoundTrip<T>(IJsonSerializable source, JSONTextMode mode) where T : IJsonSerializable, new()
+        // Writes the tree of the object's writer as text and reads it back into a new one through the serializer's interface.
+        private static T RoundTrip<T>(JSONNode written, JSONTextMode mode) where T : IJsonSerializable, new()
         {
             var text = new StringBuilder();
-            source.ToJson().WriteToStringBuilder(text, 0, 2, mode);
+            written.WriteToStringBuilder(text, 0, 2, mode);
             var target = new T();
             target.FromJson(JSONNode.Parse(text.ToString()));
             return target;
@@ -37,7 +37,7 @@ namespace Launcher.Tests
                 }
             };
 
-            var read = RoundTrip<BuildDefinition>(source, JSONTextMode.Indent);
+            var read = RoundTrip<BuildDefinition>(source.ToJsonNode(), JSONTextMode.Indent);
 
             Assert.Equal(3, read.Entries.Length);
             for (int i = 0; i < 3; i++)
@@ -63,7 +63,7 @@ namespace Launcher.Tests
                 }
             };
 
-            var read = RoundTrip<UpdaterDefinition>(source, JSONTextMode.Compact);
+            var read = RoundTrip<UpdaterDefinition>(source.Serialize(), JSONTextMode.Compact);
 
             Assert.Equal("1.4.2", read.Version);
             Assert.Equal(2, read.Entries.Length);
@@ -94,7 +94,7 @@ namespace Launcher.Tests
                 }
             };
 
-            var read = RoundTrip<PatchDefinition>(source, JSONTextMode.Indent);
+            var read = RoundTrip<PatchDefinition>(source.AsJson(), JSONTextMode.Indent);
 
             Assert.Equal(source.From, read.From);
             Assert.Equal(source.To, read.To);
@@ -110,14 +110,11 @@ namespace Launcher.Tests
                 Assert.Equal(source.Entries[i].Size, read.Entries[i].Size);
             }
 
-            var index = new PatchIndex
-            {
-                Patches = new List<PatchIndexEntry>
-                {
-                    new PatchIndexEntry { From = new Version("1.0.0"), To = new Version("1.1.0") },
-                    new PatchIndexEntry { From = new Version("1.1.0"), To = new Version("2.0.0") }
-                }
-            };
+            var patches = new JSONArray();
+            patches.Add(new PatchIndexEntry { From = new Version("1.0.0"), To = new Version("1.1.0") }.ToJson());
+            patches.Add(new PatchIndexEntry { From = new Version("1.1.0"), To = new Version("2.0.0") }.ToJson());
+            var index = new JSONObject();
+            index.Add("Patches", patches);
             var readIndex = RoundTrip<PatchIndex>(index, JSONTextMode.Compact);
             Assert.Equal(2, readIndex.Patches.Count);
             Assert.Equal(new Version("1.1.0"), readIndex.Patches[1].From);
@@ -155,7 +152,7 @@ namespace Launcher.Tests
         [Fact]
         public void SettingsOverrideAndSafeModeRoundTrip()
         {
-            var read = RoundTrip<SettingsOverride>(new SettingsOverride { DebugMode = true, PatcherUpdaterSafeMode = true }, JSONTextMode.Compact);
+            var read = RoundTrip<SettingsOverride>(new SettingsOverride { DebugMode = true, PatcherUpdaterSafeMode = true }.ToJsonTree(), JSONTextMode.Compact);
             Assert.True(read.DebugMode);
             Assert.True(read.PatcherUpdaterSafeMode);
 

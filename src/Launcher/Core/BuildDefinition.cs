@@ -276,8 +276,6 @@ namespace Launcher.Core
             return node;
         }
 
-        JSONNode IJsonSerializable.ToJson() => ToJsonNode();
-
         void IJsonSerializable.FromJson(JSONNode node) => FromJsonNode(node);
 
         public void LoadOnStartLate(JSONNode node)

@@ -1,13 +1,11 @@
 namespace Launcher.Core
 {
     /// <summary>
-    /// An object the serializer writes to and fills from JSON text: ToJson gives the object's tree
-    /// and FromJson reads a parsed tree back into the object.
+    /// An object the serializer fills from JSON text: FromJson reads a parsed tree into the object
+    /// through its own reader.
     /// </summary>
     public interface IJsonSerializable
     {
-        JSONNode ToJson();
-
         void FromJson(JSONNode node);
     }
 }

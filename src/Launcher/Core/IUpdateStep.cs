@@ -1,13 +1,10 @@
 namespace Launcher.Core
 {
     /// <summary>
-    /// One step of the update process: IsUpdateAvailable finds what to do, and Update, which the
-    /// context's runner calls, does it.
+    /// One step of the update process, which the context's runner performs.
     /// </summary>
     public interface IUpdateStep
     {
-        bool IsUpdateAvailable();
-
         void Update();
     }
 }

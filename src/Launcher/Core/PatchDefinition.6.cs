@@ -138,8 +138,6 @@ namespace Launcher.Core
             return json;
         }
 
-        JSONNode IJsonSerializable.ToJson() => AsJson();
-
         public string ToStringMainIndex()
         {
             JSONNode json = AsJson();

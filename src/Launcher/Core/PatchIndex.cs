@@ -13,18 +13,6 @@ namespace Launcher.Core
         /// </summary>
         public List<PatchIndexEntry> Patches;
 
-        public JSONNode ToJson()
-        {
-            var node = new JSONObject();
-            var patches = new JSONArray();
-            foreach (var patch in Patches)
-            {
-                patches.Add(patch.ToJson());
-            }
-            node.Add("Patches", patches);
-            return node;
-        }
-
         /// <summary>
         /// Starts from a new list, so a missing or non-array "Patches" key leaves it empty.
         /// </summary>

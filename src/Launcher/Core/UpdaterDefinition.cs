@@ -65,8 +65,6 @@ namespace Launcher.Core
                 Entries = Array.Empty<UpdaterDefinitionEntry>();
         }
 
-        JSONNode IJsonSerializable.ToJson() => Serialize();
-
         void IJsonSerializable.FromJson(JSONNode node) => Deserialize(node);
 
         public UpdaterDefinition()

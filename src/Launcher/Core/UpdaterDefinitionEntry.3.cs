@@ -208,7 +208,5 @@ namespace Launcher.Core
             node.Add("Hash", new JSONString(Hash));
             return node;
         }
-
-        JSONNode IJsonSerializable.ToJson() => ToJSON();
     }
 }

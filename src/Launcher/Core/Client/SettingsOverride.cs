@@ -67,8 +67,6 @@ namespace Launcher.Core.Client
             }
         }
 
-        JSONNode IJsonSerializable.ToJson() => ToJsonTree();
-
         void IJsonSerializable.FromJson(JSONNode node) => FromJsonTree(node);
     }
 }
