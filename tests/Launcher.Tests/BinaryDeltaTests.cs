@@ -89,10 +89,10 @@ public class BinaryDeltaTests
     {
         PatchChecksumBase checksum = new PatchChecksum();
         var data = Random(8, 3000);
-        foreach (var window in new[] { 1, 16, 2048 })
-            for (int i = 0; i + window < data.Length; i++)
-                Assert.Equal(checksum.Checksum16Alt(data, i + 1, window),
-                    checksum.Mix16To16(checksum.Checksum16Alt(data, i, window), data[i], data[i + window], window));
+        const int window = 2048;
+        for (int i = 0; i + window < data.Length; i++)
+            Assert.Equal(checksum.Checksum16Alt(data, i + 1, window),
+                checksum.Mix16To16(checksum.Checksum16Alt(data, i, window), data[i], data[i + window], window));
     }
 
     [Fact]

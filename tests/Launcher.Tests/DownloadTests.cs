@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -92,16 +91,31 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
     }
 
     [Fact]
-    public void ChunkedDownload_CancelStopsBetweenChunks_WithoutStartingAgain()
+    public async Task ChunkedDownload_CancelStopsBetweenChunks_WithoutStartingAgain_PauseHoldsUntilResume()
     {
         ChunkedDownloader downloader = new ChunkedDownloader(new UpdatingContext(), new ChunkedDownloaderOptions { ChunkSize = 1000, ConcurrentDownloads = 1, RetryDelay = 1 });
-        List<DownloadedBuildDefinitionEntry> entries = new List<DownloadedBuildDefinitionEntry> { Entry(_remote.Serve("cancel/big.bin", Bytes(10000, 1)), 10000) };
+        byte[] content = Bytes(10000, 1);
+        List<DownloadedBuildDefinitionEntry> entries = new List<DownloadedBuildDefinitionEntry> { Entry(_remote.Serve("cancel/big.bin", content), 10000) };
         long progress = 0;
 
         downloader.Download(entries, null, bytes => { progress += bytes; downloader.Cancel(); }, null);
 
         Assert.True(downloader.IsCanceled);
         Assert.InRange(progress, 1, 1000);
+
+        // Paused at the first bytes: only the chunk under way ends until Resume, then the file completes.
+        progress = 0;
+        Task<long> resumer = null;
+        downloader.Download(entries, null, bytes =>
+        {
+            if (Interlocked.Add(ref progress, bytes) == bytes)
+            {
+                downloader.Pause();
+                resumer = Task.Delay(300).ContinueWith(t => { long held = Interlocked.Read(ref progress); downloader.Resume(); return held; });
+            }
+        }, null);
+        Assert.InRange(await resumer, 1, 1000);
+        Assert.Equal(content, File.ReadAllBytes(entries[0].LocalPath));
     }
 
     [Fact]
@@ -142,16 +156,17 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         string text = _remote.Serve("simple/settings.json", Encoding.UTF8.GetBytes("{\"DebugMode\": true}"));
         Assert.Equal("{\"DebugMode\": true}", downloader.DownloadText(Entry(text, 0)));
         Assert.True(downloader.DownloadObject<SettingsOverride>(Entry(text, 0), context.Serializer).DebugMode);
+
+        // A cancel from the progress callback stops before the next read.
+        downloader.Download(url, Path.Combine(_local, "cancel"), bytes => { if (bytes < content.Length) downloader.Cancel(); });
+        Assert.InRange(new FileInfo(Path.Combine(_local, "cancel", "file.bin")).Length, 1, FileDownloader.BufferSize);
     }
 
     [Fact]
     public void ConnectivityProbe_ServedUrlAnswers200_OthersFail_ClosedPortWithItsError()
     {
         WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV checker = new ConnectivityProbe();
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        string closed = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-        listener.Stop();
+        string closed = _remote.ClosedUrl();
         Exception error;
 
         Assert.True(checker.IsUrlReachable(_remote.Serve("ping.txt", new byte[] { 1 }), out error));
@@ -190,6 +205,15 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         Assert.Equal(FormatUtility.FormatSize(first / 2, 2) + "/s", meter.DownloadSpeedAsString);
         meter.Reset();
         Assert.Equal(0, meter.DownloadSpeed);
+        Assert.Equal(first, meter.PeakDownloadSpeed);
+
+        // The window holds 5 samples (AVG_SAMPLE_SIZE): the fifth after the first pushes it out.
+        for (int i = 0; i < 4; i++)
+        {
+            Thread.Sleep(10);
+            meter.UpdateDownloadSpeed();
+            Assert.Equal(i < 3 ? first / (3 + i) : 0, meter.DownloadSpeed);
+        }
         Assert.Equal(first, meter.PeakDownloadSpeed);
     }
 }

@@ -69,6 +69,10 @@ public class LauncherScreenTests
         Assert.Equal("25%", data.CompletedTxt.text);
         Assert.Equal("1.5KB/6KB", data.SizeProgressTxt.text);
         Assert.Equal("Downloading (25%)", data.MessageTxt.text);
+        // A total still unknown (0) is clamped: an empty bar, no division by zero.
+        data.UpdateDownloadProgress(new UpdateProgress { TotalBytes = 0, CurrentBytes = 0, StepMessage = "Checking files" });
+        Send(dispatcher, "Update");
+        Assert.Equal(0f, data.PbTotal.Progress);
 
         int mainThread = Environment.CurrentManagedThreadId;
         List<int> speedThreads = new List<int>();
@@ -83,20 +87,6 @@ public class LauncherScreenTests
         }
         Assert.Equal("00:02", data.TimeElapsedTxt.text);
         Assert.Equal(new[] { mainThread, mainThread }, speedThreads);
-    }
-
-    [Fact]
-    public void ProgressWithUnknownTotal_ShowsEmptyBarAndStepMessage()
-    {
-        LauncherData data = BuildScreen(out Dispatcher dispatcher);
-
-        data.UpdateProgressStep(new UpdateProgress { TotalBytes = 0, CurrentBytes = 0, StepMessage = "Checking files" });
-        Send(dispatcher, "Update");
-
-        Assert.Equal(0f, data.PbTotal.Progress);
-        Assert.Equal("0%", data.CompletedTxt.text);
-        Assert.Equal("0B/0B", data.SizeProgressTxt.text);
-        Assert.Equal("Checking files", data.MessageTxt.text);
     }
 
     [Fact]

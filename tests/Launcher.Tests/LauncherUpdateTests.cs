@@ -55,7 +55,7 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
     private string Publish(string name, (string Path, string Content)[] files, params string[] deleted)
     {
         UpdaterDefinition definition = new UpdaterDefinition { Version = "1.0" };
-        definition.Entries = files.Select(f => new UpdaterDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = f.Path, Attributes = FileAttributes.Normal, LastWriting = Published, Size = f.Content.Length, Hash = "" })
+        definition.Entries = files.Select(f => new UpdaterDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = f.Path, Attributes = f.Path == "Data/readme.txt" ? FileAttributes.ReadOnly : FileAttributes.Normal, LastWriting = Published, Size = f.Content.Length, Hash = "" })
             .Concat(deleted.Select(d => new UpdaterDefinitionEntry { Operation = PatchOperation.Deleted, RelativePath = d, LastWriting = Published, Hash = "" })).ToArray();
         foreach (var file in files)
         {
@@ -115,6 +115,20 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
         }
     }
 
+    /// <summary>
+    /// The text the started launcher wrote, once the file has any (waits up to 10 s).
+    /// </summary>
+    private string StartedText()
+    {
+        string path = Path.Combine(_root, "started.txt");
+        Stopwatch clock = Stopwatch.StartNew();
+        while ((!File.Exists(path) || new FileInfo(path).Length == 0) && clock.Elapsed < TimeSpan.FromSeconds(10))
+        {
+            Thread.Sleep(20);
+        }
+        return File.ReadAllText(path).Trim();
+    }
+
     [Fact]
     public void BackgroundUpdate_BringsTheLauncherFolderInLine_ThenTheNextCheckFindsNothing()
     {
@@ -129,6 +143,7 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
         Assert.Equal("quality=high", File.ReadAllText(Path.Combine(_root, "Data/app.cfg")));
         Assert.Equal("Welcome", File.ReadAllText(Path.Combine(_root, "Data/readme.txt")));
         Assert.Equal(Published, File.GetLastWriteTimeUtc(Path.Combine(_root, "launcher.sh")));
+        Assert.Equal(FileAttributes.ReadOnly, File.GetAttributes(Path.Combine(_root, "Data/readme.txt")));
         Assert.False(File.Exists(Path.Combine(_root, "Data/obsolete.txt")));
         Assert.Equal("100%", data.CompletedTxt.text);
         Assert.Equal(1f, data.PbTotal.Progress);
@@ -138,6 +153,8 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
 
         updater.GenerateDebugReport();
         Assert.Contains("Remote URL => " + url, File.ReadAllText(Path.Combine(_root, "Logs/debug_report_pregame.txt")));
+        Send(updater, "OnDisable");
+        Assert.True(((UpdatingContext)typeof(LauncherBase).GetField("Context", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(updater)).Downloader.IsCanceled);
     }
 
     [Fact]
@@ -154,9 +171,8 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
 
         Assert.Equal("Pending update!", data.Dialog.TitleTxt.text);
         data.Dialog.OnConfirmButton();
-        RunFrames(updater, () => _quit && File.Exists(Path.Combine(_root, "started.txt")));
-        Thread.Sleep(200);
-        Assert.Equal("v2", File.ReadAllText(Path.Combine(_root, "started.txt")).Trim());
+        RunFrames(updater, () => _quit);
+        Assert.Equal("v2", StartedText());
     }
 
     /// <summary>
@@ -184,9 +200,8 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
         Assert.False(File.Exists(Path.Combine(_root, "safe.zip")));
 
         data.Dialog.OnConfirmButton();
-        RunFrames(updater, () => _quit && File.Exists(Path.Combine(_root, "started.txt")));
-        Thread.Sleep(200);
-        Assert.Equal("safe", File.ReadAllText(Path.Combine(_root, "started.txt")).Trim());
+        RunFrames(updater, () => _quit);
+        Assert.Equal("safe", StartedText());
     }
 
     private sealed class NoNetwork : ConnectivityProbe
@@ -207,7 +222,7 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
         Localization texts = new Localization();
         string missingFile = Publish("broken", new[] { ("launcher.sh", "echo v1") });
         File.Delete(Path.Combine(_remote.Root, "broken/updater/files/launcher.sh"));
-        string closedPort = "http://127.0.0.1:" + (new Uri(_remote.BaseUrl).Port + 1);
+        string closedPort = _remote.ClosedUrl();
 
         foreach (var (url, noNetwork, title) in new[] { (closedPort, false, texts.ServerNotAvailable), (_remote.BaseUrl + "broken", true, texts.InternetNotAvailable), (_remote.BaseUrl + "broken", false, texts.UpdateProcessFailed) })
         {
@@ -216,7 +231,8 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
             {
                 typeof(LauncherBase).GetField("NetworkChecker", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(updater, new NoNetwork());
             }
-            for (int check = 0; check < 2; check++)
+            // The resume path is the same for every failure: only the fast one runs it.
+            for (int check = 0; check < (url == closedPort ? 2 : 1); check++)
             {
                 RunFrames(updater, () => data.Dialog.gameObject.activeSelf);
                 Assert.Equal(title, data.Dialog.TitleTxt.text);

@@ -5,13 +5,19 @@ using System.Runtime.Versioning;
 using System.Threading;
 
 [UnsupportedOSPlatform("windows")]
-public class ProcessLauncherTests
+public class ProcessLauncherTests : IDisposable
 {
-    private static string NewFolder(string name)
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "process-launcher-" + Guid.NewGuid().ToString("N"));
+
+    // Each test waits for its script's output before it ends, so the folders are free to go.
+    public void Dispose()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "process-launcher-" + Guid.NewGuid().ToString("N"), name);
-        Directory.CreateDirectory(folder);
-        return folder;
+        Directory.Delete(_root, true);
+    }
+
+    private string NewFolder(string name)
+    {
+        return Directory.CreateDirectory(Path.Combine(_root, name)).FullName;
     }
 
     private static void WriteScript(string path, string body)

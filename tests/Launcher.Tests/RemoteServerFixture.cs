@@ -25,14 +25,23 @@ public sealed class RemoteServerFixture : IDisposable
         }
         _scripts = Path.Combine(dir, "stubs", "remote");
 
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        _port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        _port = new Uri(ClosedUrl()).Port;
 
         Root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "launcher-remote-root-" + Guid.NewGuid().ToString("N"))).FullName;
         Run("start.sh", Root, _port.ToString());
         BaseUrl = "http://127.0.0.1:" + _port + "/";
+    }
+
+    /// <summary>
+    /// A URL on a port of 127.0.0.1 that was free a moment ago and that nothing listens on.
+    /// </summary>
+    public string ClosedUrl()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return "http://127.0.0.1:" + port + "/";
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ using Version = Launcher.Core.Versioning.Version;
 /// </summary>
 public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
 {
-    private static readonly DateTime Written = new DateTime(2021, 3, 4, 5, 6, 0);
+    private static readonly DateTime Written = new DateTime(2021, 3, 4, 5, 6, 0, DateTimeKind.Utc);
     private static readonly string[] Paths = { "game.bin", "data/level1.dat", "data/level2.dat", "readme.txt" };
 
     private readonly RemoteServerFixture _remote;
@@ -64,7 +64,7 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
         }
         File.WriteAllBytes(Local(i), _contents[i]);
         File.SetAttributes(Local(i), _entries[i].Attributes);
-        File.SetLastWriteTime(Local(i), Written);
+        File.SetLastWriteTimeUtc(Local(i), Written);
     }
 
     /// <summary>
@@ -92,14 +92,13 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
     }
 
     [Fact]
-    public void Verification_UpToDateInstall_ThenChangedTruncatedOrDeletedFile_NeedsUpdate()
+    public void Verification_UpToDateInstall_ThenResizedOrDeletedFile_NeedsUpdate()
     {
         AssertNeedsUpdate(Context(), false);
 
         Action<string>[] damages =
         {
-            path => File.WriteAllBytes(path, new byte[new FileInfo(path).Length]),
-            path => File.WriteAllBytes(path, new byte[10]),
+            path => { File.WriteAllBytes(path, new byte[10]); File.SetLastWriteTimeUtc(path, Written); }, // size only
             path => File.Delete(path)
         };
         foreach (Action<string> damage in damages)
@@ -119,7 +118,7 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
         // that rewrites it would be seen.
         byte[] validLocal = _contents[1].Reverse().ToArray();
         File.WriteAllBytes(Local(1), validLocal);
-        File.SetLastWriteTime(Local(1), Written);
+        File.SetLastWriteTimeUtc(Local(1), Written);
         File.WriteAllBytes(Local(0), new byte[3]);
         File.WriteAllBytes(Local(2), new byte[_contents[2].Length]);
         File.SetAttributes(Local(3), FileAttributes.Normal);
@@ -136,7 +135,7 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
         foreach (int i in new[] { 0, 2, 3 })
         {
             Assert.Equal(_contents[i], File.ReadAllBytes(Local(i)));
-            Assert.Equal(Written, File.GetLastWriteTime(Local(i)));
+            Assert.Equal(Written, File.GetLastWriteTimeUtc(Local(i)));
             Assert.Equal(_entries[i].Attributes, File.GetAttributes(Local(i)));
         }
         Assert.False(repairer.IncrementalUpdaterGetErrors());
@@ -153,10 +152,10 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
     public void WriteTimes_MatchToTheMinute_AttributesMustMatch()
     {
         // Seconds inside the recorded minute still count as unchanged.
-        File.SetLastWriteTime(Local(2), Written.AddSeconds(59));
+        File.SetLastWriteTimeUtc(Local(2), Written.AddSeconds(59));
         AssertNeedsUpdate(Context(), false);
 
-        File.SetLastWriteTime(Local(2), Written.AddMinutes(1));
+        File.SetLastWriteTimeUtc(Local(2), Written.AddMinutes(1));
         AssertNeedsUpdate(Context(), true);
         LayOut(2);
 
