@@ -215,7 +215,7 @@ public class FileDownloader : IDownloader
             }
         }
 
-        // Progress is marked complete only when every item has run without throwing. An exception
+        // The speed meter is reset only when every item has run without throwing. An exception
         // from any item skips this line.
         Progress.Reset();
     }
@@ -552,7 +552,7 @@ public class FileDownloader : IDownloader
     public FileDownloader(FileStorage storage)
     {
         _IProxy = storage;
-        // Download calls Progress.AddBytes for every chunk, so replacing Progress with null
+        // Download calls Progress.AddDeltaSize for every chunk, so replacing Progress with null
         // through its setter makes the next chunk throw.
         Progress = new UpdatingContext();
         Settings = new ChunkedDownloaderOptions() { ConcurrentDownloads = 1 };

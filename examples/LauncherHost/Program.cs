@@ -13,8 +13,8 @@ using LauncherUpdater = launcher.launcher.scripts.Core.LauncherUpdater;
 internal static class Program
 {
     /// <summary>
-    /// Usage: LauncherHost REMOTE_URL [SECONDS]. Runs the scene until the launcher quits, a dialog
-    /// opens or SECONDS pass; a "Pending update!" dialog is confirmed as a user would.
+    /// Usage: LauncherHost REMOTE_URL [SECONDS]. Runs the scene until a dialog opens or SECONDS
+    /// pass.
     /// </summary>
     private static int Main(string[] args)
     {
@@ -27,13 +27,11 @@ internal static class Program
         updater.UpdatingProgressScene = new GameObject("UpdatingProgressScene");
         updater.FinishUpdateProcessEvent = new UnityEvent();
         updater.FinishUpdateProcessEvent.AddListener(() => Console.WriteLine("[event      ] FinishUpdateProcessEvent"));
-        bool quit = false;
-        Application.quitting += () => quit = true;
 
         scene.Start();
         string shown = Print(data, "after Start");
         float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
-        Func<bool> ended = () => quit || data.Dialog.gameObject.activeSelf;
+        Func<bool> ended = () => data.Dialog.gameObject.activeSelf;
         Action print = () =>
         {
             if (Screen(data) != shown)
@@ -45,23 +43,9 @@ internal static class Program
         if (data.Dialog.gameObject.activeSelf)
         {
             Console.WriteLine("[dialog     ] {0}: {1}", data.Dialog.TitleTxt.text, data.Dialog.MessageTxt.text);
-            if (data.Dialog.TitleTxt.text == "Pending update!")
-            {
-                Console.WriteLine("[dialog     ] confirm");
-                data.Dialog.OnConfirmButton();
-                scene.RunFrames(() => quit, 0.05f, 5f, print);
-            }
-        }
-        try
-        {
-            updater.GenerateDebugReport();
-        }
-        catch (Exception e)
-        {
-            Console.WriteLine("[report     ] not written: " + e.Message);
         }
         scene.Stop();
-        Print(data, quit ? "quit" : "end");
+        Print(data, "end");
         return 0;
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: a named scene object holding components and an active flag.
+// Stand-in for UnityEngine.GameObject: a scene object holding components and an active flag.
 using System;
 using System.Collections.Generic;
 
@@ -10,10 +10,7 @@ namespace UnityEngine
 
         public GameObject(string name)
         {
-            this.name = name;
         }
-
-        public string name { get; set; }
 
         public bool activeSelf { get; private set; } = true;
 

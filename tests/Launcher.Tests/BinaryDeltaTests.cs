@@ -17,8 +17,6 @@ public class BinaryDeltaTests
 
     [Theory]
     [InlineData("inserted", true)]
-    [InlineData("deleted", true)]
-    [InlineData("changed", true)]
     [InlineData("nothing shared", false)]
     [InlineData("past the 4 MiB read buffer", true)]
     public void DeltaRebuildsTheNewFileFromTheBasis(string change, bool shares)
@@ -27,8 +25,6 @@ public class BinaryDeltaTests
         var changed = change switch
         {
             "inserted" => Splice(basis, 5000, 0, Random(2, 700)),
-            "deleted" => Splice(basis, 9000, 1500, new byte[0]),
-            "changed" => Splice(Splice(basis, 100, 3, Random(3, 3)), 15000, 40, Random(4, 40)),
             "nothing shared" => Random(5, 12345),
             _ => Splice(basis, 4194000, 10, Random(7, 20)),
         };

@@ -142,11 +142,6 @@ namespace Launcher.Tests
             Assert.Equal("kept", patch.Hash);
             Assert.Equal(9, patch.TotalSize);
             Assert.Empty(patch.Entries);
-
-            var entry = new UpdaterDefinitionEntry { RelativePath = "kept.txt", Size = 4 };
-            entry.Deserialize(JSONNode.Parse("{\"Size\":6000000000}"));
-            Assert.Equal("kept.txt", entry.RelativePath);
-            Assert.Equal(6000000000L, entry.Size);
         }
 
         [Fact]

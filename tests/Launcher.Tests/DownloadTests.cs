@@ -54,6 +54,8 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         // A longer file left by an earlier version is cut to the size of the new one.
         Directory.CreateDirectory(_local);
         File.WriteAllBytes(entries[3].LocalPath, Bytes(5000, 9));
+        // A listed hash is the lowercase hex SHA1 of the content.
+        entries[2].Definition.Hash = Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(contents[2])).ToLowerInvariant();
 
         long progress = 0, events = 0;
         ConcurrentBag<string> started = new ConcurrentBag<string>(), completed = new ConcurrentBag<string>();
@@ -81,13 +83,14 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
     }
 
     [Fact]
-    public void ChunkedDownload_FileTheServerLacks_EndsInWebExceptionAfterRetries()
+    public void ChunkedDownload_FileTheServerLacksOrWithAnotherHash_EndsInWebExceptionAfterRetries()
     {
         ChunkedDownloader downloader = new ChunkedDownloader(new UpdatingContext(), new ChunkedDownloaderOptions { NumberOfRetries = 1, RetryDelay = 1 });
-        List<DownloadedBuildDefinitionEntry> entries = new List<DownloadedBuildDefinitionEntry> { Entry(_remote.BaseUrl + "missing.bin", 10) };
+        List<DownloadedBuildDefinitionEntry> entries = new List<DownloadedBuildDefinitionEntry> { Entry(_remote.BaseUrl + "missing.bin", 10), Entry(_remote.Serve("wrong/hash.bin", Bytes(10, 1)), 10) };
+        entries[1].Definition.Hash = "0000000000000000000000000000000000000000";
 
         WebException e = Assert.Throws<WebException>(() => downloader.Download(entries, null, null, null));
-        Assert.Equal("Failed to download [1] files after [5] retries", e.Message);
+        Assert.Equal("Failed to download [2] files after [5] retries", e.Message);
     }
 
     [Fact]
@@ -125,10 +128,12 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         byte[] content = Bytes(2500, 3);
 
         context.Downloader.Download(_remote.Serve("single/data.bin", content), _local);
+        context.Downloader.Download(_remote.Serve("single/empty.bin", new byte[0]), _local);
         string json = _remote.Serve("single/override.json", Encoding.UTF8.GetBytes("{\"DebugMode\": true, \"PatcherUpdaterSafeMode\": false}"));
         SettingsOverride settings = context.Downloader.Download<SettingsOverride>(Entry(json, 0), null);
 
         Assert.Equal(content, File.ReadAllBytes(Path.Combine(_local, "data.bin")));
+        Assert.Empty(File.ReadAllBytes(Path.Combine(_local, "empty.bin")));
         Assert.True(settings.DebugMode);
         Assert.False(settings.PatcherUpdaterSafeMode);
     }

@@ -147,8 +147,12 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
         Assert.False(File.Exists(Path.Combine(_root, "Data/obsolete.txt")));
         Assert.Equal("100%", data.CompletedTxt.text);
         Assert.Equal(1f, data.PbTotal.Progress);
-        // The next check finds nothing to do and hides the bar.
+        string clock = data.TimeElapsedTxt.text;
+        // The next check finds nothing to do and hides the bar; the update's clock has stopped.
         RunFrames(updater, () => !data.PbTotal.gameObject.activeSelf);
+        Thread.Sleep(1100);
+        Send(data.Dispatcher, "Update");
+        Assert.Equal(clock, data.TimeElapsedTxt.text);
         Assert.False(data.Dialog.gameObject.activeSelf, data.Dialog.TitleTxt.text + " " + data.Dialog.MessageTxt.text);
 
         updater.GenerateDebugReport();
@@ -177,15 +181,20 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
 
     /// <summary>
     /// Safe mode marks the context dirty with its definition alone, so no replaced file is named.
+    /// The archive holds every file, the one that was up to date too.
     /// </summary>
     [Fact]
-    public void SafeMode_UnpacksTheArchive_AndRestartsIntoExecutableToRun()
+    public void SafeMode_UnpacksTheArchive_AndRestartsIntoExecutableToRun_ThenTheNextCheckFindsNothing()
     {
-        string url = Publish("safemode", new[] { ("launcher.sh", "echo v3"), ("Data/app.cfg", "quality=safe") });
+        string url = Publish("safemode", new[] { ("launcher.sh", "echo v3"), ("Data/app.cfg", "quality=safe"), ("Data/kept.txt", "kept") });
+        Directory.CreateDirectory(Path.Combine(_root, "Data"));
+        File.WriteAllText(Path.Combine(_root, "Data/kept.txt"), "kept");
+        File.SetLastWriteTimeUtc(Path.Combine(_root, "Data/kept.txt"), Published);
         string archive = Directory.CreateTempSubdirectory("launcher-archive-").FullName;
         Directory.CreateDirectory(Path.Combine(archive, "Data"));
         File.WriteAllText(Path.Combine(archive, "launcher.sh"), "echo v3");
         File.WriteAllText(Path.Combine(archive, "Data/app.cfg"), "quality=safe");
+        File.WriteAllText(Path.Combine(archive, "Data/kept.txt"), "kept");
         File.WriteAllText(Path.Combine(archive, "restart.sh"), "echo safe > started.txt");
         ZipFile.CreateFromDirectory(archive, Path.Combine(_remote.Root, "safemode/updater/safe.zip"));
         Directory.Delete(archive, true);
@@ -202,6 +211,8 @@ public class LauncherUpdateTests : IClassFixture<RemoteServerFixture>, IDisposab
         data.Dialog.OnConfirmButton();
         RunFrames(updater, () => _quit);
         Assert.Equal("safe", StartedText());
+        UpdatingContext context = (UpdatingContext)typeof(LauncherBase).GetField("Context", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(updater);
+        Assert.False(new Launcher.Core.LauncherUpdater(context).IsUpdateAvailable());
     }
 
     private sealed class NoNetwork : ConnectivityProbe

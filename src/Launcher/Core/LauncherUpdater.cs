@@ -94,7 +94,7 @@ namespace Launcher.Core
             }
 
             _context.Downloader.Download(downloads, (file, attempt) => _context.Logger.Info("Downloading file: " + file.PartialPath), null, null);
-            ApplyMetadata();
+            ApplyMetadata(_operations);
             _context.Logger.Info("Launcher update completed.");
         }
 
@@ -142,7 +142,7 @@ namespace Launcher.Core
 
             new FastZip().ExtractZip(archivePath, launcherPath, null);
             File.Delete(archivePath);
-            ApplyMetadata();
+            ApplyMetadata(_context.UpdaterDefinition.Entries);
 
             _context.SetDirty(null, definition);
             _context.Logger.Info("Launcher update SAFE MODE: COMPLETED");
@@ -150,13 +150,14 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Gives the written files the attributes and write time the definition lists.
+        /// Gives the written files the attributes and write time the definition lists. The
+        /// safe-mode archive writes every file, so there it is given all the entries.
         /// </summary>
-        private void ApplyMetadata()
+        private void ApplyMetadata(IEnumerable<UpdaterDefinitionEntry> entries)
         {
-            foreach (UpdaterDefinitionEntry entry in _operations)
+            foreach (UpdaterDefinitionEntry entry in entries)
             {
-                if (entry.Operation != PatchOperation.Deleted)
+                if (entry.Operation != PatchOperation.Deleted && File.Exists(GetLocalPath(entry)))
                 {
                     File.SetLastWriteTimeUtc(GetLocalPath(entry), entry.LastWriting.ToUniversalTime());
                     File.SetAttributes(GetLocalPath(entry), entry.Attributes);

@@ -13,7 +13,7 @@ namespace Launcher.Core
 
         private void OnNetworkChanged(long size)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.AddDeltaSize(size);
+            // The downloader has already added these bytes to the context's speed meter.
         }
 
         private void OnDependencyCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)

@@ -116,8 +116,8 @@ namespace Launcher.Core
 
         public bool IncrementalUpdaterGetErrors()
         {
-            // Errors reported there return at once. Otherwise any cached entry whose status is not
-            // MatchEverything counts as an error, and an empty cache gives false.
+            // A forced update counts as an error at once. Otherwise any entry of the build
+            // definition whose state is not UpToDate counts, and an empty definition gives false.
             if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
             {
                 return true;

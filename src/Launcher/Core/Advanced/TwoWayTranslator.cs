@@ -43,12 +43,11 @@ namespace Launcher.Core.Advanced
         private bool ReadyFile(BuildDefinitionEntry file)
         {
             var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath);
-            // The hash is taken from the file on disk under the home path, with EngineSide passed
-            // to the hasher.
+            // The hash is taken from the file on disk under the install directory.
             string hash = HashHashes.Hash(path.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
 
-            // Returns true only when the hash differs, after asking the file system to update the
-            // stored hash; a matching file is re-stamped and returns false.
+            // A file whose hash differs is deleted and returns true; a matching file is re-stamped
+            // and returns false.
             if (file.Hash != hash)
             {
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(path);

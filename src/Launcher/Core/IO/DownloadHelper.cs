@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Launcher.Core.Log;
+using Launcher.Utility;
 
 namespace Launcher.Core.IO
 {
@@ -33,7 +34,8 @@ namespace Launcher.Core.IO
         }
 
         /// <summary>
-        /// A downloaded file is valid when it exists with the size its definition gives.
+        /// A downloaded file is valid when it exists with the size its definition gives, and with
+        /// its hash where the definition lists one.
         /// </summary>
         public static bool VerifyFiles(List<DownloadedBuildDefinitionEntry> files, FileStorage fileSystem, Logger logger, out List<DownloadedBuildDefinitionEntry> invalidFiles)
         {
@@ -41,9 +43,10 @@ namespace Launcher.Core.IO
             foreach (var file in files)
             {
                 var path = FilePath.Create(file.LocalPath);
-                if (!fileSystem.FileExists(path) || new FileInfo(path.FullPath).Length != file.Definition.Size)
+                if (!fileSystem.FileExists(path) || new FileInfo(path.FullPath).Length != file.Definition.Size
+                    || !string.IsNullOrEmpty(file.Definition.Hash) && HashHashes.Hash(path.FullPath, fileSystem) != file.Definition.Hash)
                 {
-                    logger.Warning("Downloaded file is missing or has the wrong size: " + file.LocalPath);
+                    logger.Warning("Downloaded file is missing or has the wrong size or hash: " + file.LocalPath);
                     invalidFiles.Add(file);
                 }
             }

@@ -19,11 +19,6 @@ namespace Launcher.Core.Versioning
         /// </summary>
         public Version(string version)
         {
-            if (version == null)
-            {
-                throw new ArgumentNullException("version");
-            }
-
             string[] parts = version.Trim().Split('.');
             if (parts.Length > 3)
             {

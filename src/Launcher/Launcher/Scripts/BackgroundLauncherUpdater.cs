@@ -194,6 +194,7 @@ namespace Launcher.Launcher.Scripts {
 
         protected override void UpdateCompleted() {
             Data.Dispatcher.EnqueueAction(() => {
+                Data.StopTimer();
                 Data.PbTotal.Progress = 1f;
                 Data.CompletedTxt.text = "100%";
             });
@@ -215,6 +216,7 @@ namespace Launcher.Launcher.Scripts {
 
         protected override void UpdateFailed(Exception e) {
             Data.Dispatcher.EnqueueAction(() => {
+                Data.StopTimer();
                 Data.Log(Context.Localization.UpdateProcessFailed);
                 Data.Dialog.ShowDialog(Context.Localization.UpdateProcessFailed, e.Message, Data.Dialog.CloseDialog, Data.Dialog.CloseDialog);
                 Data.PbTotal.gameObject.SetActive(false);
@@ -228,7 +230,10 @@ namespace Launcher.Launcher.Scripts {
         protected override void UpdateRestartNeeded(string executableName = "", string arguments = "") {
             string filePath;
 
-            Data.Dispatcher.EnqueueAction(() => Data.Log(Context.Localization.UpdateRestartNeeded));
+            Data.Dispatcher.EnqueueAction(() => {
+                Data.StopTimer();
+                Data.Log(Context.Localization.UpdateRestartNeeded);
+            });
             Context.Logger.Info("===> [" + Vendor + "] process INCOMPLETE: restart is needed! <===", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", 265L, "UpdateRestartNeeded");
             // Execute permission is set on the launcher executable before the user is offered a
             // relaunch.

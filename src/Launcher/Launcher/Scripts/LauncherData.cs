@@ -35,8 +35,8 @@ namespace Launcher.Launcher.Scripts
         /// </summary>
         private System.Threading.Timer animationTimer;
         /// <summary>
-        /// Counts timer ticks, not wall-clock seconds. It is never reset here, so a second timer
-        /// run continues counting from the previous value.
+        /// Counts timer ticks, not wall-clock seconds. StartAnimationTimerEverySecond resets it, so
+        /// each update counts from zero.
         /// </summary>
         private int timeElapsed;
         /// <summary>
@@ -109,10 +109,10 @@ namespace Launcher.Launcher.Scripts
         }
         public void StopTimer()
         {
-            // Throws NullReferenceException if no timer was ever started. StopTimer,
-            // StopAnimationTimer, StopElapsedTimer, StopDownloadSpeedTimer and DisposeTimer all
-            // dispose the same field.
-            animationTimer.Dispose();
+            // Does nothing if no timer was ever started, since an update can fail before its
+            // timer starts. StopAnimationTimer, StopElapsedTimer, StopDownloadSpeedTimer and
+            // DisposeTimer dispose the same field.
+            animationTimer?.Dispose();
         }
         /// <summary>
         /// The same progress update as UpdateDownloadProgress, queued the same way. The log
@@ -447,6 +447,7 @@ namespace Launcher.Launcher.Scripts
         /// </summary>
         public void StartAnimationTimerEverySecond(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;

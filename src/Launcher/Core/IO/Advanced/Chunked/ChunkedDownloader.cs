@@ -130,7 +130,7 @@ namespace Launcher.Core.IO.Advanced.Chunked
                 Size = size
             };
 
-            var download = new DownloadedBuildDefinitionEntry(url, null, null, localFile.FullPath, file);
+            var download = new DownloadedBuildDefinitionEntry(url, null, destinationFolder, localFile.FullPath, file);
             var list = new List<DownloadedBuildDefinitionEntry>(1)
             {
                 download
