@@ -157,7 +157,7 @@ namespace Launcher.Core
         {
             foreach (UpdaterDefinitionEntry entry in entries)
             {
-                if (entry.Operation != PatchOperation.Deleted && File.Exists(GetLocalPath(entry)))
+                if (entry.Operation != PatchOperation.Deleted)
                 {
                     File.SetLastWriteTimeUtc(GetLocalPath(entry), entry.LastWriting.ToUniversalTime());
                     File.SetAttributes(GetLocalPath(entry), entry.Attributes);
