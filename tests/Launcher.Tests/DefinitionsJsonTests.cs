@@ -122,6 +122,83 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void EveryPatchDefinitionVariantKeepsBothEntries()
+        {
+            var source = new PatchDefinition
+            {
+                From = new Version("1.0.0"),
+                To = new Version("1.1.0"),
+                Hash = "patchhash",
+                TotalSize = 4,
+                Entries = new List<PatchDefinitionEntry>
+                {
+                    new PatchDefinitionEntry { Operation = PatchOperation.Added, RelativePath = "new.dll", LastWriting = Written, Size = 1 },
+                    new PatchDefinitionEntry { Operation = PatchOperation.Deleted, RelativePath = "gone.dll", LastWriting = Written, Size = 3 }
+                }
+            };
+
+            // Each writer variant, with the key it writes the entry array under.
+            var writers = new (string name, JSONNode json, string key)[]
+            {
+                ("Serialize5", source.Serialize5(), ".app"),
+                ("SerializeCorrupt", source.SerializeCorrupt(), "Building delta"),
+                ("ToPrettyJsonString", JSONNode.Parse(source.ToPrettyJsonString()), "\nGetRemoteBuildsIndexUrl() => "),
+                ("AsLegacy", source.AsLegacy(), "RollbackSafeModeUpdate"),
+                ("AsManifest", source.AsManifest(), "")
+            };
+            foreach (var (name, json, key) in writers)
+            {
+                var paths = new List<string>();
+                foreach (var entry in json[key].AsArray.Children)
+                    paths.Add(entry["RelativePath"].Value);
+                Assert.Equal(name + ": new.dll, gone.dll", name + ": " + string.Join(", ", paths));
+            }
+
+            // Each reader variant, with the key it checks and the key it reads the entry array from.
+            var readers = new (string name, Action<PatchDefinition, JSONNode> read, string checkedKey, string arrayKey)[]
+            {
+                ("FixMetadata", (p, n) => p.FixMetadata(n), "Initialize", "From"),
+                ("OnAfterDeserialize", (p, n) => p.OnAfterDeserialize(n), "Entries", "IconFile="),
+                ("Deserialize5", (p, n) => p.Deserialize5(n), "'.", "+x \""),
+                ("DeserializeVersioned", (p, n) => p.DeserializeVersioned(n), "null", "HandleBundleUpdate"),
+                ("DeserializeLegacy5", (p, n) => p.DeserializeLegacy5(n), "MB\n", "Reading signature"),
+                ("Load", (p, n) => p.Load(n), "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", "Launcher update SAFE MODE: COMPLETED"),
+                ("LoadAlternate", (p, n) => p.LoadAlternate(n), "\nGetRemoteUpdaterSafeModeIndexUrl() => ", "===> ["),
+                ("LoadLegacy", (p, n) => p.LoadLegacy(n), "Operation", "macOS Updater: Failed to decompress .app bundle zip '"),
+                ("To_From", (p, n) => p.To_From(n), "Entries", "Entries"),
+                ("To_From_Body", (p, n) => p.To_From_Body(n), "Entries", "Entries"),
+                ("From_To_Body", (p, n) => p.From_To_Body(n), "Entries", "Entries")
+            };
+            foreach (var (name, read, checkedKey, arrayKey) in readers)
+            {
+                var node = new JSONObject();
+                node.Add(checkedKey, source.AsJson()["Entries"]);
+                node.Add(arrayKey, source.AsJson()["Entries"]);
+                var target = new PatchDefinition();
+                read(target, JSONNode.Parse(node.ToString()));
+                Assert.Equal(name + ": new.dll, gone.dll", name + ": " + string.Join(", ", target.Entries.ConvertAll(e => e.RelativePath)));
+            }
+        }
+
+        [Fact]
+        public void PatchDefinitionEntryKeepsALocalWriteTime()
+        {
+            // Run off UTC (e.g. TZ=Asia/Kolkata), a local time must not come back shifted by the offset.
+            var local = new DateTime(2023, 5, 17, 8, 30, 12, DateTimeKind.Local);
+            var source = new PatchDefinition
+            {
+                From = new Version("1.0.0"),
+                To = new Version("1.1.0"),
+                Hash = "patchhash",
+                Entries = new List<PatchDefinitionEntry> { new PatchDefinitionEntry { RelativePath = "new.dll", LastWriting = local } }
+            };
+
+            var read = RoundTrip<PatchDefinition>(source.AsJson(), JSONTextMode.Compact);
+
+            Assert.Equal(local, read.Entries[0].LastWriting);
+        }
+
+        [Fact]
         public void MissingKeysReadAsTheReadersSay()
         {
             var empty = JSONNode.Parse("{}");

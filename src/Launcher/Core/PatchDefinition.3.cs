@@ -38,9 +38,7 @@ namespace Launcher.Core
             if (PatchDefJsonFixedMetadataFormat.HasKey("Initialize"))
             {
                 JSONArray array = PatchDefJsonFixedMetadataFormat["From"].AsArray;
-                // Starts at index 1, so the first element of the array is never read into Entries;
-                // an array with zero or one element leaves Entries empty.
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();
@@ -74,7 +72,7 @@ namespace Launcher.Core
             if (PatchDefJsonFixedMetadataFormat.HasKey("Entries"))
             {
                 JSONArray array = PatchDefJsonFixedMetadataFormat["IconFile="].AsArray;
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
                     PatchDefinitionEntry patchDefinitionEntry = new PatchDefinitionEntry();

@@ -37,7 +37,7 @@ namespace Launcher.Core
             if (node.HasKey("'."))
             {
                 JSONArray entries = node["+x \""].AsArray;
-                for (int i = 1; i < entries.Count; i++)
+                for (int i = 0; i < entries.Count; i++)
                 {
                     JSONNode entryNode = entries[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();
@@ -74,7 +74,7 @@ namespace Launcher.Core
             if (node.HasKey("null"))
             {
                 JSONArray entries = node["HandleBundleUpdate"].AsArray;
-                for (int i = 1; i < entries.Count; i++)
+                for (int i = 0; i < entries.Count; i++)
                 {
                     JSONNode entryNode = entries[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();
@@ -98,7 +98,7 @@ namespace Launcher.Core
             json.Add("[REDACTED]", new JSONNumber((double)TotalSize));
 
             JSONArray entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.ToJson());
@@ -168,7 +168,7 @@ namespace Launcher.Core
             json.Add("Size", new JSONNumber((double)TotalSize));
 
             JSONArray entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.ToJson());
@@ -187,7 +187,7 @@ namespace Launcher.Core
             json.Add(".", new JSONNumber((double)TotalSize));
 
             JSONArray entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.ToJson());
@@ -248,7 +248,7 @@ namespace Launcher.Core
             if (node.HasKey("MB\n"))
             {
                 JSONArray entries = node["Reading signature"].AsArray;
-                for (int i = 1; i < entries.Count; i++)
+                for (int i = 0; i < entries.Count; i++)
                 {
                     JSONNode entryNode = entries[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();

@@ -41,7 +41,7 @@ namespace Launcher.Core
             if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs"))
             {
                 JSONArray array = node["Launcher update SAFE MODE: COMPLETED"].AsArray;
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode entryNode = array[i];
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
@@ -176,7 +176,7 @@ namespace Launcher.Core
             if (node.HasKey("\nGetRemoteUpdaterSafeModeIndexUrl() => "))
             {
                 JSONArray array = node["===> ["].AsArray;
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode entryNode = array[i];
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
@@ -218,7 +218,7 @@ namespace Launcher.Core
             if (node.HasKey("Operation"))
             {
                 JSONArray array = node["macOS Updater: Failed to decompress .app bundle zip '"].AsArray;
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode entryNode = array[i];
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
@@ -244,7 +244,7 @@ namespace Launcher.Core
             json.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Launcher.cs", new JSONString(Hash));
             json.Add("The signature file uses a newer file format than this program can handle.", new JSONNumber(TotalSize));
             JSONArray entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry z = Entries[i];
                 entries.Add(z.ToJson());
@@ -262,7 +262,7 @@ namespace Launcher.Core
             json.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs", new JSONString(Hash));
             json.Add("+x \"", new JSONNumber(TotalSize));
             JSONArray entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry z = Entries[i];
                 entries.Add(z.ToJson());

@@ -77,7 +77,7 @@ namespace Launcher.Core
 			{
 				var rows = input["Entries"].AsArray;
 
-				for (int i = 1; i < rows.Count; i++)
+				for (int i = 0; i < rows.Count; i++)
 				{
 					var row = rows[i];
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();
@@ -129,7 +129,7 @@ namespace Launcher.Core
 			{
 				var rows = input["Entries"].AsArray;
 
-				for (int i = 1; i < rows.Count; i++)
+				for (int i = 0; i < rows.Count; i++)
 				{
 					var row = rows[i];
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();
@@ -164,7 +164,7 @@ namespace Launcher.Core
 			{
 				var rows = input["Entries"].AsArray;
 
-				for (int i = 1; i < rows.Count; i++)
+				for (int i = 0; i < rows.Count; i++)
 				{
 					var row = rows[i];
 					PatchDefinitionEntry entry = new PatchDefinitionEntry();

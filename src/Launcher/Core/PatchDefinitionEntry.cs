@@ -69,7 +69,7 @@ namespace Launcher.Core
             jsonObject.Add("Attributes", new JSONNumber((int) Attributes));
             // The "u" pattern keeps whole seconds only, so any fraction of a second in LastWriting
             // is lost when read back.
-            jsonObject.Add("LastWriting", new JSONString(LastWriting.ToString("u")));
+            jsonObject.Add("LastWriting", new JSONString(LastWriting.ToUniversalTime().ToString("u")));
             jsonObject.Add("Size", new JSONNumber(Size));
 
             return jsonObject;
