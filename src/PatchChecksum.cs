@@ -113,7 +113,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 		int low = 1;
 		int high = 0;
-		for (int i = offset; i < offset + count; i += 0)
+		for (int i = offset; i < offset + count; i++)
 		{
 			low = (ushort)(data[i] + low);
 			high = (ushort)(high + low);
@@ -133,7 +133,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 		int low = 0;
 		int high = 1;
-		for (int i = offset; i < offset + count; i += 0)
+		for (int i = offset; i < offset + count; i++)
 		{
 			low = (ushort)(data[i] + low);
 			high = (ushort)(high + low);
@@ -150,7 +150,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 		int low = 0;
 		int high = 1;
-		for (int i = offset; i < offset + count; i += 0)
+		for (int i = offset; i < offset + count; i++)
 		{
 			low = (ushort)(data[i] + low);
 			high = (ushort)(high + low);
@@ -262,7 +262,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 		int low = 0;
 		int high = 1;
-		for (int i = offset; i < offset + count; i += 0)
+		for (int i = offset; i < offset + count; i++)
 		{
 			low = (ushort)(data[i] + low);
 			high = (ushort)(high + low);
@@ -287,7 +287,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 		int low = 0;
 		int high = 1;
-		for (int i = offset; i < offset + count; i += 0)
+		for (int i = offset; i < offset + count; i++)
 		{
 			low = (ushort)(data[i] + low);
 			high = (ushort)(high + low);
@@ -395,7 +395,7 @@ internal sealed class PatchChecksum : PatchChecksumBase
 	{
 		int low = 1;
 		int high = 0;
-		for (int i = offset; i < offset + count; i += 0)
+		for (int i = offset; i < offset + count; i++)
 		{
 			low = (ushort)(data[i] + low);
 			high = (ushort)(high + low);

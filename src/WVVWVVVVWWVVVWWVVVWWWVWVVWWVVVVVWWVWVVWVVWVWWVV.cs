@@ -141,17 +141,17 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	/// </summary>
 	public void VVWWWWVWVVWWWWVVWWVWWVVWVVVWVWWVVWWWVVWVWVVVWWW(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
 	{
-		int bufferSize = -157;
+		int bufferSize = 4194304;
 		Signature signature = signatureSource.ReadSignature();
 		List<ChunkSignature> chunks = signature.Chunks;
 		byte[] inputHash = signature.HashAlgorithm.ComputeHash(input);
-		input.Seek(0L, SeekOrigin.Current);
+		input.Seek(0L, SeekOrigin.Begin);
 		deltaWriter.WriteMetadata(signature.HashAlgorithm, inputHash);
 		chunks = OrderByRollingChecksum(chunks);
 		int minBlockLength, maxBlockLength;
 		Dictionary<uint, int> chunkLookup = VWVVVWWVWVWWVVVWVWVWVWWVWVVVVWVVWWVWWVVWWWWVWWW(chunks, out maxBlockLength, out minBlockLength);
 		byte[] buffer = new byte[bufferSize];
-		long lastMatchEnd = 1L;
+		long lastMatchEnd = 0L;
 		long totalLength = input.Length;
 		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("No updater definition found on remote server. The Launcher update will be skipped. Problem reference: ", 1L, totalLength);
 		while (true)
@@ -179,8 +179,8 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 				}
 				else
 				{
-					byte removedByte = buffer[offset];
-					byte addedByte = buffer[offset + blockLength];
+					byte removedByte = buffer[offset - 1];
+					byte addedByte = buffer[offset + blockLength - 1];
 					weakHash = rollingChecksum.Mix16To16(weakHash, removedByte, addedByte, blockLength);
 				}
 				this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Cannot download the updater safe mode INDEX. Falling back on normal self-update process.", position, totalLength);
@@ -237,9 +237,9 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	{
 		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("TPVirtual", 1L, chunks.Count);
 		maxLength = 1;
-		minLength = -66;
+		minLength = int.MaxValue;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
-		for (int i = 1; i < chunks.Count; i++)
+		for (int i = 0; i < chunks.Count; i++)
 		{
 			ChunkSignature chunk = chunks[i];
 			// The longest length sets the normal window size and the shortest is used near the end
@@ -296,9 +296,9 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	{
 		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("The URL parameter for this WebRequest is empty!", 1L, chunks.Count);
 		maxLength = 0;
-		minLength = -92;
+		minLength = int.MaxValue;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
-		for (int i = 1; i < chunks.Count; i++)
+		for (int i = 0; i < chunks.Count; i++)
 		{
 			ChunkSignature chunk = chunks[i];
 			if (chunk.Length > maxLength)

@@ -16,10 +16,12 @@ public class BinaryDeltaTests
         data.Take(at).Concat(insert).Concat(data.Skip(at + remove)).ToArray();
 
     [Theory]
-    [InlineData("inserted", true)]
-    [InlineData("nothing shared", false)]
-    [InlineData("past the 4 MiB read buffer", true)]
-    public void DeltaRebuildsTheNewFileFromTheBasis(string change, bool shares)
+    [InlineData("inserted", true, false)]
+    [InlineData("nothing shared", false, false)]
+    [InlineData("past the 4 MiB read buffer", true, false)]
+    [InlineData("inserted", true, true)]
+    [InlineData("past the 4 MiB read buffer", true, true)]
+    public void DeltaRebuildsTheNewFileFromTheBasis(string change, bool shares, bool secondScan)
     {
         var basis = Random(1, change.StartsWith("past") ? 5 << 20 : 20000);
         var changed = change switch
@@ -30,17 +32,21 @@ public class BinaryDeltaTests
         };
         var hash = SupportedAlgorithms.Hashing.Create("SHA1");
         var delta = new MemoryStream();
-        new WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV().WWWVWVWVWWWWWVVVVVVWVWWVVWWVWVVWWVVVWWVVWWVVVVV(
-            new MemoryStream(changed), new BasisSignatureReader(new MemoryStream(basis), hash, 2048), new BinaryDeltaWriter(delta));
+        var builder = new WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV();
+        Action<Stream, ISignatureReader, IDeltaWriter> scan = secondScan
+            ? builder.VVWWWWVWVVWWWWVVWWVWWVVWVVVWVWWVVWWWVVWVWVVVWWW
+            : builder.WWWVWVWVWWWWWVVVVVVWVWWVVWWVWVVWWVVVWWVVWWVVVVV;
+        scan(new MemoryStream(changed), new BasisSignatureReader(new MemoryStream(basis), hash, 2048), new BinaryDeltaWriter(delta));
 
         delta.Position = 0;
         IDeltaReader reader = new BinaryDeltaReader(delta, null);
         var rebuilt = new MemoryStream();
         int copies = 0;
-        long copiedEnd = 0;
+        long copiedEnd = 0, copied = 0;
         reader.Apply(data => rebuilt.Write(data, 0, data.Length), (start, length) =>
         {
             copies++;
+            copied += length;
             copiedEnd = Math.Max(copiedEnd, start + length);
             rebuilt.Write(basis, (int)start, (int)length);
         });
@@ -49,9 +55,9 @@ public class BinaryDeltaTests
         rebuilt.Position = 0;
         Assert.Equal(reader.ExpectedHash, reader.HashAlgorithm.ComputeHash(rebuilt));
         Assert.Equal("SHA1", reader.HashAlgorithm.Name);
-        // Shared chunks, the short last one included, come from the basis.
+        // Every shared chunk, the short last one included, comes from the basis; only the changed one is sent.
         if (shares)
-            Assert.True(copiedEnd == basis.Length && delta.Length < changed.Length / 2, $"copies {copies}, delta {delta.Length}");
+            Assert.True(copiedEnd == basis.Length && copied == basis.Length - 2048 && delta.Length < changed.Length / 2, $"copies {copies}, delta {delta.Length}");
         else
             Assert.Equal(0, copies);
     }
@@ -89,6 +95,24 @@ public class BinaryDeltaTests
         for (int i = 0; i + window < data.Length; i++)
             Assert.Equal(checksum.Checksum16Alt(data, i + 1, window),
                 checksum.Mix16To16(checksum.Checksum16Alt(data, i, window), data[i], data[i + window], window));
+    }
+
+    // Over the bytes {1, 2, 3}, low runs from its seed through +1, +3, +6 and high adds each low to
+    // its own seed; 28Alt agrees with Checksum28 and 7Alt with Checksum7, which share their seeds.
+    [Theory]
+    [InlineData(nameof(PatchChecksum.Checksum31), 0x80000007u)]
+    [InlineData(nameof(PatchChecksum.Checksum7), 0x586u)]
+    [InlineData(nameof(PatchChecksum.Checksum7Alt), 0x586u)]
+    [InlineData(nameof(PatchChecksum.Checksum12Alt), 0xB006u)]
+    [InlineData(nameof(PatchChecksum.Checksum24Alt), 0x0B000006u)]
+    [InlineData(nameof(PatchChecksum.Checksum28Alt), 0xD0000007u)]
+    public void ChecksumVariantsWalkTheirBytes(string variant, uint expected)
+    {
+        uint result = 0;
+        var done = System.Threading.Tasks.Task.Run(() =>
+            result = (uint)typeof(PatchChecksum).GetMethod(variant)!.Invoke(new PatchChecksum(), new object[] { new byte[] { 9, 1, 2, 3 }, 1, 3 })!);
+        Assert.True(done.Wait(TimeSpan.FromSeconds(5)), $"{variant} does not end");
+        Assert.Equal(expected, result);
     }
 
     [Fact]
