@@ -89,6 +89,46 @@ public class LauncherScreenTests
         Assert.Equal(new[] { mainThread, mainThread }, speedThreads);
     }
 
+    /// <summary>
+    /// Every start variant of the one-second timer ticks each second and counts each start from
+    /// zero; every stop variant may run before any timer started.
+    /// </summary>
+    [Fact]
+    public void TimerVariants_TickEverySecond_CountEachStartFromZero_AndStopBeforeAnyStart()
+    {
+        MethodInfo[] starts = Array.FindAll(typeof(LauncherData).GetMethods(), m => m.Name.StartsWith("StartAnimationTimer") || m.Name == "WaitAndAnimateDownloadSpeed");
+        LauncherData[] screens = Array.ConvertAll(starts, start => BuildScreen(out _));
+        Dispatcher dispatcher = screens[0].Dispatcher;
+        screens[0].StopAnimationTimer();
+        screens[0].StopElapsedTimer();
+        screens[0].StopDownloadSpeedTimer();
+        screens[0].DisposeTimer();
+
+        Action<int> start = i => starts[i].Invoke(screens[i], new object[] { (Action)(() => { }) });
+        for (int i = 0; i < starts.Length; i++)
+        {
+            screens[i].Dispatcher = dispatcher;
+            start(i);
+        }
+        try
+        {
+            RunFramesUntil(dispatcher, () => Array.TrueForAll(screens, s => s.TimeElapsedTxt.text == "00:02"));
+            Assert.All(screens, s => Assert.Equal("00:02", s.TimeElapsedTxt.text));
+            // A start after a stop ticks at once and shows its own first second.
+            for (int i = 0; i < starts.Length; i++)
+            {
+                screens[i].StopTimer();
+                start(i);
+            }
+            RunFramesUntil(dispatcher, () => Array.TrueForAll(screens, s => s.TimeElapsedTxt.text != "00:02"));
+            Assert.All(screens, s => Assert.Equal("00:01", s.TimeElapsedTxt.text));
+        }
+        finally
+        {
+            Array.ForEach(screens, s => s.StopTimer());
+        }
+    }
+
     [Fact]
     public void OptionsButtons_HideAndShowPanelAndLogTheirLine()
     {

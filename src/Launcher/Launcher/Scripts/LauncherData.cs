@@ -35,17 +35,17 @@ namespace Launcher.Launcher.Scripts
         /// </summary>
         private System.Threading.Timer animationTimer;
         /// <summary>
-        /// Counts timer ticks, not wall-clock seconds. StartAnimationTimerEverySecond resets it, so
-        /// each update counts from zero.
+        /// Counts timer ticks, one a second. Each timer start resets it, so each update counts from
+        /// zero.
         /// </summary>
         private int timeElapsed;
         /// <summary>
-        /// Starts a timer that fires once at once (due time zero) and then every 377 seconds. Each
-        /// tick adds one to timeElapsed, so the shown time advances one second per tick whatever
-        /// the period.
+        /// Starts a timer that fires once at once (due time zero) and then every second. Each tick
+        /// adds one to timeElapsed, so the shown time advances one second per tick.
         /// </summary>
         public void WaitAndAnimateDownloadSpeed(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 // Runs on a thread-pool thread, so the widgets may not be touched here. Only the
@@ -60,7 +60,7 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(377d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void HandleEvent1(object sender, EventArgs e)
         {
@@ -131,6 +131,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer160(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -141,10 +142,11 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(160d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void StartAnimationTimer1756(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -155,7 +157,7 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1756d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         /// <summary>
         /// Status text may be set from any thread. The write is queued to run on the dispatcher's
@@ -176,6 +178,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer1633(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -186,7 +189,7 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1633d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void SetNoPatchesTexts()
         {
@@ -228,7 +231,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StopAnimationTimer()
         {
-            animationTimer.Dispose();
+            animationTimer?.Dispose();
         }
         public string GetVersionFilePathLog()
         {
@@ -243,6 +246,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer1751(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -253,7 +257,7 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1751d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void HandleEvent4(object sender, EventArgs e)
         {
@@ -296,6 +300,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer1013(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -306,10 +311,11 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1013d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void StartAnimationTimer703(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -320,7 +326,7 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(703d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         /// <summary>
         /// The log goes through LogViaSchedule while the bar goes through EnqueueAction; both end in
@@ -339,6 +345,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer1836(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -349,10 +356,11 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1836d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void StartAnimationTimer1322(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -363,11 +371,11 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1322d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void StopElapsedTimer()
         {
-            animationTimer.Dispose();
+            animationTimer?.Dispose();
         }
         public string AppBundleName
         {
@@ -378,7 +386,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StopDownloadSpeedTimer()
         {
-            animationTimer.Dispose();
+            animationTimer?.Dispose();
         }
         public void HandleEvent6(object sender, EventArgs e)
         {
@@ -400,6 +408,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer121(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -410,7 +419,7 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(121d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public string GetQuotedVersion()
         {
@@ -422,6 +431,7 @@ namespace Launcher.Launcher.Scripts
         }
         public void StartAnimationTimer1241(Action updateDownloadSpeed)
         {
+            timeElapsed = 0;
             animationTimer = new System.Threading.Timer(state =>
             {
                 timeElapsed = timeElapsed + 1;
@@ -432,18 +442,17 @@ namespace Launcher.Launcher.Scripts
                     TimeElapsedTxt.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
                     updateDownloadSpeed.Invoke();
                 });
-            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1241d));
+            }, null, TimeSpan.Zero, TimeSpan.FromSeconds(1d));
         }
         public void HandleEvent7(object sender, EventArgs e)
         {
         }
         public void DisposeTimer()
         {
-            animationTimer.Dispose();
+            animationTimer?.Dispose();
         }
         /// <summary>
-        /// The only timer with a one-second period, so only here does the elapsed text match real
-        /// seconds.
+        /// A one-second period, so the elapsed text matches real seconds.
         /// </summary>
         public void StartAnimationTimerEverySecond(Action updateDownloadSpeed)
         {
