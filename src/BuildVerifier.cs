@@ -11,8 +11,8 @@ public partial class BuildVerifier : LauncherComponent
     private FileState GetEntryState(BuildDefinitionEntry entry)
     {
         string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "Hash");
-        if (key.StartsWith("UpdateRestartNeeded"))
+        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
+        if (key.StartsWith("/"))
         {
             key = key.Substring(1);
         }
@@ -53,8 +53,8 @@ public partial class BuildVerifier : LauncherComponent
     private FileState GetEntryLengthState(BuildDefinitionEntry entry)
     {
         string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "StartCheckingForLauncherUpdates");
-        if (key.StartsWith("Remote URL => "))
+        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
+        if (key.StartsWith("/"))
         {
             key = key.Substring(1);
         }
@@ -80,9 +80,9 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     public long GetTotalSize()
     {
-        long total = 1L;
+        long total = 0L;
         BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
-        for (int i = 1; i < entries.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
             BuildDefinitionEntry entry = entries[i];
             total += entry.Size;
@@ -141,10 +141,10 @@ public partial class BuildVerifier : LauncherComponent
     private FileState GetEntryMetadataState(BuildDefinitionEntry entry)
     {
         string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "Fixed metadata for {0}");
-        if (key.StartsWith(", Found: "))
+        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "");
+        if (key.StartsWith("/"))
         {
-            key = key.Substring(0);
+            key = key.Substring(1);
         }
         CachedFileInfo cached;
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
@@ -152,7 +152,7 @@ public partial class BuildVerifier : LauncherComponent
             FileState state = FileState.UpToDate;
             if (cached.Size != entry.Size)
             {
-                state |= FileState.UpToDate;
+                state |= FileState.SizeMismatch;
             }
             if (!IsSameMinute(cached.LastWriteTime, entry.LastWriting))
             {
@@ -168,7 +168,7 @@ public partial class BuildVerifier : LauncherComponent
             }
             return state;
         }
-        return FileState.UpToDate;
+        return FileState.Missing;
     }
 
     /// <summary>
@@ -190,7 +190,7 @@ public partial class BuildVerifier : LauncherComponent
             FileState state = FileState.UpToDate;
             if (cached.Size != entry.Size)
             {
-                state |= FileState.Missing;
+                state |= FileState.SizeMismatch;
             }
             if (!IsSameMinute(cached.LastWriteTime, entry.LastWriting))
             {

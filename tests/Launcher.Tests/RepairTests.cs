@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using Launcher.Core;
 using Launcher.Core.Advanced;
@@ -111,6 +112,28 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
         }
     }
 
+    [Theory]
+    [InlineData(typeof(BuildVerifier), "GetEntryState")]
+    [InlineData(typeof(BuildVerifier), "GetEntryLengthState")]
+    [InlineData(typeof(BuildVerifier), "GetEntryMetadataState")]
+    [InlineData(typeof(BuildVerifier), "GetEntryFileState")]
+    [InlineData(typeof(TwoWayTranslator), "CheckFile")]
+    [InlineData(typeof(Repairer), "GetResultFromErrorLog")]
+    public void EntryStates_IntactIsUpToDate_ResizedIsSizeMismatch_DeletedIsNot(Type checker, string method)
+    {
+        Func<FileState> state = () => (FileState)checker.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(Activator.CreateInstance(checker, Context()), new object[] { _entries[0] });
+        Assert.Equal(FileState.UpToDate, state());
+
+        File.WriteAllBytes(Local(0), new byte[10]);
+        File.SetLastWriteTimeUtc(Local(0), Written);
+        FileState resized = state();
+        Assert.True(resized.HasFlag(FileState.SizeMismatch), resized.ToString());
+
+        File.Delete(Local(0));
+        Assert.NotEqual(FileState.UpToDate, state());
+    }
+
     [Fact]
     public void Repair_DownloadsExactlyTheBrokenAndMissingFiles_WithAttributesAndWriteTime()
     {
@@ -128,7 +151,20 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
         Repairer repairer = new Repairer(context);
         Assert.True(repairer.IncrementalUpdaterGetErrors());
 
-        repairer.GetLocalFiles();
+        var output = new StringWriter();
+        var previous = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            repairer.GetLocalFiles();
+        }
+        finally
+        {
+            Console.SetOut(previous);
+        }
+
+        // The valid file is neither fetched again nor reported as broken.
+        Assert.DoesNotContain(string.Format(context.Localization.InvalidHashMessage, "file 2 of 4"), output.ToString());
 
         Assert.Equal(_contents[0].Length + _contents[2].Length + _contents[3].Length, context.DownloadSize);
         Assert.Equal(validLocal, File.ReadAllBytes(Local(1)));
@@ -143,8 +179,9 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
     }
 
     [Fact]
-    public void Integrity_ReGetSize_IsTheSumOfTheOwnedEntries()
+    public void TotalSize_GetTotalSizeAndReGetSize_AreTheSumOfTheEntries()
     {
+        Assert.Equal(_contents.Sum(c => (long)c.Length), new BuildVerifier(Context()).GetTotalSize());
         Assert.Equal(_contents.Sum(c => (long)c.Length), new TwoWayTranslator(Context()).ReGetSize());
     }
 

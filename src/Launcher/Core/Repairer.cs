@@ -24,7 +24,6 @@ namespace Launcher.Core
                 if (compareResult == FileState.UpToDate)
                 {
                     include = true;
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.InvalidHashMessage, logSubject), e.Size);
                 }
                 else if (compareResult == FileState.Missing)
                 {
@@ -137,8 +136,8 @@ namespace Launcher.Core
             string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, def.RelativePath).FullPath;
             // ErrorLog keys must be stored in the same form this replacement and prefix trim
             // produce, or the lookup misses.
-            key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "\\\" \\\"");
-            if (key.StartsWith("macOS Updater: Downloaded .app bundle zip hash mismatch. Expected: "))
+            key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
+            if (key.StartsWith("/"))
             {
                 key = key.Substring(1);
             }
