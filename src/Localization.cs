@@ -9,6 +9,7 @@ public class Localization
     public string UpdateProcessCompleted = "Updating process completed successfully!";
     public string UpdateProcessFailed = "Updating process failed!";
     public string UpdateRestartNeeded = "A restart is needed to complete the update. Restart the Launcher now?";
+    public string ValidFileMessage = "Valid file: {0}";
     public string InvalidHashMessage = "Invalid hash: {0}";
     public string MissingFileMessage = "Missing file: {0}";
     public string CorruptDeltaMessage = "Corrupt delta file: {0}";

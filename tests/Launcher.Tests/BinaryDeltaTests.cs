@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using CalviTor.Patch.Launcher;
 
+[Collection("Console")]
 public class BinaryDeltaTests
 {
     static byte[] Random(int seed, int length)

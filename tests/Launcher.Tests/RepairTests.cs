@@ -11,6 +11,7 @@ using Version = Launcher.Core.Versioning.Version;
 /// Jobs 8-10: an install laid out from a build definition served by the local remote, checked by
 /// BuildVerifier and its obfuscated twin, repaired by Repairer, and judged by TwoWayTranslator.
 /// </summary>
+[Collection("Console")]
 public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
 {
     private static readonly DateTime Written = new DateTime(2021, 3, 4, 5, 6, 0, DateTimeKind.Utc);
@@ -164,6 +165,7 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
         }
 
         // The valid file is neither fetched again nor reported as broken.
+        Assert.Contains(string.Format(context.Localization.ValidFileMessage, "file 2 of 4"), output.ToString());
         Assert.DoesNotContain(string.Format(context.Localization.InvalidHashMessage, "file 2 of 4"), output.ToString());
 
         Assert.Equal(_contents[0].Length + _contents[2].Length + _contents[3].Length, context.DownloadSize);

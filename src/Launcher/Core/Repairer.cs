@@ -24,6 +24,7 @@ namespace Launcher.Core
                 if (compareResult == FileState.UpToDate)
                 {
                     include = true;
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.ValidFileMessage, logSubject), e.Size);
                 }
                 else if (compareResult == FileState.Missing)
                 {
