@@ -78,6 +78,102 @@ namespace Launcher.Tests
             }
         }
 
+        // Every writer and reader of a build definition keeps both entries in order, and a reader given a node without
+        // its keys leaves no entry; a call that hangs fails after five seconds.
+        [Fact]
+        public void BuildDefinitionVariantsKeepEveryEntry()
+        {
+            var source = new BuildDefinition
+            {
+                Entries = new[]
+                {
+                    new BuildDefinitionEntry { RelativePath = "Game.exe", Attributes = FileAttributes.Archive, LastWriting = Written, Size = Big, Hash = "ab12" },
+                    new BuildDefinitionEntry { RelativePath = "Data/level1.pak", Attributes = FileAttributes.ReadOnly, LastWriting = Written.AddDays(-3), Size = 7, Hash = "ff00" }
+                }
+            };
+            var entries = source.ToJsonNode()["Entries"];
+            Assert.All(Array.FindAll(typeof(BuildDefinition).GetMethods(), m => m.DeclaringType == typeof(BuildDefinition)), method =>
+            {
+                bool writer = method.GetParameters().Length == 0;
+                string written = null;
+                var read = new BuildDefinition();
+                var empty = new BuildDefinition();
+                var call = System.Threading.Tasks.Task.Run(() =>
+                {
+                    if (writer)
+                    {
+                        var output = method.Invoke(source, null);
+                        written = (output as JSONNode ?? JSONNode.Parse((string)output)).ToString();
+                        return;
+                    }
+                    method.Invoke(read, new object[] { new EveryKey(entries) });
+                    written = read.ToJsonNode().ToString();
+                    method.Invoke(empty, new object[] { new JSONObject() });
+                });
+                Assert.True(call.Wait(TimeSpan.FromSeconds(5)), method.Name + " hangs");
+                Assert.EndsWith(":" + entries + "}", written);
+                if (!writer)
+                    Assert.Empty(empty.Entries);
+            });
+        }
+
+        // A node that holds the same array under every key, so each reader finds its guard key and its array.
+        private class EveryKey : JSONObject
+        {
+            private readonly JSONNode array;
+
+            public EveryKey(JSONNode array)
+            {
+                this.array = array;
+            }
+
+            public override bool HasKey(string aKey) => true;
+
+            public override JSONNode this[string aKey] => array;
+        }
+
+        // The entry's writer and reader under the same keys keep a size past the int range and the timestamp, and every
+        // other reader keeps such a size.
+        [Fact]
+        public void UpdaterDefinitionEntryVariantsKeepLargeSizesAndTimestamp()
+        {
+            var source = new UpdaterDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = "Launcher.exe", Attributes = FileAttributes.Archive, LastWriting = Written, Size = Big, Hash = "h1" };
+            foreach (var text in new[] { source.ToJson5().ToString(), source.SerializeModificationString() })
+            {
+                var read = new UpdaterDefinitionEntry();
+                read.Initialize(JSONNode.Parse(text));
+                Assert.Equal(source.Operation, read.Operation);
+                Assert.Equal(source.RelativePath, read.RelativePath);
+                Assert.Equal(source.Attributes, read.Attributes);
+                Assert.Equal(source.LastWriting, read.LastWriting.ToUniversalTime());
+                Assert.Equal(Big, read.Size);
+                Assert.Equal(source.Hash, read.Hash);
+            }
+
+            var readers = new (string[] Keys, Action<UpdaterDefinitionEntry, JSONNode> Read)[]
+            {
+                (new[] { "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", "{0}.{1}.{2}" }, (e, n) => e.FromJson(n)),
+                (new[] { "Size", "Download canceled." }, (e, n) => e.ReadJson(n)),
+                (new[] { "Launcher updating", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherBase.cs", "null" }, (e, n) => e.LoadFromJson(n)),
+                (new[] { "Context is set to dirty: updater restart required. The files ", "Verifying" }, (e, n) => e.PopulateFromJson(n)),
+                (new[] { "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", "Unable to start the application\n" }, (e, n) => e.DeserializeFromJson(n)),
+                (new[] { "Downloading", "Patches" }, (e, n) => e.ReadSafeModeNode(n)),
+                (new[] { "start \"\" \"", "CheckForRemoteServiceAvailability" }, (e, n) => e.ReadProgressNode(n)),
+                (new[] { "Entries", "AvailableBuilds" }, (e, n) => e.ReadUpdatingNode(n)),
+                (new[] { "Downloading file: ", "MB - Shader: " }, (e, n) => e.SerializeFromJson(n)),
+                (new[] { "[REDACTED]", " to " }, (e, n) => e.DeserializeFromJson5(n))
+            };
+            Assert.All(readers, reader =>
+            {
+                var node = new JSONObject();
+                foreach (var key in reader.Keys)
+                    node.Add(key, Big);
+                var entry = new UpdaterDefinitionEntry();
+                reader.Read(entry, JSONNode.Parse(node.ToString()));
+                Assert.Equal(Big, entry.Size);
+            });
+        }
+
         [Fact]
         public void PatchDefinitionAndIndexRoundTrip()
         {

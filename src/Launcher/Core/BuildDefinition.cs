@@ -30,7 +30,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -59,7 +59,7 @@ namespace Launcher.Core
             {
                 var array = node["DownloadEx"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -75,7 +75,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -140,7 +140,7 @@ namespace Launcher.Core
             {
                 var array = node["\n\nThe most likely reason for this is an\nAnti-Virus Scanner or Firewall running on your computer\nthat is blocking GalsaRix Virtual from running.\n\nPlease add GalsaRix Virtual as a trusted application, and try again."].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -183,7 +183,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -197,7 +197,7 @@ namespace Launcher.Core
             {
                 var array = node["\n"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -205,7 +205,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace Launcher.Core
             {
                 var array = node["BravoZo"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -255,7 +255,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace Launcher.Core
             {
                 var array = node["\n\n"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -311,7 +311,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -324,7 +324,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -358,7 +358,7 @@ namespace Launcher.Core
             {
                 var array = node["LastWriting"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -366,7 +366,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public void LoadUpdateContext(JSONNode node)
@@ -375,7 +375,7 @@ namespace Launcher.Core
             {
                 var array = node[""].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -410,8 +410,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads each element with LoadHyperV. When the guard key is absent, Entries gets one null
-        /// slot, so callers that enumerate it must allow for null.
+        /// Reads each element with LoadHyperV. When the guard key is absent, Entries becomes empty.
         /// </summary>
         public void LoadLauncher(JSONNode node)
         {
@@ -427,7 +426,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public string ToDotJson()
@@ -444,7 +443,7 @@ namespace Launcher.Core
             {
                 var array = node["v"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 0; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -452,7 +451,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public void LoadLauncherUpdates(JSONNode node)
@@ -461,7 +460,7 @@ namespace Launcher.Core
             {
                 var array = node["\" with administrator privileges'          \n            exit_code=$?\n\n            if [ $exit_code -ne 0 ]; then\n                log \"ERROR: osascript failed with exit code $exit_code. Attempting to restore old application.\"\n                # Restore the old application if the update failed\n                rm -rf \"$OLD_APP_PATH\"\n                if ! mv \"$TRASHED_APP\" \"$OLD_APP_PATH\"; then\n                    log \"CRITICAL ERROR: Failed to restore old application. App is located at ${TRASHED_APP}\"\n                fi\n                exit 1\n            fi\n\n            log \"New application moved successfully. Relaunching...\"\n            EXECUTABLE_PATH=\"$OLD_APP_PATH/Contents/MacOS/$EXE_NAME\"\n            # Set the execute permission on the binary.\n            chmod +x \"$EXECUTABLE_PATH\"\n            log \"Execute privileges set on $EXECUTABLE_PATH\"\n            open \"$OLD_APP_PATH\"\n\n            # Clean up temporary directory on success\n            log \"Update successful. Cleaning up temporary directory.\"\n            rm -rf '"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -496,7 +495,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -525,7 +524,7 @@ namespace Launcher.Core
             {
                 var array = node[""].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -542,7 +541,7 @@ namespace Launcher.Core
             {
                 var array = node[" bits - CLR Version: "].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -550,7 +549,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public JSONNode CreateDebugModeNode()
@@ -558,7 +557,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -572,7 +571,7 @@ namespace Launcher.Core
             {
                 var array = node[""].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -588,7 +587,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -610,7 +609,7 @@ namespace Launcher.Core
             {
                 var array = node["."].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 0; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -618,7 +617,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public JSONNode CreateMissingVersionNode()
@@ -626,7 +625,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -647,7 +646,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -677,7 +676,7 @@ namespace Launcher.Core
             {
                 var array = node["\\\\"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -693,7 +692,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -707,7 +706,7 @@ namespace Launcher.Core
             {
                 var array = node["\\\" \" with prompt \""].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -723,7 +722,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -768,7 +767,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -789,7 +788,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -826,7 +825,7 @@ namespace Launcher.Core
             {
                 var array = node["Update"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -834,7 +833,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public void LoadDownloadLocation(JSONNode node)
@@ -843,7 +842,7 @@ namespace Launcher.Core
             {
                 var array = node["GetBuildDefinition"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -851,7 +850,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
@@ -899,7 +898,7 @@ namespace Launcher.Core
             {
                 var array = node["HandleBundleUpdate"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -907,7 +906,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public string ToNewLineJson()
@@ -923,7 +922,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -936,7 +935,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -950,7 +949,7 @@ namespace Launcher.Core
             {
                 var array = node[" bits - CLR Version: "].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -958,7 +957,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
@@ -988,7 +987,7 @@ namespace Launcher.Core
             {
                 var array = node["Attributes"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -996,7 +995,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public JSONNode CreateVerifyingNode()
@@ -1004,7 +1003,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -1030,7 +1029,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public void LoadUpdateFailed(JSONNode node)
@@ -1039,7 +1038,7 @@ namespace Launcher.Core
             {
                 var array = node["'\n\n            log() {\n                echo \"$(date): $1\" >> \"$LOG_PATH\"\n            }\n\n            log \"Starting launcher update helper script...\"\n\n            log \"Waiting for original app to quit...\"\n            attempts=0\n            while lsof -Fn \"$OLD_APP_PATH\" | grep -q \"$APP_NAME\"; do\n                sleep 1\n                ((attempts++))\n                if [ \"$attempts\" -ge 10 ]; then\n                    log \"ERROR: Timed out waiting for original app to quit.\"\n                    exit 1\n                fi\n            done\n            log \"Original app has quit.\"\n\n            log \"Moving old application to ${TRASHED_APP}\"\n            if ! mv \"$OLD_APP_PATH\" \"$TRASHED_APP\"; then\n                log \"ERROR: Failed to move old application to trash. Aborting.\"\n                exit 1\n            fi\n\n            # Use osascript to move the new app and relaunch.\n            log \"Requesting administrator privileges to move new application.\"\n            osascript -e 'do shell script \"mv \\\""].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -1064,7 +1063,7 @@ namespace Launcher.Core
             {
                 var array = node["Repairing process completed. Checked {0} files, repaired {1} files, skipped {2} files."].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 0; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -1072,12 +1071,12 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
         /// Reads each element with LoadTransfer into the slot of the same index. When the guard key
-        /// is absent, the single fallback slot is left null.
+        /// is absent, Entries becomes empty.
         /// </summary>
         public void LoadTransfers(JSONNode node)
         {
@@ -1093,13 +1092,12 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
-        /// Reads each element with LoadSizes into the slot of the same index. Note that when the
-        /// guard key is absent, the fallback here is a one-slot array whose single element stays
-        /// null.
+        /// Reads each element with LoadSizes into the slot of the same index. When the guard key is
+        /// absent, Entries becomes empty.
         /// </summary>
         public void LoadBackups(JSONNode node)
         {
@@ -1115,7 +1113,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public void LoadDevice(JSONNode node)
@@ -1124,7 +1122,7 @@ namespace Launcher.Core
             {
                 var array = node["\\\\"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 0; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -1132,7 +1130,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public JSONNode CreateDownloaderNode()
@@ -1152,7 +1150,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -1173,7 +1171,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -1186,7 +1184,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 1; i < entries.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -1211,7 +1209,7 @@ namespace Launcher.Core
 
         /// <summary>
         /// Reads each element with LoadSizes into the slot of the same index. When the guard key is
-        /// absent, the fallback array holds a single null slot.
+        /// absent, Entries becomes empty.
         /// </summary>
         public void LoadMacUpdater(JSONNode node)
         {
@@ -1227,7 +1225,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         /// <summary>
@@ -1256,7 +1254,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -1299,7 +1297,7 @@ namespace Launcher.Core
             {
                 var array = node["\n"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -1316,7 +1314,7 @@ namespace Launcher.Core
             {
                 var array = node[""].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -1324,7 +1322,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public JSONNode CreateUpdatingContextNode()
@@ -1332,7 +1330,7 @@ namespace Launcher.Core
             var node = new JSONObject();
             var array = new JSONArray();
             var entries = Entries;
-            for (int i = 0; i < entries.Length; i += 0)
+            for (int i = 0; i < entries.Length; i++)
             {
                 array.Add(entries[i].ToJsonNode());
             }
@@ -1357,7 +1355,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public string ToSlashJson()
@@ -1382,7 +1380,7 @@ namespace Launcher.Core
             {
                 var array = node["."].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 1; i < array.Count; i++)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);
@@ -1390,7 +1388,7 @@ namespace Launcher.Core
                 }
                 return;
             }
-            Entries = new BuildDefinitionEntry[1];
+            Entries = new BuildDefinitionEntry[0];
         }
 
         public void LoadBackupUpdate(JSONNode node)
@@ -1399,7 +1397,7 @@ namespace Launcher.Core
             {
                 var array = node["CreateBackupForOldLauncherFiles"].AsArray;
                 Entries = new BuildDefinitionEntry[array.Count];
-                for (int i = 0; i < array.Count; i += 0)
+                for (int i = 0; i < array.Count; i++)
                 {
                     var entry = new BuildDefinitionEntry();
                     entry.FromJsonNode(array[i]);

@@ -48,9 +48,8 @@ namespace Launcher.Core
             }
             if (node.HasKey("Downloading"))
             {
-                // JSON numbers are held as doubles. AsInt truncates them, so a size above
-                // int.MaxValue cannot round-trip.
-                Size = node["Patches"].AsInt;
+                // AsLong reads the number as a 64-bit value, so sizes above the int range are kept.
+                Size = node["Patches"].AsLong;
             }
             if (node.HasKey("Debug Mode => {0}\n"))
             {
@@ -126,7 +125,7 @@ namespace Launcher.Core
             }
             if (node.HasKey("start \"\" \""))
             {
-                Size = node["CheckForRemoteServiceAvailability"].AsInt;
+                Size = node["CheckForRemoteServiceAvailability"].AsLong;
             }
             if (node.HasKey("] process INCOMPLETE: restart is needed! <==="))
             {
@@ -170,7 +169,7 @@ namespace Launcher.Core
             }
             if (node.HasKey("Entries"))
             {
-                Size = node["AvailableBuilds"].AsInt;
+                Size = node["AvailableBuilds"].AsLong;
             }
             if (node.HasKey(""))
             {

@@ -49,7 +49,7 @@ namespace Launcher.Core
 
             if (element.HasKey("Size"))
             {
-                Size = element["Size"].AsInt;
+                Size = element["Size"].AsLong;
             }
 
             if (element.HasKey("Hash"))
@@ -69,7 +69,7 @@ namespace Launcher.Core
             element.Add("Operation", new JSONNumber((int)Operation));
             element.Add("RelativePath", new JSONString(RelativePath));
             element.Add("Attributes", new JSONNumber((int)Attributes));
-            element.Add("LastWriting", new JSONString(LastWriting.ToString("/")));
+            element.Add("LastWriting", new JSONString(LastWriting.ToString("u")));
             element.Add("Size", new JSONNumber(Size));
             element.Add("Hash", new JSONString(Hash));
             return element;
@@ -183,7 +183,7 @@ namespace Launcher.Core
 
             if (element.HasKey("Downloading file: "))
             {
-                Size = element["MB - Shader: "].AsInt;
+                Size = element["MB - Shader: "].AsLong;
             }
 
             if (element.HasKey("Downloaded and stored on disk [{0}/{1}] chunks in [{2}s] on [{3}] threads."))
@@ -219,7 +219,7 @@ namespace Launcher.Core
 
             if (element.HasKey("[REDACTED]"))
             {
-                Size = element[" to "].AsInt;
+                Size = element[" to "].AsLong;
             }
 
             if (element.HasKey("/Contents/MacOS/"))

@@ -33,7 +33,7 @@ namespace Launcher.Core
             if (node.HasKey("Verification of the patched file failed. The SHA1 hash of the patch result file, and the file that was used as input for the delta, do not match. This can happen if the basis file changed since the signatures were calculated."))
                 this.LastWriting = DateTime.Parse(node["UpdateRestartNeeded"].Value);
             if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs"))
-                this.Size = node["{0}.{1}.{2}"].AsInt;
+                this.Size = node["{0}.{1}.{2}"].AsLong;
             if (node.HasKey(" - "))
                 this.Hash = node["Tried to download [{0}] for [{1}] times, but failed. Reason: {2} - {3}"].Value;
         }
@@ -69,7 +69,7 @@ namespace Launcher.Core
             if (node.HasKey("] process FAILED! <=== - "))
                 this.LastWriting = DateTime.Parse(node[""].Value);
             if (node.HasKey("Size"))
-                this.Size = node["Download canceled."].AsInt;
+                this.Size = node["Download canceled."].AsLong;
             if (node.HasKey("Tried to download [{0}] for [{1}] times, but failed. Reason: {2} - {3}"))
                 this.Hash = node["GetBuildDefinition"].Value;
         }
@@ -85,7 +85,7 @@ namespace Launcher.Core
             if (node.HasKey("UpdateFailed"))
                 this.LastWriting = DateTime.Parse(node[""].Value);
             if (node.HasKey("Launcher updating"))
-                this.Size = node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherBase.cs"].AsInt;
+                this.Size = node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherBase.cs"].AsLong;
             if (node.HasKey("Launcher updating"))
                 this.Hash = node["null"].Value;
         }
@@ -101,7 +101,7 @@ namespace Launcher.Core
             if (node.HasKey("Unable to start the application\n"))
                 this.LastWriting = DateTime.Parse(node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Launcher.cs"].Value);
             if (node.HasKey("Context is set to dirty: updater restart required. The files "))
-                this.Size = node["Verifying"].AsInt;
+                this.Size = node["Verifying"].AsLong;
             if (node.HasKey(".url"))
                 this.Hash = node["BravoZo"].Value;
         }
@@ -163,7 +163,7 @@ namespace Launcher.Core
             if (node.HasKey("PatcherUpdaterSafeMode"))
                 this.LastWriting = DateTime.Parse(node["HandleBundleUpdate"].Value);
             if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs"))
-                this.Size = node["Unable to start the application\n"].AsInt;
+                this.Size = node["Unable to start the application\n"].AsLong;
             if (node.HasKey("JSON Parse: Too many closing brackets"))
                 this.Hash = node["{0}:{1}"].Value;
         }
