@@ -183,6 +183,69 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
     }
 
     [Fact]
+    public void ConnectivityProbe_EveryUrlCheck_IsTrueOnlyFor200_AndHandsBackTheErrorOfAClosedPort()
+    {
+        ConnectivityProbe probe = new ConnectivityProbe();
+        string served = _remote.Serve("ping.txt", new byte[] { 1 });
+        string absent = _remote.BaseUrl + "absent.txt";
+        string closed = _remote.ClosedUrl();
+        Dictionary<string, Func<string, (bool, Exception)>> checks = new Dictionary<string, Func<string, (bool, Exception)>>
+        {
+            [nameof(probe.CheckRemoteStatus)] = url => (probe.CheckRemoteStatus(url, out Exception error), error),
+            [nameof(probe.CheckMirrorStatus)] = url => (probe.CheckMirrorStatus(url, out Exception error), error),
+            [nameof(probe.CheckPatchStatus)] = url => (probe.CheckPatchStatus(url, out Exception error), error),
+            [nameof(probe.CheckDownloadStatus)] = url => (probe.CheckDownloadStatus(url, out Exception error), error),
+            [nameof(probe.CheckLauncherStatus)] = url => (probe.CheckLauncherStatus(url, out Exception error), error),
+            [nameof(probe.CheckServerStatus)] = url => (probe.CheckServerStatus(url, out Exception error), error),
+            [nameof(probe.CheckUpdateStatus)] = url => (probe.CheckUpdateStatus(url, out Exception error), error),
+            [nameof(probe.CheckBuildStatus)] = url => (probe.CheckBuildStatus(url, out Exception error), error),
+            [nameof(probe.CheckArchiveStatus)] = url => (probe.CheckArchiveStatus(url, out Exception error), error),
+            [nameof(probe.CheckSignatureStatus)] = url => (probe.CheckSignatureStatus(url, out Exception error), error),
+            [nameof(probe.CheckVersionStatus)] = url => (probe.CheckVersionStatus(url, out Exception error), error),
+        };
+
+        foreach (KeyValuePair<string, Func<string, (bool, Exception)>> check in checks)
+        {
+            (bool answered, Exception error) = check.Value(served);
+            Assert.True(answered && error == null, check.Key + " on a served file");
+            (answered, error) = check.Value(absent);
+            Assert.True(!answered && error == null, check.Key + " on a missing file");
+            (answered, error) = check.Value(closed);
+            Assert.True(!answered && error != null, check.Key + " on a closed port");
+        }
+    }
+
+    [Fact]
+    public void ConnectivityProbe_EveryInterfaceProbe_FindsTheAdapterThatIsUp_AndNoneAboveEverySpeed()
+    {
+        // This machine has an Ethernet adapter up, and no adapter reaches long.MaxValue bits per second.
+        ConnectivityProbe probe = new ConnectivityProbe();
+        Dictionary<string, Func<long, bool>> probes = new Dictionary<string, Func<long, bool>>
+        {
+            [nameof(probe.ProbeDeltaInterfaces)] = probe.ProbeDeltaInterfaces,
+            [nameof(probe.ProbeHashInterfaces)] = probe.ProbeHashInterfaces,
+            [nameof(probe.ProbeVersionInterfaces)] = probe.ProbeVersionInterfaces,
+            [nameof(probe.ProbeSignatureInterfaces)] = probe.ProbeSignatureInterfaces,
+            [nameof(probe.ProbeRemoteInterfaces)] = probe.ProbeRemoteInterfaces,
+            [nameof(probe.ProbePrivilegeInterfaces)] = probe.ProbePrivilegeInterfaces,
+            [nameof(probe.ProbeFoundInterfaces)] = probe.ProbeFoundInterfaces,
+            [nameof(probe.ProbeChunkedInterfaces)] = probe.ProbeChunkedInterfaces,
+            [nameof(probe.ProbeEntriesInterfaces)] = probe.ProbeEntriesInterfaces,
+            [nameof(probe.ProbeTokenRingInterfaces)] = probe.ProbeTokenRingInterfaces,
+            [nameof(probe.ProbeTabInterfaces)] = probe.ProbeTabInterfaces,
+            [nameof(probe.ProbeLauncherInterfaces)] = probe.ProbeLauncherInterfaces,
+            [nameof(probe.ProbeUpdateInterfaces)] = probe.ProbeUpdateInterfaces,
+            [nameof(probe.ProbeEthernetInterfaces)] = probe.ProbeEthernetInterfaces,
+        };
+
+        foreach (KeyValuePair<string, Func<long, bool>> check in probes)
+        {
+            Assert.True(check.Value(0), check.Key + " with an adapter up");
+            Assert.False(check.Value(long.MaxValue), check.Key + " with no adapter fast enough");
+        }
+    }
+
+    [Fact]
     public void SpeedMeter_AveragesItsSamples_AndThePeakOnlyGrows()
     {
         UpdatingContext meter = new UpdatingContext();
