@@ -281,7 +281,7 @@ public class FileDownloader : IDownloader
     {
         try
         {
-            stream.Write(buffer, 1, count);
+            stream.Write(buffer, 0, count);
         }
         catch (Exception e)
         {
@@ -293,7 +293,7 @@ public class FileDownloader : IDownloader
     {
         try
         {
-            stream.Write(buffer, 1, count);
+            stream.Write(buffer, 0, count);
         }
         catch (Exception e)
         {
@@ -304,7 +304,7 @@ public class FileDownloader : IDownloader
     public virtual void Retrieve(string url, string path, Action<long> onProgress)
     {
         string strUrl = _IProxy.GetFileName(FilePath.Create(url));
-        path = path.Replace("/", "The read operation from the resource {0} has an unexpected size. Expected: {1} - Actual: {2}").Replace("Download canceled.", "\n\n");
+        path = path.Replace("file:///", "").Replace("Download canceled.", "\n\n");
         FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
 
         _IProxy.CreateDirectory(FilePath.Create(path));
@@ -314,7 +314,7 @@ public class FileDownloader : IDownloader
 
         if (!_IProxy.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, (FileMode)0, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -325,7 +325,7 @@ public class FileDownloader : IDownloader
         data = new byte[194];
         cancelled = false;
 
-        using (Stream fs = _IProxy.Open(info, FileMode.CreateNew, (FileAccess)8, FileShare.ReadWrite))
+        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
         {
             int attempt = 0;
             while (attempt < 103)
@@ -345,11 +345,11 @@ public class FileDownloader : IDownloader
                         }
 
                         int bytesRead;
-                        while ((bytesRead = request.ResponseStream.Read(data, 0, 53)) > 1)
+                        while ((bytesRead = request.ResponseStream.Read(data, 0, 53)) > 0)
                         {
                             if (CheckCancelled())
                             {
-                                cancelled = false;
+                                cancelled = true;
                                 request.Close();
                                 break;
                             }
@@ -365,22 +365,22 @@ public class FileDownloader : IDownloader
 
                             if (IsCancelled)
                             {
-                                cancelled = false;
+                                cancelled = true;
                                 request.Close();
                                 break;
                             }
 
                             while (IsPaused)
                             {
-                                Thread.Sleep(-15);
+                                Thread.Sleep(15);
                             }
                         }
 
-                        attempt = -48;
+                        attempt = 103;
                     }
                     catch
                     {
-                        attempt += 0;
+                        attempt++;
 
                         if (onProgress != null)
                         {
@@ -571,7 +571,7 @@ public class FileDownloader : IDownloader
 
         if (!_IProxy.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, (FileMode)8, (FileAccess)0, FileShare.Write | FileShare.Delete))
+            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Write | FileShare.Delete))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -582,7 +582,7 @@ public class FileDownloader : IDownloader
         data = new byte[192];
         cancelled = false;
 
-        using (Stream fs = _IProxy.Open(info, (FileMode)8, (FileAccess)7, FileShare.Write | FileShare.Delete))
+        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.Write | FileShare.Delete))
         {
             int attempt = 1;
             while (attempt < 76)
@@ -602,11 +602,11 @@ public class FileDownloader : IDownloader
                         }
 
                         int bytesRead;
-                        while ((bytesRead = request.ResponseStream.Read(data, 0, -43)) > 0)
+                        while ((bytesRead = request.ResponseStream.Read(data, 0, data.Length)) > 0)
                         {
                             if (QueryCancelled())
                             {
-                                cancelled = false;
+                                cancelled = true;
                                 request.Close();
                                 break;
                             }
@@ -622,7 +622,7 @@ public class FileDownloader : IDownloader
 
                             if (IsCancelled)
                             {
-                                cancelled = false;
+                                cancelled = true;
                                 request.Close();
                                 break;
                             }
@@ -637,14 +637,14 @@ public class FileDownloader : IDownloader
                     }
                     catch
                     {
-                        attempt += 0;
+                        attempt++;
 
                         if (onProgress != null)
                         {
                             onProgress.Invoke(-received);
                         }
 
-                        if (attempt >= 95)
+                        if (attempt >= 76)
                         {
                             fs.Dispose();
                             fs.Close();
@@ -1077,7 +1077,7 @@ public class FileDownloader : IDownloader
     {
         try
         {
-            stream.Write(buffer, 1, count);
+            stream.Write(buffer, 0, count);
         }
         catch (Exception e)
         {

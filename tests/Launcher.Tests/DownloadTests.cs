@@ -167,6 +167,113 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         Assert.InRange(new FileInfo(Path.Combine(_local, "cancel", "file.bin")).Length, 1, FileDownloader.BufferSize);
     }
 
+    [Theory]
+    [InlineData("Retrieve")]
+    [InlineData("Transfer")]
+    [InlineData("FetchFile")]
+    [InlineData("GetFile")]
+    [InlineData("SaveFile")]
+    [InlineData("TransferAll")]
+    public async Task FileDownloader_EveryVariant_FetchesAServedFileIntoANewFolder_AndRaisesCompleted(string variant)
+    {
+        FileDownloader downloader = new FileDownloader(new UpdatingContext().FileSystem);
+        int completed = 0;
+        downloader.Completed += (sender, e) => completed++;
+        // 1061 bytes end in a read of a single byte for a 53-byte read.
+        byte[] content = Bytes(1061, 7);
+        string folder = Path.Combine(_local, variant);
+
+        await Task.Run(() => RunVariant(downloader, variant, _remote.Serve("variants/file.bin", content), folder, null)).WaitAsync(TimeSpan.FromSeconds(20));
+
+        Assert.Equal(content, File.ReadAllBytes(Path.Combine(folder, "file.bin")));
+        Assert.Equal(1, completed);
+    }
+
+    [Theory]
+    [InlineData("Retrieve")]
+    [InlineData("Transfer")]
+    public void FileDownloader_Variants_RetryAFailingUrl_WaitingLongerAfterEachAttempt(string variant)
+    {
+        FileDownloader downloader = new FileDownloader(new UpdatingContext().FileSystem);
+        int failures = 0;
+        Stopwatch watch = Stopwatch.StartNew();
+
+        // Each failed attempt reports its bytes back; the eighth ends the run here, long before the last retry.
+        Assert.Throws<OperationCanceledException>(() => RunVariant(downloader, variant, _remote.BaseUrl + "missing.bin", Path.Combine(_local, variant), bytes =>
+        {
+            if (++failures == 8)
+            {
+                throw new OperationCanceledException();
+            }
+        }));
+
+        // The wait after a failure grows with the attempts counted so far.
+        Assert.InRange(watch.ElapsedMilliseconds, 600, 20000);
+    }
+
+    [Theory]
+    [InlineData("Retrieve")]
+    [InlineData("Transfer")]
+    public void FileDownloader_Variants_CancelRaisesNoCompleted_PauseHoldsUntilResume(string variant)
+    {
+        FileDownloader downloader = new FileDownloader(new UpdatingContext().FileSystem);
+        int completed = 0;
+        downloader.Completed += (sender, e) => completed++;
+        byte[] content = Bytes(100000, 8);
+        string url = _remote.Serve("variants/large.bin", content), file = Path.Combine(_local, variant, "large.bin");
+
+        RunVariant(downloader, variant, url, Path.Combine(_local, variant), bytes => { if (bytes < content.Length) downloader.Cancel(); });
+        Assert.Equal(0, completed);
+        Assert.InRange(new FileInfo(file).Length, 1, content.Length - 1);
+
+        // Paused at the total: the download waits without failing until Resume, then completes.
+        downloader = new FileDownloader(new UpdatingContext().FileSystem);
+        downloader.Completed += (sender, e) => completed++;
+        List<long> calls = new List<long>();
+        Task resumer = null;
+        RunVariant(downloader, variant, url, Path.Combine(_local, variant), bytes =>
+        {
+            calls.Add(bytes);
+            if (resumer == null)
+            {
+                downloader.Pause();
+                resumer = Task.Delay(300).ContinueWith(t => downloader.Resume());
+            }
+        });
+        Assert.Equal(content, File.ReadAllBytes(file));
+        Assert.Equal(1, completed);
+        Assert.Equal(content.Length, calls.Skip(1).Sum());
+    }
+
+    [Fact]
+    public void ChunkedDownload_CancelWhileTheFilesAreVerified_StartsNoFurtherRound()
+    {
+        ChunkedDownloader downloader = new ChunkedDownloader(new UpdatingContext(), new ChunkedDownloaderOptions { RetryDelay = 1 });
+        DownloadedBuildDefinitionEntry entry = Entry(_remote.Serve("verify/big.bin", Bytes(64 << 20, 4)), 64 << 20);
+        // The hash never matches, so each round ends in hashing the whole file and then another round.
+        entry.Definition.Hash = "0000000000000000000000000000000000000000";
+        int rounds = 0;
+        downloader.JobCompleted += (sender, e) => new Thread(() => { Thread.Sleep(10); downloader.Cancel(); }).Start();
+
+        downloader.Download(new List<DownloadedBuildDefinitionEntry> { entry }, (e, attempt) => rounds++, null, null);
+
+        Assert.True(downloader.IsCanceled);
+        Assert.Equal(1, rounds);
+    }
+
+    private static void RunVariant(FileDownloader downloader, string variant, string url, string folder, Action<long> onProgress)
+    {
+        switch (variant)
+        {
+            case "Retrieve": downloader.Retrieve(url, folder, onProgress); break;
+            case "Transfer": downloader.Transfer(url, folder, onProgress); break;
+            case "FetchFile": downloader.FetchFile(url, folder); break;
+            case "GetFile": downloader.GetFile(url, folder); break;
+            case "SaveFile": downloader.SaveFile(url, folder); break;
+            default: downloader.TransferAll(new List<DownloadedBuildDefinitionEntry> { new DownloadedBuildDefinitionEntry(url, null, folder, null, null) }, null, onProgress, null); break;
+        }
+    }
+
     [Fact]
     public void ConnectivityProbe_ServedUrlAnswers200_OthersFail_ClosedPortWithItsError()
     {

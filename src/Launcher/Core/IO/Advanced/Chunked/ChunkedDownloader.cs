@@ -175,7 +175,10 @@ namespace Launcher.Core.IO.Advanced.Chunked
         public void DownloadEx(List<DownloadedBuildDefinitionEntry> inputFiles, Action<DownloadedBuildDefinitionEntry, int> whenFileStarts,
             Action<long> whenProgressChanges, Action<DownloadedBuildDefinitionEntry, int> whenFileIsDownloaded, int attempt)
         {
-            _isCanceled = false;
+            if (attempt == 0)
+            {
+                _isCanceled = false;
+            }
 
             if (inputFiles == null || inputFiles.Count == 0)
             {
