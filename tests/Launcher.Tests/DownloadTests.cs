@@ -179,7 +179,7 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         FileDownloader downloader = new FileDownloader(new UpdatingContext().FileSystem);
         int completed = 0;
         downloader.Completed += (sender, e) => completed++;
-        // 1061 bytes end in a read of a single byte for a 53-byte read.
+        // 1061 bytes (20 * 53 + 1) end in a read of one byte where the reads ask for 53.
         byte[] content = Bytes(1061, 7);
         string folder = Path.Combine(_local, variant);
 
@@ -196,19 +196,20 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
     {
         FileDownloader downloader = new FileDownloader(new UpdatingContext().FileSystem);
         int failures = 0;
-        Stopwatch watch = Stopwatch.StartNew();
+        Stopwatch watch = new Stopwatch();
 
-        // Each failed attempt reports its bytes back; the eighth ends the run here, long before the last retry.
+        // Each failed attempt reports its bytes back; the tenth ends the run here, long before the last retry.
         Assert.Throws<OperationCanceledException>(() => RunVariant(downloader, variant, _remote.BaseUrl + "missing.bin", Path.Combine(_local, variant), bytes =>
         {
-            if (++failures == 8)
+            watch.Start();
+            if (++failures == 10)
             {
                 throw new OperationCanceledException();
             }
         }));
 
-        // The wait after a failure grows with the attempts counted so far.
-        Assert.InRange(watch.ElapsedMilliseconds, 600, 20000);
+        // The wait after a failure grows with the attempts counted so far: over a second for the nine waits.
+        Assert.InRange(watch.ElapsedMilliseconds, 1000, 20000);
     }
 
     [Theory]
@@ -223,6 +224,20 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         string url = _remote.Serve("variants/large.bin", content), file = Path.Combine(_local, variant, "large.bin");
 
         RunVariant(downloader, variant, url, Path.Combine(_local, variant), bytes => { if (bytes < content.Length) downloader.Cancel(); });
+        Assert.Equal(0, completed);
+        Assert.InRange(new FileInfo(file).Length, 1, content.Length - 1);
+
+        // A cancel from another thread while paused stops before the next chunk is written.
+        downloader = new FileDownloader(new UpdatingContext().FileSystem);
+        downloader.Completed += (sender, e) => completed++;
+        RunVariant(downloader, variant, url, Path.Combine(_local, variant), bytes =>
+        {
+            if (bytes < content.Length)
+            {
+                downloader.Pause();
+                Task.Delay(100).ContinueWith(t => { downloader.Cancel(); downloader.Resume(); });
+            }
+        });
         Assert.Equal(0, completed);
         Assert.InRange(new FileInfo(file).Length, 1, content.Length - 1);
 
@@ -253,6 +268,7 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
         // The hash never matches, so each round ends in hashing the whole file and then another round.
         entry.Definition.Hash = "0000000000000000000000000000000000000000";
         int rounds = 0;
+        // The cancel comes 10 ms after a round's chunks are stored, while the file is being hashed.
         downloader.JobCompleted += (sender, e) => new Thread(() => { Thread.Sleep(10); downloader.Cancel(); }).Start();
 
         downloader.Download(new List<DownloadedBuildDefinitionEntry> { entry }, (e, attempt) => rounds++, null, null);
