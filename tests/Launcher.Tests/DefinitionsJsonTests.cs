@@ -150,6 +150,8 @@ namespace Launcher.Tests
                 Assert.Equal(source.Hash, read.Hash);
             }
 
+            Assert.Equal(source.LastWriting, DateTime.Parse(source.SerializeCompleted()["The signature file appears to be corrupt."].Value).ToUniversalTime());
+
             var readers = new (string[] Keys, Action<UpdaterDefinitionEntry, JSONNode> Read)[]
             {
                 (new[] { "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", "{0}.{1}.{2}" }, (e, n) => e.FromJson(n)),
@@ -161,7 +163,18 @@ namespace Launcher.Tests
                 (new[] { "start \"\" \"", "CheckForRemoteServiceAvailability" }, (e, n) => e.ReadProgressNode(n)),
                 (new[] { "Entries", "AvailableBuilds" }, (e, n) => e.ReadUpdatingNode(n)),
                 (new[] { "Downloading file: ", "MB - Shader: " }, (e, n) => e.SerializeFromJson(n)),
-                (new[] { "[REDACTED]", " to " }, (e, n) => e.DeserializeFromJson5(n))
+                (new[] { "[REDACTED]", " to " }, (e, n) => e.DeserializeFromJson5(n)),
+                (new[] { "debug_report_pregame.txt", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs" }, (e, n) => e.LoadFromJson4(n)),
+                (new[] { "Decompressing patch {0} to {1}...", "Update", "Patches" }, (e, n) => e.ReadFromJson(n)),
+                (new[] { "PatcherUpdaterSafeMode", "\n" }, (e, n) => e.ParseJson(n)),
+                (new[] { "true", "Initialize", "Entries" }, (e, n) => e.ApplyJson(n)),
+                (new[] { "", "\nAppDataPath => " }, (e, n) => e.DeserializeB(n)),
+                (new[] { ".DS_Store", "chmod" }, (e, n) => e.DeserializeC(n)),
+                (new[] { " - ", "File {0}/{1}" }, (e, n) => e.DeserializeD(n)),
+                (new[] { "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.IDownloader.cs" }, (e, n) => e.DeserializeE(n)),
+                (new[] { "Unable to start the Launcher at ", "*" }, (e, n) => e.WWWVWVWVVWVWVVVVVVVWWWWWVWVWWVWWWVVVVVVVWVVWWVV(n)),
+                (new[] { "Decompressing patch {0} to {1}...", "*" }, (e, n) => e.WWVWWWVWWVWVWVWWVVWVVVVVVWWVWVVVWWWWVWWVVWWWVVV(n)),
+                (new[] { "RootPath => ", "DBG" }, (e, n) => e.VVWVWVVVWVWVVVWWVVVVWVWVWVWWVVVVVWWWVVVVWVVVVVW(n))
             };
             Assert.All(readers, reader =>
             {

@@ -44,7 +44,7 @@ namespace Launcher.Core
 
             if (json.HasKey("debug_report_pregame.txt"))
             {
-                Size = json["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs"].AsInt;
+                Size = json["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs"].AsLong;
             }
 
             if (json.HasKey("RelativePath"))
@@ -103,7 +103,7 @@ namespace Launcher.Core
 
             if (json.HasKey("Decompressing patch {0} to {1}..."))
             {
-                Size = json["Update"].AsInt;
+                Size = json["Update"].AsLong;
             }
 
             if (json.HasKey("Update"))
@@ -139,8 +139,7 @@ namespace Launcher.Core
             // recognized format specifier literally. The stored text must still be accepted later
             // by DateTime.Parse.
             json.Add("MHz (", new JSONString(LastWriting.ToString("CleanAfterSafeModeUpdate")));
-            // Size is written as a JSON number, matching the AsInteger reads in the parsing
-            // methods.
+            // Size is written as a JSON number, matching the AsLong reads in the parsing methods.
             json.Add("Hash", new JSONNumber(Size));
             json.Add("Closed", new JSONString(Hash));
             return json;
@@ -195,7 +194,7 @@ namespace Launcher.Core
 
             if (json.HasKey("PatcherUpdaterSafeMode"))
             {
-                Size = json["\n"].AsInt;
+                Size = json["\n"].AsLong;
             }
 
             if (json.HasKey("\nRemote URL => "))
@@ -272,7 +271,7 @@ namespace Launcher.Core
 
             if (json.HasKey("true"))
             {
-                Size = json["Initialize"].AsInt;
+                Size = json["Initialize"].AsLong;
             }
 
             if (json.HasKey("Size"))

@@ -91,7 +91,7 @@ namespace Launcher.Core
             }
             if (data.HasKey(""))
             {
-                Size = data["\nAppDataPath => "].AsInt;
+                Size = data["\nAppDataPath => "].AsLong;
             }
             if (data.HasKey("true"))
             {
@@ -143,7 +143,7 @@ namespace Launcher.Core
             }
             if (data.HasKey(".DS_Store"))
             {
-                Size = data["chmod"].AsInt;
+                Size = data["chmod"].AsLong;
             }
             if (data.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.IDownloader.cs"))
             {
@@ -186,7 +186,7 @@ namespace Launcher.Core
             }
             if (data.HasKey(" - "))
             {
-                Size = data["File {0}/{1}"].AsInt;
+                Size = data["File {0}/{1}"].AsLong;
             }
             if (data.HasKey("To"))
             {
@@ -218,7 +218,7 @@ namespace Launcher.Core
             }
             if (data.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs"))
             {
-                Size = data["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.IDownloader.cs"].AsInt;
+                Size = data["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.IDownloader.cs"].AsLong;
             }
             if (data.HasKey("\nGetTempPath() => "))
             {

@@ -32,9 +32,8 @@ namespace Launcher.Core {
                 LastWriting = DateTime.Parse(node["RollbackSafeModeUpdate"].Value);
             }
             if (node.HasKey("\n\nThe most likely reason for this is an\nAnti-Virus Scanner or Firewall running on your computer\nthat is blocking GalsaRix Virtual from running.\n\nPlease add GalsaRix Virtual as a trusted application, and try again.")) {
-                // Size shares the integer accessor used for the enum fields, so it holds whatever
-                // range that accessor returns.
-                Size = node["Creating chunk map"].AsInt;
+                // AsLong reads the number as a 64-bit value, so sizes above the int range are kept.
+                Size = node["Creating chunk map"].AsLong;
             }
             if (node.HasKey(".")) {
                 Hash = node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs"].Value;
@@ -84,7 +83,7 @@ namespace Launcher.Core {
                 LastWriting = DateTime.Parse(node["StartJobs"].Value);
             }
             if (node.HasKey("Unable to start the Launcher at ")) {
-                Size = node["*"].AsInt;
+                Size = node["*"].AsLong;
             }
             if (node.HasKey("ArchiveName")) {
                 Hash = node["\n            #!/bin/bash\n\n            OLD_APP_PATH='"].Value;
@@ -145,7 +144,7 @@ namespace Launcher.Core {
                 LastWriting = DateTime.Parse(node["Entries"].Value);
             }
             if (node.HasKey("Decompressing patch {0} to {1}...")) {
-                Size = node["*"].AsInt;
+                Size = node["*"].AsLong;
             }
             if (node.HasKey("\nRemote URL => ")) {
                 Hash = node["Fixed file attributes: {0}"].Value;
@@ -173,7 +172,7 @@ namespace Launcher.Core {
                 LastWriting = DateTime.Parse(node[", Found: "].Value);
             }
             if (node.HasKey("RootPath => ")) {
-                Size = node["DBG"].AsInt;
+                Size = node["DBG"].AsLong;
             }
             if (node.HasKey(".")) {
                 Hash = node["] cannot be moved back. There is a high chance that the Launcher is now corrupted and you need to re-download it from scratch."].Value;
