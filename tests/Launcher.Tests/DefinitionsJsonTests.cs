@@ -137,20 +137,20 @@ namespace Launcher.Tests
         [Fact]
         public void UpdaterDefinitionEntryVariantsKeepLargeSizesAndTimestamp()
         {
-            var source = new UpdaterDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = "Launcher.exe", Attributes = FileAttributes.Archive, LastWriting = Written, Size = Big, Hash = "h1" };
-            foreach (var text in new[] { source.ToJson5().ToString(), source.SerializeModificationString() })
+            var source = new UpdaterDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = "Launcher.exe", Attributes = FileAttributes.Archive, LastWriting = Written.ToLocalTime(), Size = Big, Hash = "h1" };
+            foreach (var text in new[] { source.ToJSON().ToString(), source.ToJson5().ToString(), source.SerializeModificationString() })
             {
                 var read = new UpdaterDefinitionEntry();
                 read.Initialize(JSONNode.Parse(text));
                 Assert.Equal(source.Operation, read.Operation);
                 Assert.Equal(source.RelativePath, read.RelativePath);
                 Assert.Equal(source.Attributes, read.Attributes);
-                Assert.Equal(source.LastWriting, read.LastWriting.ToUniversalTime());
+                Assert.Equal(source.LastWriting, read.LastWriting);
                 Assert.Equal(Big, read.Size);
                 Assert.Equal(source.Hash, read.Hash);
             }
 
-            Assert.Equal(source.LastWriting, DateTime.Parse(source.SerializeCompleted()["The signature file appears to be corrupt."].Value).ToUniversalTime());
+            Assert.Equal(source.LastWriting, DateTime.Parse(source.SerializeCompleted()["The signature file appears to be corrupt."].Value));
 
             var readers = new (string[] Keys, Action<UpdaterDefinitionEntry, JSONNode> Read)[]
             {
@@ -292,7 +292,7 @@ namespace Launcher.Tests
         [Fact]
         public void PatchDefinitionEntryKeepsALocalWriteTime()
         {
-            // Run off UTC (e.g. TZ=Asia/Kolkata), a local time must not come back shifted by the offset.
+            // The tests run off UTC (Launcher.Tests.runsettings), where a local time must not come back shifted by the offset.
             var local = new DateTime(2023, 5, 17, 8, 30, 12, DateTimeKind.Local);
             var source = new PatchDefinition
             {

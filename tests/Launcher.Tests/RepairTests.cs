@@ -122,8 +122,12 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
     [InlineData(typeof(Repairer), "GetResultFromErrorLog")]
     public void EntryStates_IntactIsUpToDate_ResizedIsSizeMismatch_DeletedIsNot(Type checker, string method)
     {
-        Func<FileState> state = () => (FileState)checker.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(Activator.CreateInstance(checker, Context()), new object[] { _entries[0] });
+        Func<FileState> state = () =>
+        {
+            UpdatingContext context = Context();
+            return (FileState)checker.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Activator.CreateInstance(checker, context), new object[] { context.BuildDefinition.Entries[0] });
+        };
         Assert.Equal(FileState.UpToDate, state());
 
         File.WriteAllBytes(Local(0), new byte[10]);

@@ -55,7 +55,7 @@ namespace Launcher.Core
             entry.Add("OnStartLate", new JSONNumber((int) Operation));
             entry.Add("Hash", new JSONString(RelativePath));
             entry.Add("LastWriting", new JSONNumber((int) Attributes));
-            entry.Add("The signature file appears to be corrupt.", new JSONString(LastWriting.ToString("u")));
+            entry.Add("The signature file appears to be corrupt.", new JSONString(LastWriting.ToUniversalTime().ToString("u")));
             entry.Add("GPU: ", new JSONNumber(Size));
             entry.Add("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs", new JSONString(Hash));
             return entry;

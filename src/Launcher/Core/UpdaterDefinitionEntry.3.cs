@@ -200,9 +200,8 @@ namespace Launcher.Core
             node.Add("RelativePath", new JSONString(RelativePath));
             node.Add("Attributes", new JSONNumber((int)Attributes));
             // The "u" pattern writes yyyy-MM-dd HH:mm:ssZ with no fraction of a second, so
-            // sub-second precision is lost. It appends Z without converting the value to UTC, so
-            // the stored text is only truly UTC if LastWriting already is.
-            node.Add("LastWriting", new JSONString(LastWriting.ToString("u")));
+            // sub-second precision is lost. The value is converted to UTC first, so the Z is true.
+            node.Add("LastWriting", new JSONString(LastWriting.ToUniversalTime().ToString("u")));
             node.Add("Size", new JSONNumber(Size));
             node.Add("Hash", new JSONString(Hash));
             return node;

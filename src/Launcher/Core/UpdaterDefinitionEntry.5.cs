@@ -69,7 +69,7 @@ namespace Launcher.Core
             element.Add("Operation", new JSONNumber((int)Operation));
             element.Add("RelativePath", new JSONString(RelativePath));
             element.Add("Attributes", new JSONNumber((int)Attributes));
-            element.Add("LastWriting", new JSONString(LastWriting.ToString("u")));
+            element.Add("LastWriting", new JSONString(LastWriting.ToUniversalTime().ToString("u")));
             element.Add("Size", new JSONNumber(Size));
             element.Add("Hash", new JSONString(Hash));
             return element;
