@@ -4,7 +4,7 @@ public partial class BuildVerifier
 {
     public BuildVerifier(UpdatingContext context)
     {
-        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = context;
+        Context = context;
     }
 
     protected BuildVerifier()

@@ -10,15 +10,15 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private FileState GetEntryState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
+        string key = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, entry.RelativePath)).FullPath;
+        key = key.Replace(Context.Settings.InstallDirectory, "");
         if (key.StartsWith("/"))
         {
             key = key.Substring(1);
         }
         CachedFileInfo cached;
         // The lookup uses the rewritten key, so the key must match how the cache keys were built.
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
+        if (Context.FileCache.TryGetValue(key, out cached))
         {
             // Flags are combined with |=, so one result can carry several mismatches.
             FileState state = FileState.None;
@@ -52,14 +52,14 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private FileState GetEntryLengthState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
+        string key = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, entry.RelativePath)).FullPath;
+        key = key.Replace(Context.Settings.InstallDirectory, "");
         if (key.StartsWith("/"))
         {
             key = key.Substring(1);
         }
         CachedFileInfo cached;
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
+        if (Context.FileCache.TryGetValue(key, out cached))
         {
             FileState state = FileState.None;
             if (cached.Size != entry.Size)
@@ -81,7 +81,7 @@ public partial class BuildVerifier : LauncherComponent
     public long GetTotalSize()
     {
         long total = 0L;
-        BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
+        BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
         for (int i = 0; i < entries.Length; i++)
         {
             BuildDefinitionEntry entry = entries[i];
@@ -121,11 +121,11 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     public bool NeedsUpdate()
     {
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
+        if (Context.IsForcedUpdate())
         {
             return true;
         }
-        BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
+        BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
         // This stops at the first entry that is not up to date, so later entries are not checked.
         for (int i = 0; i < entries.Length; i++)
         {
@@ -140,14 +140,14 @@ public partial class BuildVerifier : LauncherComponent
 
     private FileState GetEntryMetadataState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "");
+        string key = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, entry.RelativePath)).FullPath;
+        key = key.Replace(Context.FileSystem.Normalize(FilePath.Create(Context.Settings.InstallDirectory)).FullPath, "");
         if (key.StartsWith("/"))
         {
             key = key.Substring(1);
         }
         CachedFileInfo cached;
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
+        if (Context.FileCache.TryGetValue(key, out cached))
         {
             FileState state = FileState.UpToDate;
             if (cached.Size != entry.Size)
@@ -177,15 +177,15 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private FileState GetEntryFileState(BuildDefinitionEntry entry)
     {
-        string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath)).FullPath;
-        key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "");
+        string key = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, entry.RelativePath)).FullPath;
+        key = key.Replace(Context.FileSystem.Normalize(FilePath.Create(Context.Settings.InstallDirectory)).FullPath, "");
         // Cache keys are relative to the install directory, so the leading separator is removed.
         if (key.StartsWith("/"))
         {
             key = key.Substring(1);
         }
         CachedFileInfo cached;
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out cached))
+        if (Context.FileCache.TryGetValue(key, out cached))
         {
             FileState state = FileState.UpToDate;
             if (cached.Size != entry.Size)
@@ -214,7 +214,7 @@ public partial class BuildVerifier : LauncherComponent
     /// </summary>
     private void RepairEntry(BuildDefinitionEntry entry)
     {
-        FilePath path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath);
+        FilePath path = Context.FileSystem.Combine(Context.Settings.InstallDirectory, entry.RelativePath);
         ApplyEntryMetadata(path, entry);
     }
 }

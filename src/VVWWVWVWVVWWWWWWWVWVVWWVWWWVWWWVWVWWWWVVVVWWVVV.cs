@@ -12,12 +12,12 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     {
         // The lookup key is the combined full path with one part replaced by a literal. Entries
         // are matched in this rewritten form, not by RelativePath as given.
-        string relativePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
-        relativePath = relativePath.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs");
+        string relativePath = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
+        relativePath = relativePath.Replace(Context.FileSystem.Normalize(FilePath.Create(Context.Settings.InstallDirectory)).FullPath, "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs");
 
         // When no entry matches the key, only the single member that was also the starting status
         // is returned, without the size or time flags.
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(relativePath, out CachedFileInfo entry))
+        if (Context.FileCache.TryGetValue(relativePath, out CachedFileInfo entry))
         {
             FileState status = FileState.Missing;
             // Each mismatch is ORed into the status, so several differences can be reported at
@@ -49,11 +49,11 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// </summary>
     protected bool VWWVVVVVVWWWWVWWVWVWVVVWVVWVVVVWWWVWWVVVVWWWVWV(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
-        FilePath archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
-        string checksum = HashHashes.Hash(archivePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
+        FilePath archivePath = Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath);
+        string checksum = HashHashes.Hash(archivePath.FullPath, Context.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(archivePath);
+            Context.FileSystem.DeleteFile(archivePath);
             return true;
         }
 
@@ -67,12 +67,12 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// </summary>
     protected FileState WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
-        string relativePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
+        string relativePath = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
         // The install root and the leading separator are removed, so keys match the file cache,
         // which is keyed by the path relative to the install directory.
-        relativePath = relativePath.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "").TrimStart('/');
+        relativePath = relativePath.Replace(Context.FileSystem.Normalize(FilePath.Create(Context.Settings.InstallDirectory)).FullPath, "").TrimStart('/');
 
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(relativePath, out CachedFileInfo entry))
+        if (Context.FileCache.TryGetValue(relativePath, out CachedFileInfo entry))
         {
             FileState status = FileState.UpToDate;
             // A size mismatch sets two flags at once.
@@ -103,10 +103,10 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// </summary>
     public bool VVVWWWWWVWVWVWWVVWVVWWVWVVVWVWVVVVVVVVVWWWWWWWW()
     {
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
+        if (Context.IsForcedUpdate())
             return true;
 
-        Launcher.Core.BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
+        Launcher.Core.BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
         for (int index = 0; index < entries.Length; index++)
         {
             Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
@@ -122,7 +122,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// </summary>
     public VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV(UpdatingContext context)
     {
-        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = context;
+        Context = context;
     }
 
     /// <summary>
@@ -131,10 +131,10 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// </summary>
     public bool WWWWVWWWVWWWVVVVVWVVVVVWVWVVWVVWVVWVWVVWWVWWVVW()
     {
-        if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
+        if (Context.IsForcedUpdate())
             return true;
 
-        Launcher.Core.BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
+        Launcher.Core.BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
         for (int index = 0; index < entries.Length; index++)
         {
             Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
@@ -151,13 +151,13 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// </summary>
     private bool VVWWWVWVVVVWVVVVWWVWWWWWWWWWWVWWVWVWWWVVWWWVVWW(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
-        FilePath archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
+        FilePath archivePath = Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath);
         // The second argument here is a field of the context, while the earlier hash check passes
         // a call result.
-        string checksum = HashHashes.Hash(archivePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
+        string checksum = HashHashes.Hash(archivePath.FullPath, Context.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(archivePath);
+            Context.FileSystem.DeleteFile(archivePath);
             return false;
         }
 

@@ -5,6 +5,6 @@ namespace Launcher.Core
     /// </summary>
     public abstract class LauncherComponent
     {
-        protected UpdatingContext WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW;
+        protected UpdatingContext Context;
     }
 }

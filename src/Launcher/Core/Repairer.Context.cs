@@ -8,7 +8,7 @@ namespace Launcher.Core
 
         private void OnProgressChanged(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info(string.Format("Repairing {0} ({1} files to download, attempt {2})", file.Definition.RelativePath, totalFilesToDownload, attempt + 1));
+            Context.Logger.Info(string.Format("Repairing {0} ({1} files to download, attempt {2})", file.Definition.RelativePath, totalFilesToDownload, attempt + 1));
         }
 
         private void OnNetworkChanged(long size)
@@ -18,7 +18,7 @@ namespace Launcher.Core
 
         private void OnDependencyCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info("Downloaded " + file.Definition.RelativePath);
+            Context.Logger.Info("Downloaded " + file.Definition.RelativePath);
         }
     }
 }

@@ -7,31 +7,31 @@ namespace Launcher.Core
     {
         public void GetLocalFiles()
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log("[REDACTED]", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", 111L, "'\n            LOG_PATH='");
+            Context.Logger.Log("[REDACTED]", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", 111L, "'\n            LOG_PATH='");
 
             var downloadedFiles = 0;
             var deltaList = new List<DownloadedBuildDefinitionEntry>();
             long totalSize = 0;
             var realCount = 0;
-            var entriesCount = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length;
-            foreach (var e in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
+            var entriesCount = Context.BuildDefinition.Entries.Length;
+            foreach (var e in Context.BuildDefinition.Entries)
             {
                 realCount += 1;
                 var include = false;
                 var compareResult = WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(e);
-                var fileInfo = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, e.RelativePath);
+                var fileInfo = Context.FileSystem.Combine(Context.Settings.InstallDirectory, e.RelativePath);
                 var logSubject = string.Format("file {0} of {1}", realCount, entriesCount);
                 if (compareResult == FileState.UpToDate)
                 {
                     include = true;
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.ValidFileMessage, logSubject), e.Size);
+                    Context.LogRepairEntry(string.Format(Context.Localization.ValidFileMessage, logSubject), e.Size);
                 }
                 else if (compareResult == FileState.Missing)
                 {
                     // The missing file is patched first, and the entry is still queued below.
                     PatchEntryWritingDate(e);
                     include = false;
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.MissingFileMessage, logSubject), e.Size);
+                    Context.LogRepairEntry(string.Format(Context.Localization.MissingFileMessage, logSubject), e.Size);
                 }
                 else if (compareResult == FileState.DateMismatch ||
                          compareResult == FileState.AttributesMismatch)
@@ -40,12 +40,12 @@ namespace Launcher.Core
                     if (VWWVVVVVVWWWWVWWVWVWVVVWVVWVVVVWWWVWWVVVVWWWVWV(e))
                     {
                         include = true;
-                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.CorruptDeltaMessage, logSubject), e.Size);
+                        Context.LogRepairEntry(string.Format(Context.Localization.CorruptDeltaMessage, logSubject), e.Size);
                     }
                 }
                 else if (compareResult.HasFlag(FileState.UpToDate | FileState.SizeMismatch))
                 {
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(fileInfo);
+                    Context.RefreshFileInfo(fileInfo);
                 }
 
                 // Entries queued here are those left with include false: missing and mismatching
@@ -53,30 +53,30 @@ namespace Launcher.Core
                 if (!include)
                 {
                     // Creates the local target directory before the entry is queued.
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectoryInfo(fileInfo));
+                    Context.FileSystem.CreateDirectory(Context.FileSystem.GetDirectoryInfo(fileInfo));
 
-                    var remoteFileSystem = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem;
+                    var remoteFileSystem = Context.FileSystem;
                     var remoteParts = new string[]
                     {
-                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetDownloadPath(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.CurrentVersion),
-                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.BuildFolder,
+                        Context.Settings.GetDownloadPath(Context.CurrentVersion),
+                        Context.Settings.BuildFolder,
                         e.RelativePath
                     };
                     var remoteFile = remoteFileSystem.CombinePaths(remoteParts);
 
-                    var localFileSystem = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem;
+                    var localFileSystem = Context.FileSystem;
                     var localParts = new string[]
                     {
-                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetStagingPath(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.CurrentVersion),
-                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.BuildFolder,
+                        Context.Settings.GetStagingPath(Context.CurrentVersion),
+                        Context.Settings.BuildFolder,
                         e.RelativePath
                     };
                     var localFile = localFileSystem.CombinePaths(localParts);
 
                     // Remote path, staging path, local directory, local file path, then the entry
                     // itself.
-                    deltaList.Add(new DownloadedBuildDefinitionEntry(remoteFile.FullPath, localFile.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectoryInfo(fileInfo).FullPath, fileInfo.FullPath, e));
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log(string.Concat("", fileInfo.FullPath), "The delta file appears to be corrupt.", -113L, "MB\n");
+                    deltaList.Add(new DownloadedBuildDefinitionEntry(remoteFile.FullPath, localFile.FullPath, Context.FileSystem.GetDirectoryInfo(fileInfo).FullPath, fileInfo.FullPath, e));
+                    Context.Logger.Log(string.Concat("", fileInfo.FullPath), "The delta file appears to be corrupt.", -113L, "MB\n");
 
                     // Sums the sizes of queued entries only. For example, entries of 100 and 250
                     // give 350.
@@ -86,13 +86,13 @@ namespace Launcher.Core
             }
 
             // The total is recorded before Download starts.
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.SetDownloadSize(totalSize);
+            Context.SetDownloadSize(totalSize);
 
             var downloadedFileCount = 1;
             // The queue is complete at this point, so this count is fixed for all callbacks.
             var totalFilesToDownload = deltaList.Count;
 
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Downloader.Download(deltaList,
+            Context.Downloader.Download(deltaList,
                 (file, index) => OnProgressChanged(file, index, downloadedFileCount, totalFilesToDownload),
                 size => OnNetworkChanged(size),
                 (file, index) => OnDependencyCompleted(file, index, downloadedFileCount, totalFilesToDownload));
@@ -101,28 +101,28 @@ namespace Launcher.Core
             foreach (var file in deltaList)
             {
                 PatchEntryWritingDate(file.Definition);
-                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(FilePath.Create(file.LocalPath));
+                Context.RefreshFileInfo(FilePath.Create(file.LocalPath));
             }
 
             // The report is built only in DebugMode, after Download has been called.
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.DebugMode)
+            if (Context.Settings.DebugMode)
             {
-                ReportWriter.Write(RepairReport.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory));
+                ReportWriter.Write(RepairReport.Create(Context.BuildDefinition, Context.FileSystem, Context.Logger, Context.Settings.InstallDirectory));
             }
 
-            var logPath = string.Format("Repairing process completed. Checked {0} files, repaired {1} files, skipped {2} files.", WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length, downloadedFiles, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length - downloadedFiles);
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log(logPath, "GetLocalFiles", 154L, "");
+            var logPath = string.Format("Repairing process completed. Checked {0} files, repaired {1} files, skipped {2} files.", Context.BuildDefinition.Entries.Length, downloadedFiles, Context.BuildDefinition.Entries.Length - downloadedFiles);
+            Context.Logger.Log(logPath, "GetLocalFiles", 154L, "");
         }
 
         public bool IncrementalUpdaterGetErrors()
         {
             // A forced update counts as an error at once. Otherwise any entry of the build
             // definition whose state is not UpToDate counts, and an empty definition gives false.
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
+            if (Context.IsForcedUpdate())
             {
                 return true;
             }
-            foreach (var def in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
+            foreach (var def in Context.BuildDefinition.Entries)
             {
                 if (WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(def) != FileState.UpToDate)
                 {
@@ -134,15 +134,15 @@ namespace Launcher.Core
 
         private FileState GetResultFromErrorLog(BuildDefinitionEntry def)
         {
-            string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, def.RelativePath).FullPath;
+            string key = Context.FileSystem.Combine(Context.Settings.InstallDirectory, def.RelativePath).FullPath;
             // ErrorLog keys must be stored in the same form this replacement and prefix trim
             // produce, or the lookup misses.
-            key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
+            key = key.Replace(Context.Settings.InstallDirectory, "");
             if (key.StartsWith("/"))
             {
                 key = key.Substring(1);
             }
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out var result))
+            if (Context.FileCache.TryGetValue(key, out var result))
             {
                 var str = FileState.UpToDate;
                 if (result.Size != def.Size)
@@ -200,7 +200,7 @@ namespace Launcher.Core
 
         private void PatchEntryWritingDate(BuildDefinitionEntry entry)
         {
-            var fileInfo = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath);
+            var fileInfo = Context.FileSystem.Combine(Context.Settings.InstallDirectory, entry.RelativePath);
             PatchWritingDate(fileInfo, entry);
         }
 

@@ -14,7 +14,7 @@ namespace Launcher.Core.Advanced
         }
         private void DelFile(BuildDefinitionEntry file)
         {
-            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath);
+            var path = Context.FileSystem.Combine(Context.Settings.InstallDirectory, file.RelativePath);
             RemoveLocked(path, file);
         }
         /// <summary>
@@ -23,10 +23,10 @@ namespace Launcher.Core.Advanced
         /// </summary>
         public bool IsBroken()
         {
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
+            if (Context.IsForcedUpdate())
                 return true;
 
-            foreach (var item in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
+            foreach (var item in Context.BuildDefinition.Entries)
                 if (CheckFile(item) != FileState.UpToDate)
                     return true;
 
@@ -36,21 +36,21 @@ namespace Launcher.Core.Advanced
         {
             // Owned entries of 10 and 20 bytes give 30, and no entries give 0.
             long rv = 0;
-            foreach (var entry in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
+            foreach (var entry in Context.BuildDefinition.Entries)
                 rv += entry.Size;
             return rv;
         }
         private bool ReadyFile(BuildDefinitionEntry file)
         {
-            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath);
+            var path = Context.FileSystem.Combine(Context.Settings.InstallDirectory, file.RelativePath);
             // The hash is taken from the file on disk under the install directory.
-            string hash = HashHashes.Hash(path.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
+            string hash = HashHashes.Hash(path.FullPath, Context.FileSystem);
 
             // A file whose hash differs is deleted and returns true; a matching file is re-stamped
             // and returns false.
             if (file.Hash != hash)
             {
-                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(path);
+                Context.FileSystem.DeleteFile(path);
                 return true;
             }
             else
@@ -68,16 +68,16 @@ namespace Launcher.Core.Advanced
 
         private FileState CheckFile(BuildDefinitionEntry file)
         {
-            var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath)).FullPath;
+            var path = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, file.RelativePath)).FullPath;
             // The resolved root prefix and the leading separator are removed so the path matches
             // the keys of the file cache.
-            path = path.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory)).FullPath, "");
+            path = path.Replace(Context.FileSystem.Normalize(FilePath.Create(Context.Settings.InstallDirectory)).FullPath, "");
             if (path.StartsWith("/"))
             {
                 path = path.Substring(1);
             }
             // A path with no definition counts as a missing file.
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(path, out var entry))
+            if (Context.FileCache.TryGetValue(path, out var entry))
             {
                 FileState rv = FileState.UpToDate;
                 // A size change also marks the content as broken.
