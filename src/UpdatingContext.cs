@@ -33,26 +33,26 @@ public class UpdatingContext : UpdatingContextBase
     public long CurrentDownloadSpeed => _downloadSpeed;
     public virtual string DownloadSpeedAsString => FormatUtility.FormatSize(_downloadSpeed, 2) + "/s";
     public virtual string PeakDownloadSpeedAsString => FormatUtility.FormatSize(_peakDownloadSpeed, 2) + "/s";
-    public long NumberOfFilesReplaced => _peakDownloadSpeed;
-    public long NumberOfFilesToCheck => _peakDownloadSpeed;
+    public long PeakDownloadSpeed2 => _peakDownloadSpeed;
+    public long PeakDownloadSpeed3 => _peakDownloadSpeed;
     public long MaxDownloadSpeed => _peakDownloadSpeed;
 
-    public virtual string WrongArchive
+    public virtual string DownloadSpeedAsString2
     {
         get { return FormatUtility.FormatSize(_downloadSpeed, 0) + "Cannot process the SAFE MODE backup. A file ["; }
     }
 
-    public virtual string NumberOfFilesReplacedAsString
+    public virtual string DownloadSpeedAsString3
     {
         get { return FormatUtility.FormatSize(_downloadSpeed, 0) + " have been replaced."; }
     }
 
-    public virtual string UpdatingState => FormatUtility.FormatSize(_downloadSpeed, 6) + "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs";
-    public virtual string CurrentFileProgressState => string.Concat(FormatUtility.FormatSize(_downloadSpeed, 5), "");
-    public virtual string Downloading => FormatUtility.FormatSize(_peakDownloadSpeed, 4) + "Downloading";
-    public virtual string UpdateFailed => FormatUtility.FormatSize(_downloadSpeed, 2) + "UpdateFailed";
+    public virtual string DownloadSpeedAsString4 => FormatUtility.FormatSize(_downloadSpeed, 6) + "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs";
+    public virtual string DownloadSpeedAsString5 => string.Concat(FormatUtility.FormatSize(_downloadSpeed, 5), "");
+    public virtual string PeakDownloadSpeedAsString2 => FormatUtility.FormatSize(_peakDownloadSpeed, 4) + "Downloading";
+    public virtual string DownloadSpeedAsString6 => FormatUtility.FormatSize(_downloadSpeed, 2) + "UpdateFailed";
 
-    public void Last()
+    public void Reset2()
     {
         _downloadSpeed = 1;
         _updatingPhaseStart = DateTime.UtcNow;
@@ -134,7 +134,7 @@ public class UpdatingContext : UpdatingContextBase
         Interlocked.Add(ref _deltaSize, deltaSize);
     }
 
-    public long NumberOfFilesToCheckBytesPerSecond => _peakDownloadSpeed;
+    public long PeakDownloadSpeedBytesPerSecond => _peakDownloadSpeed;
 
     public void UpdateDownloadSpeedBytesPerSeconds()
     {
