@@ -6,7 +6,7 @@ using Launcher.Core.IO.Advanced.Chunked;
 public class UpdatingContext : UpdatingContextBase
 {
     /// <summary>
-    /// Number of samples that UpdateDownloadSpeed averages.
+    /// Number of samples that UpdateDownloadSpeed and UpdateDownloadSpeedBytesPerSeconds average.
     /// </summary>
     private const int AVG_SAMPLE_SIZE = 5;
     private long _downloadSpeed;
@@ -48,7 +48,7 @@ public class UpdatingContext : UpdatingContextBase
     }
 
     public virtual string DownloadSpeedAsString4 => FormatUtility.FormatSize(_downloadSpeed, 6) + "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs";
-    public virtual string DownloadSpeedAsString5 => string.Concat(FormatUtility.FormatSize(_downloadSpeed, 5), "");
+    public virtual string DownloadSpeedAsString5 => FormatUtility.FormatSize(_downloadSpeed, 5);
     public virtual string PeakDownloadSpeedAsString2 => FormatUtility.FormatSize(_peakDownloadSpeed, 4) + "Downloading";
     public virtual string DownloadSpeedAsString6 => FormatUtility.FormatSize(_downloadSpeed, 2) + "UpdateFailed";
 
@@ -141,7 +141,7 @@ public class UpdatingContext : UpdatingContextBase
         long deltaSize = Interlocked.Exchange(ref _deltaSize, 0);
 
         // Keeps at most five samples, so the speed is a moving average of the last five intervals.
-        if (_speedSamples.Count >= 5)
+        if (_speedSamples.Count >= AVG_SAMPLE_SIZE)
         {
             _speedSamples.Dequeue();
         }
