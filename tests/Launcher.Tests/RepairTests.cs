@@ -9,7 +9,7 @@ using Version = Launcher.Core.Versioning.Version;
 
 /// <summary>
 /// Jobs 8-10: an install laid out from a build definition served by the local remote, checked by
-/// BuildVerifier and its obfuscated twin, repaired by Repairer, and judged by TwoWayTranslator.
+/// BuildVerifier and HashingBuildVerifier, repaired by Repairer, and judged by TwoWayTranslator.
 /// </summary>
 [Collection("Console")]
 public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
@@ -86,10 +86,10 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
 
     private static void AssertNeedsUpdate(UpdatingContext context, bool expected)
     {
-        var twin = new VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV(context);
+        var twin = new HashingBuildVerifier(context);
         Assert.Equal(expected, new BuildVerifier(context).NeedsUpdate());
-        Assert.Equal(expected, twin.VVVWWWWWVWVWVWWVVWVVWWVWVVVWVWVVVVVVVVVWWWWWWWW());
-        Assert.Equal(!expected, twin.WWWWVWWWVWWWVVVVVWVVVVVWVWVVWVVWVVWVWVVWWVWWVVW());
+        Assert.Equal(expected, twin.InstallNeedsUpdate());
+        Assert.Equal(!expected, twin.IsInstallUpToDate());
         Assert.Equal(expected, new TwoWayTranslator(context).IsBroken());
     }
 

@@ -1,6 +1,6 @@
 namespace Launcher.Core
 {
-    public partial class Repairer : VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV
+    public partial class Repairer : HashingBuildVerifier
     {
         public Repairer(UpdatingContext context) : base(context)
         {

@@ -18,7 +18,7 @@ namespace Launcher.Core
             {
                 realCount += 1;
                 var include = false;
-                var compareResult = WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(e);
+                var compareResult = CompareEntry(e);
                 var fileInfo = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, e.RelativePath);
                 var logSubject = string.Format("file {0} of {1}", realCount, entriesCount);
                 if (compareResult == FileState.UpToDate)
@@ -37,7 +37,7 @@ namespace Launcher.Core
                          compareResult == FileState.AttributesMismatch)
                 {
                     // A corrupt delta stays out of the queue only when it is outdated.
-                    if (VWWVVVVVVWWWWVWWVWVWVVVWVVWVVVVWWWVWWVVVVWWWVWV(e))
+                    if (DeleteIfHashDiffers(e))
                     {
                         include = true;
                         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.CorruptDeltaMessage, logSubject), e.Size);
@@ -124,7 +124,7 @@ namespace Launcher.Core
             }
             foreach (var def in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
             {
-                if (WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(def) != FileState.UpToDate)
+                if (CompareEntry(def) != FileState.UpToDate)
                 {
                     return true;
                 }

@@ -2,13 +2,13 @@ using System;
 using Launcher.Core;
 using Launcher.Utility;
 
-public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVerifier
+public partial class HashingBuildVerifier : BuildVerifier
 {
     /// <summary>
     /// Compares one definition entry with the file found on disk and returns status flags; a zero
     /// result is turned into a separate named member.
     /// </summary>
-    private FileState VWWWWWWWWVWWWWWWVVWWWVWWVWVWVVVVVWWVWVWVWWVVVVW(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    private FileState CompareEntryFromMissing(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
         // The lookup key is the combined full path with one part replaced by a literal. Entries
         // are matched in this rewritten form, not by RelativePath as given.
@@ -43,11 +43,11 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     }
 
     /// <summary>
-    /// Returns true when the archive's hash differs from the definition. That archive is passed to
-    /// the context for removal before anything is applied. A matching archive goes to the next step
-    /// and the method returns false.
+    /// Returns true when the installed file's hash differs from the definition; that file is
+    /// deleted. A matching file gets its recorded attributes and write time and the method returns
+    /// false.
     /// </summary>
-    protected bool VWWVVVVVVWWWWVWWVWVWVVVWVVWVVVVWWWVWWVVVVWWWVWV(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    protected bool DeleteIfHashDiffers(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
         FilePath archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
         string checksum = HashHashes.Hash(archivePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
@@ -62,10 +62,10 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     }
 
     /// <summary>
-    /// Same comparison as the method above, but it starts from the "no difference" member and uses
-    /// different accessors and flag combinations.
+    /// Same comparison as CompareEntryFromMissing, but it starts from the "no difference" member and
+    /// sets other flag combinations.
     /// </summary>
-    protected FileState WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    protected FileState CompareEntry(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
         string relativePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
         // The install root and the leading separator are removed, so keys match the file cache,
@@ -101,7 +101,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// compared. The first entry that is not "no difference" stops the loop. An empty entry list
     /// gives false.
     /// </summary>
-    public bool VVVWWWWWVWVWVWWVVWVVWWVWVVVWVWVVVVVVVVVWWWWWWWW()
+    public bool InstallNeedsUpdate()
     {
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
             return true;
@@ -110,7 +110,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
         for (int index = 0; index < entries.Length; index++)
         {
             Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
-            if (WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(definitionEntry) != FileState.UpToDate)
+            if (CompareEntry(definitionEntry) != FileState.UpToDate)
                 return true;
         }
 
@@ -120,7 +120,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// <summary>
     /// Every method reads state through this context, so it must be set before any check runs.
     /// </summary>
-    public VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV(UpdatingContext context)
+    public HashingBuildVerifier(UpdatingContext context)
     {
         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = context;
     }
@@ -129,7 +129,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// The context check can return true early. Otherwise this is true only if every entry yields
     /// exactly the starting member of the second comparison. An empty list gives true.
     /// </summary>
-    public bool WWWWVWWWVWWWVVVVVWVVVVVWVWVVWVVWVVWVWVVWWVWWVVW()
+    public bool IsInstallUpToDate()
     {
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
             return true;
@@ -138,7 +138,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
         for (int index = 0; index < entries.Length; index++)
         {
             Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
-            if (WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(definitionEntry) != FileState.UpToDate)
+            if (CompareEntry(definitionEntry) != FileState.UpToDate)
                 return false;
         }
 
@@ -146,14 +146,12 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     }
 
     /// <summary>
-    /// The polarity is the reverse of the earlier archive check: a hash mismatch removes the
-    /// archive and returns false, and a match passes it on and returns true.
+    /// The polarity is the reverse of DeleteIfHashDiffers: a hash mismatch deletes the file and
+    /// returns false, and a match restores its attributes and write time and returns true.
     /// </summary>
-    private bool VVWWWVWVVVVWVVVVWWVWWWWWWWWWWVWWVWVWWWVVWWWVVWW(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    private bool KeepIfHashMatches(Launcher.Core.BuildDefinitionEntry definitionEntry)
     {
         FilePath archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
-        // The second argument here is a field of the context, while the earlier hash check passes
-        // a call result.
         string checksum = HashHashes.Hash(archivePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
