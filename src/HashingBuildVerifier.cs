@@ -8,7 +8,7 @@ public partial class HashingBuildVerifier : BuildVerifier
     /// Compares one definition entry with the file found on disk and returns status flags; a zero
     /// result is turned into a separate named member.
     /// </summary>
-    private FileState CompareEntryFromMissing(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    private FileState CompareEntryFromMissing(BuildDefinitionEntry definitionEntry)
     {
         // The lookup key is the combined full path with one part replaced by a literal. Entries
         // are matched in this rewritten form, not by RelativePath as given.
@@ -35,7 +35,7 @@ public partial class HashingBuildVerifier : BuildVerifier
                 status |= (FileState)109;
 
             // A combined value of zero maps to the member that callers treat as "no difference".
-            if ((int)status == 0) return FileState.UpToDate;
+            if (status == 0) return FileState.UpToDate;
             return status;
         }
 
@@ -47,17 +47,17 @@ public partial class HashingBuildVerifier : BuildVerifier
     /// deleted. A matching file gets its recorded attributes and write time and the method returns
     /// false.
     /// </summary>
-    protected bool DeleteIfHashDiffers(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    protected bool DeleteIfHashDiffers(BuildDefinitionEntry definitionEntry)
     {
-        FilePath archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
-        string checksum = HashHashes.Hash(archivePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
+        FilePath filePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
+        string checksum = HashHashes.Hash(filePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(archivePath);
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(filePath);
             return true;
         }
 
-        ApplyEntryMetadata(archivePath, definitionEntry);
+        ApplyEntryMetadata(filePath, definitionEntry);
         return false;
     }
 
@@ -65,7 +65,7 @@ public partial class HashingBuildVerifier : BuildVerifier
     /// Same comparison as CompareEntryFromMissing, but it starts from the "no difference" member and
     /// sets other flag combinations.
     /// </summary>
-    protected FileState CompareEntry(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    protected FileState CompareEntry(BuildDefinitionEntry definitionEntry)
     {
         string relativePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Normalize(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
         // The install root and the leading separator are removed, so keys match the file cache,
@@ -88,7 +88,7 @@ public partial class HashingBuildVerifier : BuildVerifier
 
             // This also returns the "no difference" member when no flag was added, because the
             // starting value is that member.
-            if ((int)status == 0) return FileState.UpToDate;
+            if (status == 0) return FileState.UpToDate;
             return status;
         }
 
@@ -106,10 +106,10 @@ public partial class HashingBuildVerifier : BuildVerifier
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
             return true;
 
-        Launcher.Core.BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
+        BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
         for (int index = 0; index < entries.Length; index++)
         {
-            Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
+            BuildDefinitionEntry definitionEntry = entries[index];
             if (CompareEntry(definitionEntry) != FileState.UpToDate)
                 return true;
         }
@@ -134,10 +134,10 @@ public partial class HashingBuildVerifier : BuildVerifier
         if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.IsForcedUpdate())
             return true;
 
-        Launcher.Core.BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
+        BuildDefinitionEntry[] entries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries;
         for (int index = 0; index < entries.Length; index++)
         {
-            Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
+            BuildDefinitionEntry definitionEntry = entries[index];
             if (CompareEntry(definitionEntry) != FileState.UpToDate)
                 return false;
         }
@@ -149,17 +149,17 @@ public partial class HashingBuildVerifier : BuildVerifier
     /// The polarity is the reverse of DeleteIfHashDiffers: a hash mismatch deletes the file and
     /// returns false, and a match restores its attributes and write time and returns true.
     /// </summary>
-    private bool KeepIfHashMatches(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    private bool KeepIfHashMatches(BuildDefinitionEntry definitionEntry)
     {
-        FilePath archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
-        string checksum = HashHashes.Hash(archivePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
+        FilePath filePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, definitionEntry.RelativePath);
+        string checksum = HashHashes.Hash(filePath.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(archivePath);
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(filePath);
             return false;
         }
 
-        ApplyEntryMetadata(archivePath, definitionEntry);
+        ApplyEntryMetadata(filePath, definitionEntry);
         return true;
     }
 }
