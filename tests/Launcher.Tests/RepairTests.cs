@@ -119,7 +119,7 @@ public class RepairTests : IClassFixture<RemoteServerFixture>, IDisposable
     [InlineData(typeof(BuildVerifier), "GetEntryMetadataState")]
     [InlineData(typeof(BuildVerifier), "GetEntryFileState")]
     [InlineData(typeof(TwoWayTranslator), "CheckFile")]
-    [InlineData(typeof(Repairer), "GetResultFromErrorLog")]
+    [InlineData(typeof(Repairer), "GetEntrySizeState")]
     public void EntryStates_IntactIsUpToDate_ResizedIsSizeMismatch_DeletedIsNot(Type checker, string method)
     {
         Func<FileState> state = () =>

@@ -6,17 +6,17 @@ namespace Launcher.Core
         {
         }
 
-        private void OnProgressChanged(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
+        private void OnFileStarted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
         {
             WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info(string.Format("Repairing {0} ({1} files to download, attempt {2})", file.Definition.RelativePath, totalFilesToDownload, attempt + 1));
         }
 
-        private void OnNetworkChanged(long size)
+        private void OnProgress(long size)
         {
             // The downloader has already added these bytes to the context's speed meter.
         }
 
-        private void OnDependencyCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
+        private void OnFileCompleted(DownloadedBuildDefinitionEntry file, int attempt, int downloadedFileCount, int totalFilesToDownload)
         {
             WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info("Downloaded " + file.Definition.RelativePath);
         }

@@ -10,57 +10,58 @@ namespace Launcher.Core
             WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log("[REDACTED]", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", 111L, "'\n            LOG_PATH='");
 
             var downloadedFiles = 0;
-            var deltaList = new List<DownloadedBuildDefinitionEntry>();
+            var downloadQueue = new List<DownloadedBuildDefinitionEntry>();
             long totalSize = 0;
-            var realCount = 0;
+            var entryNumber = 0;
             var entriesCount = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length;
-            foreach (var e in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
+            foreach (var entry in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries)
             {
-                realCount += 1;
-                var include = false;
-                var compareResult = CompareEntry(e);
-                var fileInfo = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, e.RelativePath);
-                var logSubject = string.Format("file {0} of {1}", realCount, entriesCount);
+                entryNumber += 1;
+                var skipDownload = false;
+                var compareResult = CompareEntry(entry);
+                var installedFile = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath);
+                var logSubject = string.Format("file {0} of {1}", entryNumber, entriesCount);
                 if (compareResult == FileState.UpToDate)
                 {
-                    include = true;
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.ValidFileMessage, logSubject), e.Size);
+                    skipDownload = true;
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.ValidFileMessage, logSubject), entry.Size);
                 }
                 else if (compareResult == FileState.Missing)
                 {
                     // The missing file is patched first, and the entry is still queued below.
-                    PatchEntryWritingDate(e);
-                    include = false;
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.MissingFileMessage, logSubject), e.Size);
+                    PatchEntryWritingDate(entry);
+                    skipDownload = false;
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.MissingFileMessage, logSubject), entry.Size);
                 }
                 else if (compareResult == FileState.DateMismatch ||
                          compareResult == FileState.AttributesMismatch)
                 {
                     // A corrupt delta stays out of the queue only when it is outdated.
-                    if (DeleteIfHashDiffers(e))
+                    if (DeleteIfHashDiffers(entry))
                     {
-                        include = true;
-                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.CorruptDeltaMessage, logSubject), e.Size);
+                        skipDownload = true;
+                        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.LogRepairEntry(string.Format(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Localization.CorruptDeltaMessage, logSubject), entry.Size);
                     }
                 }
                 else if (compareResult.HasFlag(FileState.UpToDate | FileState.SizeMismatch))
                 {
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(fileInfo);
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(installedFile);
                 }
 
-                // Entries queued here are those left with include false: missing and mismatching
-                // results, and corrupt deltas that the hash check does not report as outdated.
-                if (!include)
+                // Entries queued here are those left with skipDownload false: missing and
+                // mismatching results, and corrupt deltas that the hash check does not report as
+                // outdated.
+                if (!skipDownload)
                 {
                     // Creates the local target directory before the entry is queued.
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectoryInfo(fileInfo));
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectoryInfo(installedFile));
 
                     var remoteFileSystem = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem;
                     var remoteParts = new string[]
                     {
                         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetDownloadPath(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.CurrentVersion),
                         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.BuildFolder,
-                        e.RelativePath
+                        entry.RelativePath
                     };
                     var remoteFile = remoteFileSystem.CombinePaths(remoteParts);
 
@@ -69,18 +70,18 @@ namespace Launcher.Core
                     {
                         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetStagingPath(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.CurrentVersion),
                         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.BuildFolder,
-                        e.RelativePath
+                        entry.RelativePath
                     };
                     var localFile = localFileSystem.CombinePaths(localParts);
 
                     // Remote path, staging path, local directory, local file path, then the entry
                     // itself.
-                    deltaList.Add(new DownloadedBuildDefinitionEntry(remoteFile.FullPath, localFile.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectoryInfo(fileInfo).FullPath, fileInfo.FullPath, e));
-                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log(string.Concat("", fileInfo.FullPath), "The delta file appears to be corrupt.", -113L, "MB\n");
+                    downloadQueue.Add(new DownloadedBuildDefinitionEntry(remoteFile.FullPath, localFile.FullPath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectoryInfo(installedFile).FullPath, installedFile.FullPath, entry));
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log(string.Concat("", installedFile.FullPath), "The delta file appears to be corrupt.", -113L, "MB\n");
 
                     // Sums the sizes of queued entries only. For example, entries of 100 and 250
                     // give 350.
-                    totalSize += e.Size;
+                    totalSize += entry.Size;
                     downloadedFiles += 1;
                 }
             }
@@ -90,15 +91,15 @@ namespace Launcher.Core
 
             var downloadedFileCount = 1;
             // The queue is complete at this point, so this count is fixed for all callbacks.
-            var totalFilesToDownload = deltaList.Count;
+            var totalFilesToDownload = downloadQueue.Count;
 
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Downloader.Download(deltaList,
-                (file, index) => OnProgressChanged(file, index, downloadedFileCount, totalFilesToDownload),
-                size => OnNetworkChanged(size),
-                (file, index) => OnDependencyCompleted(file, index, downloadedFileCount, totalFilesToDownload));
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Downloader.Download(downloadQueue,
+                (file, attempt) => OnFileStarted(file, attempt, downloadedFileCount, totalFilesToDownload),
+                size => OnProgress(size),
+                (file, attempt) => OnFileCompleted(file, attempt, downloadedFileCount, totalFilesToDownload));
 
             // Attributes and write times are set once the downloader has closed every file.
-            foreach (var file in deltaList)
+            foreach (var file in downloadQueue)
             {
                 PatchEntryWritingDate(file.Definition);
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.RefreshFileInfo(FilePath.Create(file.LocalPath));
@@ -110,8 +111,8 @@ namespace Launcher.Core
                 ReportWriter.Write(RepairReport.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory));
             }
 
-            var logPath = string.Format("Repairing process completed. Checked {0} files, repaired {1} files, skipped {2} files.", WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length, downloadedFiles, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length - downloadedFiles);
-            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log(logPath, "GetLocalFiles", 154L, "");
+            var summary = string.Format("Repairing process completed. Checked {0} files, repaired {1} files, skipped {2} files.", WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length, downloadedFiles, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.BuildDefinition.Entries.Length - downloadedFiles);
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Log(summary, "GetLocalFiles", 154L, "");
         }
 
         public bool IncrementalUpdaterGetErrors()
@@ -132,35 +133,35 @@ namespace Launcher.Core
             return false;
         }
 
-        private FileState GetResultFromErrorLog(BuildDefinitionEntry def)
+        private FileState GetEntrySizeState(BuildDefinitionEntry def)
         {
             string key = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, def.RelativePath).FullPath;
-            // ErrorLog keys must be stored in the same form this replacement and prefix trim
+            // File cache keys must be stored in the same form this replacement and prefix trim
             // produce, or the lookup misses.
             key = key.Replace(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, "");
             if (key.StartsWith("/"))
             {
                 key = key.Substring(1);
             }
-            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out var result))
+            if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(key, out var cached))
             {
-                var str = FileState.UpToDate;
-                if (result.Size != def.Size)
+                var state = FileState.UpToDate;
+                if (cached.Size != def.Size)
                 {
-                    // A logged size that differs from def.Size adds the NotLogged and SizeMismatch
+                    // A cached size that differs from def.Size adds the Missing and SizeMismatch
                     // bits to the result.
-                    str |= FileState.UpToDate | FileState.Missing | FileState.SizeMismatch;
+                    state |= FileState.UpToDate | FileState.Missing | FileState.SizeMismatch;
                 }
 
-                if (str == 0)
+                if (state == 0)
                 {
                     return FileState.UpToDate;
                 }
 
-                return str;
+                return state;
             }
 
-            // A path absent from ErrorLog gives NotLogged.
+            // A path absent from the file cache gives Missing.
             return FileState.Missing;
         }
 
@@ -200,20 +201,20 @@ namespace Launcher.Core
 
         private void PatchEntryWritingDate(BuildDefinitionEntry entry)
         {
-            var fileInfo = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath);
-            PatchWritingDate(fileInfo, entry);
+            var file = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, entry.RelativePath);
+            PatchWritingDate(file, entry);
         }
 
         /// <summary>
         /// Attributes are set first, then the write time, both from the build list.
         /// </summary>
-        private void PatchWritingDate(FilePath fileInfo, BuildDefinitionEntry entry)
+        private void PatchWritingDate(FilePath file, BuildDefinitionEntry entry)
         {
-            System.IO.File.SetAttributes(fileInfo.FullPath, entry.Attributes);
-            System.IO.File.SetLastWriteTimeUtc(fileInfo.FullPath, entry.LastWriting);
+            System.IO.File.SetAttributes(file.FullPath, entry.Attributes);
+            System.IO.File.SetLastWriteTimeUtc(file.FullPath, entry.LastWriting);
             // Both calls set the same time. This later one reads LastWriting as local time unless
             // its Kind says otherwise, and its value is the one left on the file.
-            System.IO.File.SetLastWriteTime(fileInfo.FullPath, entry.LastWriting);
+            System.IO.File.SetLastWriteTime(file.FullPath, entry.LastWriting);
         }
     }
 }
