@@ -6,20 +6,20 @@ namespace Launcher.Core.Advanced
 {
     public partial class TwoWayTranslator : BuildVerifier
     {
-        private void RemoveLocked(FilePath file, BuildDefinitionEntry entry)
+        private void RestampFile(FilePath file, BuildDefinitionEntry entry)
         {
             File.SetAttributes(file.FullPath, entry.Attributes);
             File.SetLastWriteTimeUtc(file.FullPath, entry.LastWriting);
             File.SetLastWriteTime(file.FullPath, entry.LastWriting);
         }
-        private void DelFile(BuildDefinitionEntry file)
+        private void RestampEntry(BuildDefinitionEntry file)
         {
             var path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Combine(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.InstallDirectory, file.RelativePath);
-            RemoveLocked(path, file);
+            RestampFile(path, file);
         }
         /// <summary>
-        /// Broken if the underlying check says so or any manifest entry checks other than Good;
-        /// stops at the first such entry, and an empty manifest alone never reports broken.
+        /// Broken if an update is forced or any build definition entry checks other than UpToDate;
+        /// stops at the first such entry, and an empty definition alone never reports broken.
         /// </summary>
         public bool IsBroken()
         {
@@ -76,7 +76,7 @@ namespace Launcher.Core.Advanced
             {
                 path = path.Substring(1);
             }
-            // A path with no definition counts as a missing file.
+            // A path with no file cache record counts as a missing file.
             if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileCache.TryGetValue(path, out var entry))
             {
                 FileState rv = FileState.UpToDate;
