@@ -48,7 +48,7 @@ public partial class BuildVerifier : LauncherComponent
     }
 
     /// <summary>
-    /// Same check as GetEntryState, but it reads the cached length instead.
+    /// Same size-only check as GetEntryState.
     /// </summary>
     private FileState GetEntryLengthState(BuildDefinitionEntry entry)
     {
