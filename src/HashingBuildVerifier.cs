@@ -2,13 +2,13 @@ using System;
 using Launcher.Core;
 using Launcher.Utility;
 
-public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVerifier
+public partial class HashingBuildVerifier : BuildVerifier
 {
     /// <summary>
     /// Compares one definition entry with the file found on disk and returns status flags; a zero
     /// result is turned into a separate named member.
     /// </summary>
-    private FileState VWWWWWWWWVWWWWWWVVWWWVWWVWVWVVVVVWWVWVWVWWVVVVW(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    private FileState CompareEntryFromMissing(BuildDefinitionEntry definitionEntry)
     {
         // The lookup key is the combined full path with one part replaced by a literal. Entries
         // are matched in this rewritten form, not by RelativePath as given.
@@ -35,7 +35,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
                 status |= (FileState)109;
 
             // A combined value of zero maps to the member that callers treat as "no difference".
-            if ((int)status == 0) return FileState.UpToDate;
+            if (status == 0) return FileState.UpToDate;
             return status;
         }
 
@@ -43,29 +43,29 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     }
 
     /// <summary>
-    /// Returns true when the archive's hash differs from the definition. That archive is passed to
-    /// the context for removal before anything is applied. A matching archive goes to the next step
-    /// and the method returns false.
+    /// Returns true when the installed file's hash differs from the definition; that file is
+    /// deleted. A matching file gets its recorded attributes and write time and the method returns
+    /// false.
     /// </summary>
-    protected bool VWWVVVVVVWWWWVWWVWVWVVVWVVWVVVVWWWVWWVVVVWWWVWV(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    protected bool DeleteIfHashDiffers(BuildDefinitionEntry definitionEntry)
     {
-        FilePath archivePath = Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath);
-        string checksum = HashHashes.Hash(archivePath.FullPath, Context.FileSystem);
+        FilePath filePath = Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath);
+        string checksum = HashHashes.Hash(filePath.FullPath, Context.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
-            Context.FileSystem.DeleteFile(archivePath);
+            Context.FileSystem.DeleteFile(filePath);
             return true;
         }
 
-        ApplyEntryMetadata(archivePath, definitionEntry);
+        ApplyEntryMetadata(filePath, definitionEntry);
         return false;
     }
 
     /// <summary>
-    /// Same comparison as the method above, but it starts from the "no difference" member and uses
-    /// different accessors and flag combinations.
+    /// Same comparison as CompareEntryFromMissing, but it starts from the "no difference" member and
+    /// sets other flag combinations.
     /// </summary>
-    protected FileState WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    protected FileState CompareEntry(BuildDefinitionEntry definitionEntry)
     {
         string relativePath = Context.FileSystem.Normalize(Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath)).FullPath;
         // The install root and the leading separator are removed, so keys match the file cache,
@@ -88,7 +88,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
 
             // This also returns the "no difference" member when no flag was added, because the
             // starting value is that member.
-            if ((int)status == 0) return FileState.UpToDate;
+            if (status == 0) return FileState.UpToDate;
             return status;
         }
 
@@ -101,16 +101,16 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// compared. The first entry that is not "no difference" stops the loop. An empty entry list
     /// gives false.
     /// </summary>
-    public bool VVVWWWWWVWVWVWWVVWVVWWVWVVVWVWVVVVVVVVVWWWWWWWW()
+    public bool InstallNeedsUpdate()
     {
         if (Context.IsForcedUpdate())
             return true;
 
-        Launcher.Core.BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
+        BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
         for (int index = 0; index < entries.Length; index++)
         {
-            Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
-            if (WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(definitionEntry) != FileState.UpToDate)
+            BuildDefinitionEntry definitionEntry = entries[index];
+            if (CompareEntry(definitionEntry) != FileState.UpToDate)
                 return true;
         }
 
@@ -120,7 +120,7 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// <summary>
     /// Every method reads state through this context, so it must be set before any check runs.
     /// </summary>
-    public VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV(UpdatingContext context)
+    public HashingBuildVerifier(UpdatingContext context)
     {
         Context = context;
     }
@@ -129,16 +129,16 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     /// The context check can return true early. Otherwise this is true only if every entry yields
     /// exactly the starting member of the second comparison. An empty list gives true.
     /// </summary>
-    public bool WWWWVWWWVWWWVVVVVWVVVVVWVWVVWVVWVVWVWVVWWVWWVVW()
+    public bool IsInstallUpToDate()
     {
         if (Context.IsForcedUpdate())
             return true;
 
-        Launcher.Core.BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
+        BuildDefinitionEntry[] entries = Context.BuildDefinition.Entries;
         for (int index = 0; index < entries.Length; index++)
         {
-            Launcher.Core.BuildDefinitionEntry definitionEntry = entries[index];
-            if (WVVVVVWWWVVVVWWWWWWWWWWVVVVWWWVVWVVWVWVWWVWVWWW(definitionEntry) != FileState.UpToDate)
+            BuildDefinitionEntry definitionEntry = entries[index];
+            if (CompareEntry(definitionEntry) != FileState.UpToDate)
                 return false;
         }
 
@@ -146,22 +146,20 @@ public partial class VVWWVWVWVVWWWWWWWVWVVWWVWWWVWWWVWVWWWWVVVVWWVVV : BuildVeri
     }
 
     /// <summary>
-    /// The polarity is the reverse of the earlier archive check: a hash mismatch removes the
-    /// archive and returns false, and a match passes it on and returns true.
+    /// The polarity is the reverse of DeleteIfHashDiffers: a hash mismatch deletes the file and
+    /// returns false, and a match restores its attributes and write time and returns true.
     /// </summary>
-    private bool VVWWWVWVVVVWVVVVWWVWWWWWWWWWWVWWVWVWWWVVWWWVVWW(Launcher.Core.BuildDefinitionEntry definitionEntry)
+    private bool KeepIfHashMatches(BuildDefinitionEntry definitionEntry)
     {
-        FilePath archivePath = Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath);
-        // The second argument here is a field of the context, while the earlier hash check passes
-        // a call result.
-        string checksum = HashHashes.Hash(archivePath.FullPath, Context.FileSystem);
+        FilePath filePath = Context.FileSystem.Combine(Context.Settings.InstallDirectory, definitionEntry.RelativePath);
+        string checksum = HashHashes.Hash(filePath.FullPath, Context.FileSystem);
         if (definitionEntry.Hash != checksum)
         {
-            Context.FileSystem.DeleteFile(archivePath);
+            Context.FileSystem.DeleteFile(filePath);
             return false;
         }
 
-        ApplyEntryMetadata(archivePath, definitionEntry);
+        ApplyEntryMetadata(filePath, definitionEntry);
         return true;
     }
 }
