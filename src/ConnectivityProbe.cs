@@ -7,7 +7,7 @@ using System.Net.NetworkInformation;
 /// properties share the single credentials field, so setting any one of them changes what every
 /// HTTP check sends.
 /// </summary>
-public class ConnectivityProbe : WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV
+public class ConnectivityProbe : INetworkChecker
 {
     /// <summary>
     /// Handed to each HttpClientHandler as it is; a null value sends no credentials.

@@ -293,7 +293,7 @@ public class DownloadTests : IClassFixture<RemoteServerFixture>, IDisposable
     [Fact]
     public void ConnectivityProbe_ServedUrlAnswers200_OthersFail_ClosedPortWithItsError()
     {
-        WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV checker = new ConnectivityProbe();
+        INetworkChecker checker = new ConnectivityProbe();
         string closed = _remote.ClosedUrl();
         Exception error;
 

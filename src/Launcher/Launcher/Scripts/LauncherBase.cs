@@ -18,7 +18,7 @@ namespace Launcher.Launcher.Scripts {
         public string RemoteUrl;
 
         protected UpdatingContext Context;
-        protected WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV NetworkChecker;
+        protected INetworkChecker NetworkChecker;
 
         protected abstract string Vendor { get; }
 

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// The network checker: is a usable network interface up, and does a URL answer.
 /// </summary>
-public interface WVVWVVWWWVWVWVVVWWWWWVWWWVVVVWVVWWWWVWVVVWVVVWV
+public interface INetworkChecker
 {
     bool ProbeLoopbackInterfaces();
 
