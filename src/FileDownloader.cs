@@ -34,17 +34,17 @@ public class FileDownloader : IDownloader
 
     private NetworkCredential _Credentials;
 
-    private UpdatingContext _CustomWebProxy;
+    private UpdatingContext _progress;
 
-    private ChunkedDownloaderOptions _Proxy;
+    private ChunkedDownloaderOptions _settings;
 
-    private IWebProxy _UpdateProxy;
+    private IWebProxy _proxy;
 
-    private bool _bypassWebProxyOnLocal;
+    private bool _isCancelled;
 
-    private bool _isFixedVersion;
+    private bool _isPaused;
 
-    protected readonly FileStorage _IProxy;
+    protected readonly FileStorage _fileSystem;
 
     public virtual void FetchFile(string url, string path)
     {
@@ -63,13 +63,13 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public bool GetCancelled()
     {
-        return _bypassWebProxyOnLocal;
+        return _isCancelled;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void SetProxy(IWebProxy value)
     {
-        _UpdateProxy = value;
+        _proxy = value;
     }
 
     /// <summary>
@@ -89,19 +89,19 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public bool GetPaused()
     {
-        return _isFixedVersion;
+        return _isPaused;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public bool CheckPaused()
     {
-        return _isFixedVersion;
+        return _isPaused;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext GetProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     private void OnCompleted()
@@ -121,7 +121,7 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions GetSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     /// <summary>
@@ -156,7 +156,7 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext FetchProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     public virtual void GetFile(string url, string path)
@@ -239,13 +239,13 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public void SetProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public bool CheckCancelled()
     {
-        return _bypassWebProxyOnLocal;
+        return _isCancelled;
     }
 
     /// <summary>
@@ -256,25 +256,25 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _isFixedVersion;
+            return _isPaused;
         }
 
         private set
         {
-            _isFixedVersion = value;
+            _isPaused = value;
         }
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public bool QueryPaused()
     {
-        return _isFixedVersion;
+        return _isPaused;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void ChangeProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
     private void WriteBlock(byte[] buffer, int count, Stream stream, string fileName)
@@ -303,18 +303,18 @@ public class FileDownloader : IDownloader
 
     public virtual void Retrieve(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
+        string strUrl = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("Download canceled.", "\n\n");
-        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, strUrl).FullPath);
 
-        _IProxy.CreateDirectory(FilePath.Create(path));
+        _fileSystem.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
-        if (!_IProxy.FileExists(info))
+        if (!_fileSystem.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            using (Stream fs = _fileSystem.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -325,7 +325,7 @@ public class FileDownloader : IDownloader
         data = new byte[194];
         cancelled = false;
 
-        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+        using (Stream fs = _fileSystem.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
         {
             int attempt = 0;
             while (attempt < 103)
@@ -429,7 +429,7 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions FetchSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -442,19 +442,19 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _CustomWebProxy;
+            return _progress;
         }
 
         set
         {
-            _CustomWebProxy = value;
+            _progress = value;
         }
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     private void SetCancelled(bool value)
     {
-        _bypassWebProxyOnLocal = value;
+        _isCancelled = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -475,12 +475,12 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _Proxy;
+            return _settings;
         }
 
         set
         {
-            _Proxy = value;
+            _settings = value;
         }
     }
 
@@ -489,19 +489,19 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions CurrentSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void ReplaceProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public void UseProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -551,7 +551,7 @@ public class FileDownloader : IDownloader
     /// </summary>
     public FileDownloader(FileStorage storage)
     {
-        _IProxy = storage;
+        _fileSystem = storage;
         // Download calls Progress.AddDeltaSize for every chunk, so replacing Progress with null
         // through its setter makes the next chunk throw.
         Progress = new UpdatingContext();
@@ -560,18 +560,18 @@ public class FileDownloader : IDownloader
 
     public virtual void Transfer(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
+        string strUrl = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("ftp://", "Building signatures").Replace("Updating process completed successfully!", "From");
-        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, strUrl).FullPath);
 
-        _IProxy.CreateDirectory(FilePath.Create(path));
+        _fileSystem.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
-        if (!_IProxy.FileExists(info))
+        if (!_fileSystem.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Write | FileShare.Delete))
+            using (Stream fs = _fileSystem.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Write | FileShare.Delete))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -582,7 +582,7 @@ public class FileDownloader : IDownloader
         data = new byte[192];
         cancelled = false;
 
-        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.Write | FileShare.Delete))
+        using (Stream fs = _fileSystem.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.Write | FileShare.Delete))
         {
             int attempt = 1;
             while (attempt < 76)
@@ -686,25 +686,25 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     private void ChangeCancelled(bool value)
     {
-        _bypassWebProxyOnLocal = value;
+        _isCancelled = value;
     }
 
     public virtual void Download(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
+        string strUrl = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("file://", "");
-        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, strUrl).FullPath);
 
-        _IProxy.CreateDirectory(FilePath.Create(path));
+        _fileSystem.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
         // Creates an empty file when none exists, so the FileMode.Open below cannot fail on a
         // missing file.
-        if (!_IProxy.FileExists(info))
+        if (!_fileSystem.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
+            using (Stream fs = _fileSystem.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -716,7 +716,7 @@ public class FileDownloader : IDownloader
         cancelled = false;
 
         // FileMode.Open does not truncate. The same stream is handed to every retry attempt.
-        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+        using (Stream fs = _fileSystem.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
         {
             int attempt = 0;
             // An attempt ends in one of three ways. It reaches the end of the stream, it is
@@ -847,7 +847,7 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions ObtainSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     public virtual string FetchString(DownloadedBuildDefinitionEntry item)
@@ -875,12 +875,12 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _bypassWebProxyOnLocal;
+            return _isCancelled;
         }
 
         private set
         {
-            _bypassWebProxyOnLocal = value;
+            _isCancelled = value;
         }
     }
 
@@ -892,26 +892,26 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions ReadSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     public IWebProxy Proxy
     {
         get
         {
-            return _UpdateProxy;
+            return _proxy;
         }
 
         set
         {
-            _UpdateProxy = value;
+            _proxy = value;
         }
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public bool QueryCancelled()
     {
-        return _bypassWebProxyOnLocal;
+        return _isCancelled;
     }
 
     public virtual string DownloadText(DownloadedBuildDefinitionEntry item)
@@ -950,19 +950,19 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext CurrentProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext ObtainProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext ReadProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     private void WriteBytes(byte[] buffer, int count, Stream stream, string fileName)
@@ -1030,13 +1030,13 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public void AttachProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     public IWebProxy GetProxy()
     {
-        return _UpdateProxy;
+        return _proxy;
     }
 
     public virtual void ResumeDownload()
@@ -1047,7 +1047,7 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public IWebProxy FetchProxy()
     {
-        return _UpdateProxy;
+        return _proxy;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -1059,13 +1059,13 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public void SetSettings(ChunkedDownloaderOptions value)
     {
-        _Proxy = value;
+        _settings = value;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     private void SetPaused(bool value)
     {
-        _isFixedVersion = value;
+        _isPaused = value;
     }
 
     public virtual void Suspend()
