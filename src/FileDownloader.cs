@@ -223,17 +223,17 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public void AddCompletedHandler(EventHandler value)
     {
-        EventHandler handler2;
+        EventHandler previous;
         EventHandler completed = Completed;
         do
         {
-            handler2 = completed;
+            previous = completed;
             // Lock-free subscribe. If another thread changed Completed between the read and the
             // exchange, CompareExchange returns that newer value and the combine is retried on it.
-            EventHandler combined = (EventHandler)Delegate.Combine(handler2, value);
-            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, handler2);
+            EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, previous);
         }
-        while (completed != handler2);
+        while (completed != previous);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -303,9 +303,9 @@ public class FileDownloader : IDownloader
 
     public virtual void Retrieve(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _fileSystem.GetFileName(FilePath.Create(url));
+        string fileName = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("Download canceled.", "\n\n");
-        FilePath info = FilePath.Create(_fileSystem.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, fileName).FullPath);
 
         _fileSystem.CreateDirectory(FilePath.Create(path));
 
@@ -460,15 +460,15 @@ public class FileDownloader : IDownloader
     [System.Runtime.CompilerServices.SpecialName]
     public void SubscribeCompleted(EventHandler value)
     {
-        EventHandler handler2;
+        EventHandler previous;
         EventHandler completed = Completed;
         do
         {
-            handler2 = completed;
-            EventHandler combined = (EventHandler)Delegate.Combine(handler2, value);
-            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, handler2);
+            previous = completed;
+            EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, previous);
         }
-        while (completed != handler2);
+        while (completed != previous);
     }
 
     public ChunkedDownloaderOptions Settings
@@ -560,9 +560,9 @@ public class FileDownloader : IDownloader
 
     public virtual void Transfer(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _fileSystem.GetFileName(FilePath.Create(url));
+        string fileName = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("ftp://", "Building signatures").Replace("Updating process completed successfully!", "From");
-        FilePath info = FilePath.Create(_fileSystem.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, fileName).FullPath);
 
         _fileSystem.CreateDirectory(FilePath.Create(path));
 
@@ -691,9 +691,9 @@ public class FileDownloader : IDownloader
 
     public virtual void Download(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _fileSystem.GetFileName(FilePath.Create(url));
+        string fileName = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("file://", "");
-        FilePath info = FilePath.Create(_fileSystem.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, fileName).FullPath);
 
         _fileSystem.CreateDirectory(FilePath.Create(path));
 

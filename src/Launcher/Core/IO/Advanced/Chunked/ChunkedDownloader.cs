@@ -373,9 +373,9 @@ namespace Launcher.Core.IO.Advanced.Chunked
         {
             lock (_lockers.GetOrAdd(chunk.Entry.LocalPath, key => new object()))
             {
-                var str = worker.GetStream(chunk, _context.FileSystem);
-                str.Seek(chunk.Start, SeekOrigin.Begin);
-                str.Write(worker.Buffer, 0, (int)bytesRead);
+                var stream = worker.GetStream(chunk, _context.FileSystem);
+                stream.Seek(chunk.Start, SeekOrigin.Begin);
+                stream.Write(worker.Buffer, 0, (int)bytesRead);
             }
         }
 
