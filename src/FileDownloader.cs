@@ -60,13 +60,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool GetCancelled()
     {
         return _isCancelled;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetProxy(IWebProxy value)
     {
         _proxy = value;
@@ -86,19 +84,16 @@ public class FileDownloader : IDownloader
         Download(url, path, null);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool GetPaused()
     {
         return _isPaused;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool CheckPaused()
     {
         return _isPaused;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext GetProgress()
     {
         return _progress;
@@ -112,13 +107,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public NetworkCredential GetCredentials()
     {
         return _Credentials;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions GetSettings()
     {
         return _settings;
@@ -153,7 +146,6 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext FetchProgress()
     {
         return _progress;
@@ -220,7 +212,6 @@ public class FileDownloader : IDownloader
         Progress.Reset();
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void AddCompletedHandler(EventHandler value)
     {
         EventHandler previous;
@@ -236,13 +227,11 @@ public class FileDownloader : IDownloader
         while (completed != previous);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetProgress(UpdatingContext value)
     {
         _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool CheckCancelled()
     {
         return _isCancelled;
@@ -265,13 +254,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool QueryPaused()
     {
         return _isPaused;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void ChangeProgress(UpdatingContext value)
     {
         _progress = value;
@@ -426,13 +413,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions FetchSettings()
     {
         return _settings;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetCredentials(NetworkCredential value)
     {
         _Credentials = value;
@@ -451,13 +436,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     private void SetCancelled(bool value)
     {
         _isCancelled = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SubscribeCompleted(EventHandler value)
     {
         EventHandler previous;
@@ -486,25 +469,21 @@ public class FileDownloader : IDownloader
 
     public event EventHandler Completed;
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions CurrentSettings()
     {
         return _settings;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void ReplaceProgress(UpdatingContext value)
     {
         _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void UseProgress(UpdatingContext value)
     {
         _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public NetworkCredential FetchCredentials()
     {
         return _Credentials;
@@ -683,7 +662,6 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     private void ChangeCancelled(bool value)
     {
         _isCancelled = value;
@@ -844,7 +822,6 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions ObtainSettings()
     {
         return _settings;
@@ -889,7 +866,6 @@ public class FileDownloader : IDownloader
         IsPaused = false;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions ReadSettings()
     {
         return _settings;
@@ -908,7 +884,6 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool QueryCancelled()
     {
         return _isCancelled;
@@ -947,19 +922,16 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext CurrentProgress()
     {
         return _progress;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext ObtainProgress()
     {
         return _progress;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext ReadProgress()
     {
         return _progress;
@@ -1027,13 +999,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void AttachProgress(UpdatingContext value)
     {
         _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public IWebProxy GetProxy()
     {
         return _proxy;
@@ -1044,25 +1014,21 @@ public class FileDownloader : IDownloader
         SetPaused(false);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public IWebProxy FetchProxy()
     {
         return _proxy;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void AssignCredentials(NetworkCredential value)
     {
         _Credentials = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetSettings(ChunkedDownloaderOptions value)
     {
         _settings = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     private void SetPaused(bool value)
     {
         _isPaused = value;
