@@ -34,17 +34,17 @@ public class FileDownloader : IDownloader
 
     private NetworkCredential _Credentials;
 
-    private UpdatingContext _CustomWebProxy;
+    private UpdatingContext _progress;
 
-    private ChunkedDownloaderOptions _Proxy;
+    private ChunkedDownloaderOptions _settings;
 
-    private IWebProxy _UpdateProxy;
+    private IWebProxy _proxy;
 
-    private bool _bypassWebProxyOnLocal;
+    private bool _isCancelled;
 
-    private bool _isFixedVersion;
+    private bool _isPaused;
 
-    protected readonly FileStorage _IProxy;
+    protected readonly FileStorage _fileSystem;
 
     public virtual void FetchFile(string url, string path)
     {
@@ -60,16 +60,14 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool GetCancelled()
     {
-        return _bypassWebProxyOnLocal;
+        return _isCancelled;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetProxy(IWebProxy value)
     {
-        _UpdateProxy = value;
+        _proxy = value;
     }
 
     /// <summary>
@@ -86,22 +84,19 @@ public class FileDownloader : IDownloader
         Download(url, path, null);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool GetPaused()
     {
-        return _isFixedVersion;
+        return _isPaused;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool CheckPaused()
     {
-        return _isFixedVersion;
+        return _isPaused;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext GetProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     private void OnCompleted()
@@ -112,16 +107,14 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public NetworkCredential GetCredentials()
     {
         return _Credentials;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions GetSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     /// <summary>
@@ -153,10 +146,9 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext FetchProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     public virtual void GetFile(string url, string path)
@@ -220,32 +212,29 @@ public class FileDownloader : IDownloader
         Progress.Reset();
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void AddCompletedHandler(EventHandler value)
     {
-        EventHandler handler2;
+        EventHandler previous;
         EventHandler completed = Completed;
         do
         {
-            handler2 = completed;
+            previous = completed;
             // Lock-free subscribe. If another thread changed Completed between the read and the
             // exchange, CompareExchange returns that newer value and the combine is retried on it.
-            EventHandler combined = (EventHandler)Delegate.Combine(handler2, value);
-            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, handler2);
+            EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, previous);
         }
-        while (completed != handler2);
+        while (completed != previous);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool CheckCancelled()
     {
-        return _bypassWebProxyOnLocal;
+        return _isCancelled;
     }
 
     /// <summary>
@@ -256,25 +245,23 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _isFixedVersion;
+            return _isPaused;
         }
 
         private set
         {
-            _isFixedVersion = value;
+            _isPaused = value;
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool QueryPaused()
     {
-        return _isFixedVersion;
+        return _isPaused;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void ChangeProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
     private void WriteBlock(byte[] buffer, int count, Stream stream, string fileName)
@@ -303,18 +290,18 @@ public class FileDownloader : IDownloader
 
     public virtual void Retrieve(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
+        string fileName = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("Download canceled.", "\n\n");
-        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, fileName).FullPath);
 
-        _IProxy.CreateDirectory(FilePath.Create(path));
+        _fileSystem.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
-        if (!_IProxy.FileExists(info))
+        if (!_fileSystem.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            using (Stream fs = _fileSystem.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -325,7 +312,7 @@ public class FileDownloader : IDownloader
         data = new byte[194];
         cancelled = false;
 
-        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+        using (Stream fs = _fileSystem.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
         {
             int attempt = 0;
             while (attempt < 103)
@@ -426,13 +413,11 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions FetchSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetCredentials(NetworkCredential value)
     {
         _Credentials = value;
@@ -442,69 +427,63 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _CustomWebProxy;
+            return _progress;
         }
 
         set
         {
-            _CustomWebProxy = value;
+            _progress = value;
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     private void SetCancelled(bool value)
     {
-        _bypassWebProxyOnLocal = value;
+        _isCancelled = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SubscribeCompleted(EventHandler value)
     {
-        EventHandler handler2;
+        EventHandler previous;
         EventHandler completed = Completed;
         do
         {
-            handler2 = completed;
-            EventHandler combined = (EventHandler)Delegate.Combine(handler2, value);
-            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, handler2);
+            previous = completed;
+            EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+            completed = System.Threading.Interlocked.CompareExchange(ref Completed, combined, previous);
         }
-        while (completed != handler2);
+        while (completed != previous);
     }
 
     public ChunkedDownloaderOptions Settings
     {
         get
         {
-            return _Proxy;
+            return _settings;
         }
 
         set
         {
-            _Proxy = value;
+            _settings = value;
         }
     }
 
     public event EventHandler Completed;
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions CurrentSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void ReplaceProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void UseProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public NetworkCredential FetchCredentials()
     {
         return _Credentials;
@@ -551,7 +530,7 @@ public class FileDownloader : IDownloader
     /// </summary>
     public FileDownloader(FileStorage storage)
     {
-        _IProxy = storage;
+        _fileSystem = storage;
         // Download calls Progress.AddDeltaSize for every chunk, so replacing Progress with null
         // through its setter makes the next chunk throw.
         Progress = new UpdatingContext();
@@ -560,18 +539,18 @@ public class FileDownloader : IDownloader
 
     public virtual void Transfer(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
+        string fileName = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("ftp://", "Building signatures").Replace("Updating process completed successfully!", "From");
-        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, fileName).FullPath);
 
-        _IProxy.CreateDirectory(FilePath.Create(path));
+        _fileSystem.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
-        if (!_IProxy.FileExists(info))
+        if (!_fileSystem.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Write | FileShare.Delete))
+            using (Stream fs = _fileSystem.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Write | FileShare.Delete))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -582,7 +561,7 @@ public class FileDownloader : IDownloader
         data = new byte[192];
         cancelled = false;
 
-        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.Write | FileShare.Delete))
+        using (Stream fs = _fileSystem.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.Write | FileShare.Delete))
         {
             int attempt = 1;
             while (attempt < 76)
@@ -683,28 +662,27 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     private void ChangeCancelled(bool value)
     {
-        _bypassWebProxyOnLocal = value;
+        _isCancelled = value;
     }
 
     public virtual void Download(string url, string path, Action<long> onProgress)
     {
-        string strUrl = _IProxy.GetFileName(FilePath.Create(url));
+        string fileName = _fileSystem.GetFileName(FilePath.Create(url));
         path = path.Replace("file:///", "").Replace("file://", "");
-        FilePath info = FilePath.Create(_IProxy.Combine(path, strUrl).FullPath);
+        FilePath info = FilePath.Create(_fileSystem.Combine(path, fileName).FullPath);
 
-        _IProxy.CreateDirectory(FilePath.Create(path));
+        _fileSystem.CreateDirectory(FilePath.Create(path));
 
         byte[] data;
         bool cancelled;
 
         // Creates an empty file when none exists, so the FileMode.Open below cannot fail on a
         // missing file.
-        if (!_IProxy.FileExists(info))
+        if (!_fileSystem.FileExists(info))
         {
-            using (Stream fs = _IProxy.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
+            using (Stream fs = _fileSystem.Open(info, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
             {
                 fs.Flush();
                 fs.Dispose();
@@ -716,7 +694,7 @@ public class FileDownloader : IDownloader
         cancelled = false;
 
         // FileMode.Open does not truncate. The same stream is handed to every retry attempt.
-        using (Stream fs = _IProxy.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+        using (Stream fs = _fileSystem.Open(info, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
         {
             int attempt = 0;
             // An attempt ends in one of three ways. It reaches the end of the stream, it is
@@ -844,10 +822,9 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions ObtainSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     public virtual string FetchString(DownloadedBuildDefinitionEntry item)
@@ -875,12 +852,12 @@ public class FileDownloader : IDownloader
     {
         get
         {
-            return _bypassWebProxyOnLocal;
+            return _isCancelled;
         }
 
         private set
         {
-            _bypassWebProxyOnLocal = value;
+            _isCancelled = value;
         }
     }
 
@@ -889,29 +866,27 @@ public class FileDownloader : IDownloader
         IsPaused = false;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public ChunkedDownloaderOptions ReadSettings()
     {
-        return _Proxy;
+        return _settings;
     }
 
     public IWebProxy Proxy
     {
         get
         {
-            return _UpdateProxy;
+            return _proxy;
         }
 
         set
         {
-            _UpdateProxy = value;
+            _proxy = value;
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public bool QueryCancelled()
     {
-        return _bypassWebProxyOnLocal;
+        return _isCancelled;
     }
 
     public virtual string DownloadText(DownloadedBuildDefinitionEntry item)
@@ -947,22 +922,19 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext CurrentProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext ObtainProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public UpdatingContext ReadProgress()
     {
-        return _CustomWebProxy;
+        return _progress;
     }
 
     private void WriteBytes(byte[] buffer, int count, Stream stream, string fileName)
@@ -1027,16 +999,14 @@ public class FileDownloader : IDownloader
         }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void AttachProgress(UpdatingContext value)
     {
-        _CustomWebProxy = value;
+        _progress = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public IWebProxy GetProxy()
     {
-        return _UpdateProxy;
+        return _proxy;
     }
 
     public virtual void ResumeDownload()
@@ -1044,28 +1014,24 @@ public class FileDownloader : IDownloader
         SetPaused(false);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public IWebProxy FetchProxy()
     {
-        return _UpdateProxy;
+        return _proxy;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void AssignCredentials(NetworkCredential value)
     {
         _Credentials = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     public void SetSettings(ChunkedDownloaderOptions value)
     {
-        _Proxy = value;
+        _settings = value;
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
     private void SetPaused(bool value)
     {
-        _isFixedVersion = value;
+        _isPaused = value;
     }
 
     public virtual void Suspend()
