@@ -33,10 +33,10 @@ public class BinaryDeltaTests
         };
         var hash = SupportedAlgorithms.Hashing.Create("SHA1");
         var delta = new MemoryStream();
-        var builder = new WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV();
+        var builder = new DeltaBuilder();
         Action<Stream, ISignatureReader, IDeltaWriter> scan = secondScan
-            ? builder.VVWWWWVWVVWWWWVVWWVWWVVWVVVWVWWVVWWWVVWVWVVVWWW
-            : builder.WWWVWVWVWWWWWVVVVVVWVWWVVWWVWVVWWVVVWWVVWWVVVVV;
+            ? builder.BuildDelta2
+            : builder.BuildDelta;
         scan(new MemoryStream(changed), new BasisSignatureReader(new MemoryStream(basis), hash, 2048), new BinaryDeltaWriter(delta));
 
         delta.Position = 0;

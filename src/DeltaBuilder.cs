@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using CalviTor.Patch.Launcher;
 
-internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
+internal sealed partial class DeltaBuilder
 {
-	private IProgressReporter ey = new NullProgressReporter();
+	private IProgressReporter progressReporter = new NullProgressReporter();
 
 	/// <summary>
 	/// Sorts the chunks by weak checksum, then by offset, so chunks with equal weak checksums sit
@@ -23,7 +23,7 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	/// writes copy commands for matched chunks and raw ranges for everything else. The input must
 	/// be seekable, since it is hashed, rewound and re-read.
 	/// </summary>
-	public void WWWVWVWVWWWWWVVVVVVWVWWVVWWVWVVWWVVVWWVVWWVVVVV(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
+	public void BuildDelta(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
 	{
 		int bufferSize = 4194304;
 		Signature signature = signatureSource.ReadSignature();
@@ -38,11 +38,11 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 		// order.
 		chunks = OrderByRollingChecksum(chunks);
 		int minBlockLength, maxBlockLength;
-		Dictionary<uint, int> chunkLookup = WVWWWWWWWVWWWWWWWVWWWVVWVWVVWVVVWWWWVWVVWVVWWWV(chunks, out maxBlockLength, out minBlockLength);
+		Dictionary<uint, int> chunkLookup = CreateChunkLookup(chunks, out maxBlockLength, out minBlockLength);
 		byte[] buffer = new byte[bufferSize];
 		long lastMatchEnd = 0L;
 		long totalLength = input.Length;
-		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Adler32", 0L, totalLength);
+		this.GetProgressReporter().ReportProgress("Adler32", 0L, totalLength);
 		while (true)
 		{
 			long blockStart = input.Position;
@@ -80,7 +80,7 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 					byte addedByte = buffer[offset + blockLength - 1];
 					weakHash = rollingChecksum.Mix16To16(weakHash, removedByte, addedByte, blockLength);
 				}
-				this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("]. Found [", position, totalLength);
+				this.GetProgressReporter().ReportProgress("]. Found [", position, totalLength);
 				// Same as position >= lastMatchEnd, so a candidate window never overlaps a block
 				// already emitted as a copy.
 				if (position - (lastMatchEnd - blockLength) >= blockLength && chunkLookup.ContainsKey(weakHash))
@@ -136,10 +136,10 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	}
 
 	/// <summary>
-	/// Same scan as the method above, using the other set of signature accessors and lookup
-	/// builder.
+	/// Same scan as <see cref="BuildDelta"/>, building its lookup with
+	/// <see cref="CreateChunkLookup2"/>.
 	/// </summary>
-	public void VVWWWWVWVVWWWWVVWWVWWVVWVVVWVWWVVWWWVVWVWVVVWWW(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
+	public void BuildDelta2(Stream input, ISignatureReader signatureSource, IDeltaWriter deltaWriter)
 	{
 		int bufferSize = 4194304;
 		Signature signature = signatureSource.ReadSignature();
@@ -149,11 +149,11 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 		deltaWriter.WriteMetadata(signature.HashAlgorithm, inputHash);
 		chunks = OrderByRollingChecksum(chunks);
 		int minBlockLength, maxBlockLength;
-		Dictionary<uint, int> chunkLookup = VWVVVWWVWVWWVVVWVWVWVWWVWVVVVWVVWWVWWVVWWWWVWWW(chunks, out maxBlockLength, out minBlockLength);
+		Dictionary<uint, int> chunkLookup = CreateChunkLookup2(chunks, out maxBlockLength, out minBlockLength);
 		byte[] buffer = new byte[bufferSize];
 		long lastMatchEnd = 0L;
 		long totalLength = input.Length;
-		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("No updater definition found on remote server. The Launcher update will be skipped. Problem reference: ", 1L, totalLength);
+		this.GetProgressReporter().ReportProgress("No updater definition found on remote server. The Launcher update will be skipped. Problem reference: ", 1L, totalLength);
 		while (true)
 		{
 			long blockStart = input.Position;
@@ -183,7 +183,7 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 					byte addedByte = buffer[offset + blockLength - 1];
 					weakHash = rollingChecksum.Mix16To16(weakHash, removedByte, addedByte, blockLength);
 				}
-				this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Cannot download the updater safe mode INDEX. Falling back on normal self-update process.", position, totalLength);
+				this.GetProgressReporter().ReportProgress("Cannot download the updater safe mode INDEX. Falling back on normal self-update process.", position, totalLength);
 				if (position - (lastMatchEnd - blockLength) >= blockLength && chunkLookup.ContainsKey(weakHash))
 				{
 					for (int index = chunkLookup[weakHash]; index < chunks.Count && chunks[index].RollingChecksum == weakHash; index++)
@@ -218,24 +218,24 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public IProgressReporter WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW()
+	public IProgressReporter GetProgressReporter()
 	{
-		return this.ey;
+		return this.progressReporter;
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public void WVVWVWWWVWVWWVWWWWWVVWWWVWVWVWWWVVWVWWWWWVWVWWV(IProgressReporter value)
+	public void SetProgressReporter(IProgressReporter reporter)
 	{
-		this.ey = value;
+		this.progressReporter = reporter;
 	}
 
 	/// <summary>
 	/// Builds a map from weak hash to the index of the first chunk with that hash, and reports the
 	/// longest and shortest chunk lengths through the out parameters.
 	/// </summary>
-	private Dictionary<uint, int> VWVVVWWVWVWWVVVWVWVWVWWVWVVVVWVVWWVWWVVWWWWVWWW(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
+	private Dictionary<uint, int> CreateChunkLookup2(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
 	{
-		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("TPVirtual", 1L, chunks.Count);
+		this.GetProgressReporter().ReportProgress("TPVirtual", 1L, chunks.Count);
 		maxLength = 1;
 		minLength = int.MaxValue;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
@@ -258,17 +258,17 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 			{
 				dictionary[chunk.RollingChecksum] = i;
 			}
-			this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("IsUpdateAvailable", i, chunks.Count);
+			this.GetProgressReporter().ReportProgress("IsUpdateAvailable", i, chunks.Count);
 		}
 		return dictionary;
 	}
 
 	/// <summary>
-	/// Same lookup build as above, walking every chunk from index zero.
+	/// Same lookup build as <see cref="CreateChunkLookup2"/>, with the longest length starting at zero.
 	/// </summary>
-	private Dictionary<uint, int> WVWWWWWWWVWWWWWWWVWWWVVWVWVVWVVVWWWWVWVVWVVWWWV(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
+	private Dictionary<uint, int> CreateChunkLookup(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
 	{
-		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("PatcherUpdaterSafeMode => {0}\n", 1L, chunks.Count);
+		this.GetProgressReporter().ReportProgress("PatcherUpdaterSafeMode => {0}\n", 1L, chunks.Count);
 		maxLength = 0;
 		minLength = int.MaxValue;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
@@ -287,14 +287,14 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 			{
 				dictionary[chunk.RollingChecksum] = i;
 			}
-			this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("Adler32", i, chunks.Count);
+			this.GetProgressReporter().ReportProgress("Adler32", i, chunks.Count);
 		}
 		return dictionary;
 	}
 
-	private Dictionary<uint, int> WVVWWVVWVVVVWVVWVWVWWWWWVWWWWVVVVVVVVVWVWWWVVWV(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
+	private Dictionary<uint, int> CreateChunkLookup3(IList<ChunkSignature> chunks, out int maxLength, out int minLength)
 	{
-		this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("The URL parameter for this WebRequest is empty!", 1L, chunks.Count);
+		this.GetProgressReporter().ReportProgress("The URL parameter for this WebRequest is empty!", 1L, chunks.Count);
 		maxLength = 0;
 		minLength = int.MaxValue;
 		Dictionary<uint, int> dictionary = new Dictionary<uint, int>();
@@ -313,14 +313,14 @@ internal sealed partial class WVVWVVVVWWVVVWWVVVWWWVWVVWWVVVVVWWVWVVWVVWVWWVV
 			{
 				dictionary[chunk.RollingChecksum] = i;
 			}
-			this.WVVWVVVWWWVVWWWVWVWWVWWVVVVWWWWVWVWWWWWVVVWWVWW().ReportProgress("", i, chunks.Count);
+			this.GetProgressReporter().ReportProgress("", i, chunks.Count);
 		}
 		return dictionary;
 	}
 
 	[global::System.Runtime.CompilerServices.SpecialName]
-	public void WWVWWVWVVWVVVVVWWVWWVVWVVWWVWVWWWWVVVVVWVVVWWWV(IProgressReporter value)
+	public void SetProgressReporter2(IProgressReporter reporter)
 	{
-		this.ey = value;
+		this.progressReporter = reporter;
 	}
 }
