@@ -19,10 +19,10 @@ namespace CalviTor.Patch.Launcher
         private readonly IProgressReporter progressReporter;
 
 
-        private byte[] hashData;
+        private byte[] expectedHash;
 
 
-        private IHashAlgorithm hash;
+        private IHashAlgorithm hashAlgorithm;
 
 
         private bool hasReadMetadata;
@@ -36,30 +36,30 @@ namespace CalviTor.Patch.Launcher
             EnsureMetadata();
 
             while ( binaryReader.BaseStream.Position != totalSize ) {
-                var fileNameLength = binaryReader.ReadByte();
+                var command = binaryReader.ReadByte();
 
                 progressReporter.ReportProgress ( "Applying delta", binaryReader.BaseStream.Position, totalSize );
 
                 // Byte 96 carries two Int64 values, passed to copy in stream order.
-                if ( fileNameLength == 96 ) {
-                    var value   = binaryReader.ReadInt64();
-                    var value2  = binaryReader.ReadInt64();
-                    copy(value, value2);
+                if ( command == 96 ) {
+                    var start   = binaryReader.ReadInt64();
+                    var length  = binaryReader.ReadInt64();
+                    copy(start, length);
                     continue;
                 }
                 // Any byte other than 96 or 128 is skipped without reading a payload.
-                if ( fileNameLength != 128 ) {
+                if ( command != 128 ) {
                     continue;
                 }
 
-                var num = binaryReader.ReadInt64();
-                long num2 = 0L;
-                while ( num2 < num ) {
+                var dataLength = binaryReader.ReadInt64();
+                long dataRead = 0L;
+                while ( dataRead < dataLength ) {
                     // Data is read in chunks of at most 4 MiB, so a 10 MiB block arrives as 4, 4
                     // and 2 MiB writes.
-                    var array = binaryReader.ReadBytes((int)Math.Min(num - num2, 4194304L));
-                    num2 += array.Length;
-                    writeData(array);
+                    var data = binaryReader.ReadBytes((int)Math.Min(dataLength - dataRead, 4194304L));
+                    dataRead += data.Length;
+                    writeData(data);
                 }
 
             }
@@ -71,7 +71,7 @@ namespace CalviTor.Patch.Launcher
             get
             {
                 EnsureMetadata();
-                return hashData;
+                return expectedHash;
             }
         }
 
@@ -81,7 +81,7 @@ namespace CalviTor.Patch.Launcher
             get
             {
                 EnsureMetadata();
-                return hash;
+                return hashAlgorithm;
             }
         }
 
@@ -101,11 +101,11 @@ namespace CalviTor.Patch.Launcher
             if ( binaryReader.ReadByte() != 1 )
                 throw new CorruptFileFormatException ( "The delta file uses a newer file format than this program can handle." );
 
-            var rootHash    = binaryReader.ReadString();
-            hash            = SupportedAlgorithms.Hashing.Create ( rootHash );
+            var hashAlgorithmName = binaryReader.ReadString();
+            hashAlgorithm         = SupportedAlgorithms.Hashing.Create ( hashAlgorithmName );
 
             var hashLength  = binaryReader.ReadInt32();
-            hashData        = binaryReader.ReadBytes ( hashLength );
+            expectedHash    = binaryReader.ReadBytes ( hashLength );
 
             var endOfMetadata = binaryReader.ReadBytes ( BinaryFormat.EndOfMetadata.Length );
 
