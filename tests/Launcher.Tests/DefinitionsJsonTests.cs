@@ -274,9 +274,9 @@ namespace Launcher.Tests
                 ("Load", (p, n) => p.Load(n), "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs", "Launcher update SAFE MODE: COMPLETED"),
                 ("LoadAlternate", (p, n) => p.LoadAlternate(n), "\nGetRemoteUpdaterSafeModeIndexUrl() => ", "===> ["),
                 ("LoadLegacy", (p, n) => p.LoadLegacy(n), "Operation", "macOS Updater: Failed to decompress .app bundle zip '"),
-                ("To_From", (p, n) => p.To_From(n), "Entries", "Entries"),
-                ("To_From_Body", (p, n) => p.To_From_Body(n), "Entries", "Entries"),
-                ("From_To_Body", (p, n) => p.From_To_Body(n), "Entries", "Entries")
+                ("ReadDefinition2", (p, n) => p.ReadDefinition2(n), "Entries", "Entries"),
+                ("ReadDefinition3", (p, n) => p.ReadDefinition3(n), "Entries", "Entries"),
+                ("ReadDefinition4", (p, n) => p.ReadDefinition4(n), "Entries", "Entries")
             };
             foreach (var (name, read, checkedKey, arrayKey) in readers)
             {
@@ -323,7 +323,7 @@ namespace Launcher.Tests
 
             // Only the keys present are read; the other fields keep their values, Entries is reset.
             var patch = new PatchDefinition { Hash = "kept", TotalSize = 9, Entries = new List<PatchDefinitionEntry> { new PatchDefinitionEntry() } };
-            patch.From_To(JSONNode.Parse("{\"To\":\"3.0.0\"}"));
+            patch.ReadDefinition(JSONNode.Parse("{\"To\":\"3.0.0\"}"));
             Assert.Equal(new Version("3.0.0"), patch.To);
             Assert.Equal("kept", patch.Hash);
             Assert.Equal(9, patch.TotalSize);

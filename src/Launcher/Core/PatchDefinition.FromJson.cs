@@ -5,7 +5,7 @@ namespace Launcher.Core
 {
 	public partial class PatchDefinition : IJsonSerializable
 	{
-		public void From_To(JSONNode input)
+		public void ReadDefinition(JSONNode input)
 		{
 			// Each field is assigned only when its key is present; a missing key leaves the value
 			// from any earlier load in place, unlike Entries.
@@ -49,9 +49,9 @@ namespace Launcher.Core
 			}
 		}
 
-		void IJsonSerializable.FromJson(JSONNode input) => From_To(input);
+		void IJsonSerializable.FromJson(JSONNode input) => ReadDefinition(input);
 
-		public void To_From(JSONNode input)
+		public void ReadDefinition2(JSONNode input)
 		{
 			if (input.HasKey("From"))
 			{
@@ -70,7 +70,7 @@ namespace Launcher.Core
 				TotalSize = input["TotalSize"].AsLong;
 			}
 
-			// As in From_To, the list is rebuilt on every call, whether or not entries follow.
+			// As in ReadDefinition, the list is rebuilt on every call, whether or not entries follow.
 			Entries = new List<PatchDefinitionEntry>();
 
 			if (input.HasKey("Entries"))
@@ -87,7 +87,7 @@ namespace Launcher.Core
 			}
 		}
 
-		public string To_From_Header()
+		public string ToDefinitionText()
 		{
 			var header = AsJson();
 			// The text is written into a fresh builder, so each call returns a separate string and
@@ -97,14 +97,14 @@ namespace Launcher.Core
 			return definition.ToString();
 		}
 
-		public string From_To_Header()
+		public string ToIndentedDefinitionText()
 		{
 			var header = AsJson();
 			var definition = new System.Text.StringBuilder();
 			header.WriteToStringBuilder(definition, 2, 2, JSONTextMode.Indent);
 			return definition.ToString();
 		}
-		public void To_From_Body(JSONNode input)
+		public void ReadDefinition3(JSONNode input)
 		{
 			if (input.HasKey("From"))
 			{
@@ -139,7 +139,7 @@ namespace Launcher.Core
 			}
 		}
 
-		public void From_To_Body(JSONNode input)
+		public void ReadDefinition4(JSONNode input)
 		{
 			if (input.HasKey("From"))
 			{
@@ -174,7 +174,7 @@ namespace Launcher.Core
 			}
 		}
 
-		public string From_To_Body()
+		public string ToDefinitionText2()
 		{
 			var body = AsJson();
 			var definition = new System.Text.StringBuilder();
