@@ -266,8 +266,8 @@ namespace Launcher.Tests
             // Each reader variant, with the key it checks and the key it reads the entry array from.
             var readers = new (string name, Action<PatchDefinition, JSONNode> read, string checkedKey, string arrayKey)[]
             {
-                ("FixMetadata", (p, n) => p.FixMetadata(n), "Initialize", "From"),
-                ("OnAfterDeserialize", (p, n) => p.OnAfterDeserialize(n), "Entries", "IconFile="),
+                ("UpdateFromJson", (p, n) => p.UpdateFromJson(n), "Initialize", "From"),
+                ("FillFromJson", (p, n) => p.FillFromJson(n), "Entries", "IconFile="),
                 ("Deserialize5", (p, n) => p.Deserialize5(n), "'.", "+x \""),
                 ("DeserializeVersioned", (p, n) => p.DeserializeVersioned(n), "null", "HandleBundleUpdate"),
                 ("DeserializeLegacy5", (p, n) => p.DeserializeLegacy5(n), "MB\n", "Reading signature"),

@@ -12,32 +12,32 @@ namespace Launcher.Core
         /// Each field is assigned only when its key is present, so an absent key leaves From, To,
         /// Hash or TotalSize at whatever value it held before the call.
         /// </summary>
-        public void FixMetadata(JSONNode PatchDefJsonFixedMetadataFormat)
+        public void UpdateFromJson(JSONNode node)
         {
-            if (PatchDefJsonFixedMetadataFormat.HasKey("The read operation from the resource {0} has an unexpected size. Expected: {1} - Actual: {2}"))
+            if (node.HasKey("The read operation from the resource {0} has an unexpected size. Expected: {1} - Actual: {2}"))
             {
-                From = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat[") is an invalid HTTP resource."].Value);
+                From = new global::Launcher.Core.Versioning.Version(node[") is an invalid HTTP resource."].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("DebugMode"))
+            if (node.HasKey("DebugMode"))
             {
-                To = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["===> ["].Value);
+                To = new global::Launcher.Core.Versioning.Version(node["===> ["].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs"))
+            if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs"))
             {
-                Hash = PatchDefJsonFixedMetadataFormat["===> ["].Value;
+                Hash = node["===> ["].Value;
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("u"))
+            if (node.HasKey("u"))
             {
                 // AsLong turns the node's value into a 64-bit number, so sizes above the int range
                 // are kept.
-                TotalSize = PatchDefJsonFixedMetadataFormat["timeout /t {0} /nobreak > nul\n"].AsLong;
+                TotalSize = node["timeout /t {0} /nobreak > nul\n"].AsLong;
             }
             // Entries is replaced by a new empty list before the key check, so a node without the
             // array key clears any entries loaded earlier instead of keeping them.
             Entries = new List<PatchDefinitionEntry>();
-            if (PatchDefJsonFixedMetadataFormat.HasKey("Initialize"))
+            if (node.HasKey("Initialize"))
             {
-                JSONArray array = PatchDefJsonFixedMetadataFormat["From"].AsArray;
+                JSONArray array = node["From"].AsArray;
                 for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
@@ -48,30 +48,30 @@ namespace Launcher.Core
             }
         }
 
-        public void OnAfterDeserialize(JSONNode PatchDefJsonFixedMetadataFormat)
+        public void FillFromJson(JSONNode node)
         {
-            if (PatchDefJsonFixedMetadataFormat.HasKey("\nRemote URL => "))
+            if (node.HasKey("\nRemote URL => "))
             {
-                From = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["Fixed metadata for {0}"].Value);
+                From = new global::Launcher.Core.Versioning.Version(node["Fixed metadata for {0}"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs"))
+            if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs"))
             {
-                To = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["UpdateFailed"].Value);
+                To = new global::Launcher.Core.Versioning.Version(node["UpdateFailed"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("Update"))
+            if (node.HasKey("Update"))
             {
-                Hash = PatchDefJsonFixedMetadataFormat["The URL "].Value;
+                Hash = node["The URL "].Value;
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("===> ["))
+            if (node.HasKey("===> ["))
             {
-                TotalSize = PatchDefJsonFixedMetadataFormat["Hash"].AsLong;
+                TotalSize = node["Hash"].AsLong;
             }
             // Always reset, so after this call Entries holds only what this node supplies, or
             // nothing at all.
             Entries = new List<PatchDefinitionEntry>();
-            if (PatchDefJsonFixedMetadataFormat.HasKey("Entries"))
+            if (node.HasKey("Entries"))
             {
-                JSONArray array = PatchDefJsonFixedMetadataFormat["IconFile="].AsArray;
+                JSONArray array = node["IconFile="].AsArray;
                 for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
@@ -88,7 +88,7 @@ namespace Launcher.Core
             // Serialize.
             JSONNode node = BuildJson();
             StringBuilder stringBuilder = new StringBuilder();
-            // The indent is 5 and the step is 8 with JsonTextMode.Indent, so the output spans
+            // The indent is 5 and the step is 8 with JSONTextMode.Indent, so the output spans
             // several lines; the compact form is made by ToPlainString.
             node.WriteToStringBuilder(stringBuilder, 5, 8, JSONTextMode.Indent);
             return stringBuilder.ToString();
@@ -96,32 +96,32 @@ namespace Launcher.Core
 
         /// <summary>
         /// Reads every element of the entry array, starting at index 0, and fills each through
-        /// OnBeforeSerialize on the entry.
+        /// ExtractFromJson on the entry.
         /// </summary>
-        public void LoadFromJson(JSONNode PatchDefJsonFixedMetadataFormat)
+        public void LoadFromJson(JSONNode node)
         {
-            if (PatchDefJsonFixedMetadataFormat.HasKey("GetPatchesIndex"))
+            if (node.HasKey("GetPatchesIndex"))
             {
-                From = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["To"].Value);
+                From = new global::Launcher.Core.Versioning.Version(node["To"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("Reading signature"))
+            if (node.HasKey("Reading signature"))
             {
-                To = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["An error occurred while downloading the required application files.\n\nPlease restart the launcher and try again."].Value);
+                To = new global::Launcher.Core.Versioning.Version(node["An error occurred while downloading the required application files.\n\nPlease restart the launcher and try again."].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("The rolling checksum algorithm '{0}' is not supported in this version of Octodiff"))
+            if (node.HasKey("The rolling checksum algorithm '{0}' is not supported in this version of Octodiff"))
             {
-                Hash = PatchDefJsonFixedMetadataFormat[" generated an exception."].Value;
+                Hash = node[" generated an exception."].Value;
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey(""))
+            if (node.HasKey(""))
             {
-                TotalSize = PatchDefJsonFixedMetadataFormat["Deleted file: {0}"].AsLong;
+                TotalSize = node["Deleted file: {0}"].AsLong;
             }
             // Cleared even when the array key is missing, so an empty list means the node had no
             // entries to read.
             Entries = new List<PatchDefinitionEntry>();
-            if (PatchDefJsonFixedMetadataFormat.HasKey("No current version found. A full repair may be required."))
+            if (node.HasKey("No current version found. A full repair may be required."))
             {
-                JSONArray array = PatchDefJsonFixedMetadataFormat["MB - Shader: "].AsArray;
+                JSONArray array = node["MB - Shader: "].AsArray;
                 for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
@@ -134,30 +134,30 @@ namespace Launcher.Core
 
         /// <summary>
         /// Scalar fields change only when their key is present; Entries is always rebuilt, from
-        /// index 0, through ImportJsonNode.
+        /// index 0, through ExtractFromJson.
         /// </summary>
-        public void ImportJson(JSONNode PatchDefJsonFixedMetadataFormat)
+        public void ImportJson(JSONNode node)
         {
-            if (PatchDefJsonFixedMetadataFormat.HasKey("Entries"))
+            if (node.HasKey("Entries"))
             {
-                From = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs"].Value);
+                From = new global::Launcher.Core.Versioning.Version(node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherUpdater.cs"))
+            if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherUpdater.cs"))
             {
-                To = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["Context is set to dirty: updater restart required. The files "].Value);
+                To = new global::Launcher.Core.Versioning.Version(node["Context is set to dirty: updater restart required. The files "].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("Safe Mode file lock found. Deleting it and exiting Safe Mode."))
+            if (node.HasKey("Safe Mode file lock found. Deleting it and exiting Safe Mode."))
             {
-                Hash = PatchDefJsonFixedMetadataFormat["\""].Value;
+                Hash = node["\""].Value;
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("ICACLS"))
+            if (node.HasKey("ICACLS"))
             {
-                TotalSize = PatchDefJsonFixedMetadataFormat["null"].AsLong;
+                TotalSize = node["null"].AsLong;
             }
             Entries = new List<PatchDefinitionEntry>();
-            if (PatchDefJsonFixedMetadataFormat.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs"))
+            if (node.HasKey("/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs"))
             {
-                JSONArray array = PatchDefJsonFixedMetadataFormat["From"].AsArray;
+                JSONArray array = node["From"].AsArray;
                 for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
@@ -169,31 +169,31 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Despite its name, this reads from the node into the fields, just as the other readers
-        /// do; each entry is filled through MergeJsonNode.
+        /// Reads from the node into the fields, just as the other readers do; each entry is
+        /// filled through ExtractFromJson.
         /// </summary>
-        public void OnBeforeSerialize(JSONNode PatchDefJsonFixedMetadataFormat)
+        public void MergeFromJson(JSONNode node)
         {
-            if (PatchDefJsonFixedMetadataFormat.HasKey("100%"))
+            if (node.HasKey("100%"))
             {
-                From = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["A restart is needed!"].Value);
+                From = new global::Launcher.Core.Versioning.Version(node["A restart is needed!"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey(" - "))
+            if (node.HasKey(" - "))
             {
-                To = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["{0}/{1}"].Value);
+                To = new global::Launcher.Core.Versioning.Version(node["{0}/{1}"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey(" to "))
+            if (node.HasKey(" to "))
             {
-                Hash = PatchDefJsonFixedMetadataFormat["CheckForRemoteServiceAvailability"].Value;
+                Hash = node["CheckForRemoteServiceAvailability"].Value;
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("To"))
+            if (node.HasKey("To"))
             {
-                TotalSize = PatchDefJsonFixedMetadataFormat["IsUpdateAvailable"].AsLong;
+                TotalSize = node["IsUpdateAvailable"].AsLong;
             }
             Entries = new List<PatchDefinitionEntry>();
-            if (PatchDefJsonFixedMetadataFormat.HasKey("\""))
+            if (node.HasKey("\""))
             {
-                JSONArray array = PatchDefJsonFixedMetadataFormat["The rolling checksum algorithm '{0}' is not supported in this version of Octodiff"].AsArray;
+                JSONArray array = node["The rolling checksum algorithm '{0}' is not supported in this version of Octodiff"].AsArray;
                 for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
@@ -230,30 +230,30 @@ namespace Launcher.Core
 
         /// <summary>
         /// Follows the same pattern as the other readers; each element, from index 0, is passed to
-        /// PopulateJsonNode.
+        /// ExtractFromJson.
         /// </summary>
-        public void PopulateFromJson(JSONNode PatchDefJsonFixedMetadataFormat)
+        public void PopulateFromJson(JSONNode node)
         {
-            if (PatchDefJsonFixedMetadataFormat.HasKey("/s"))
+            if (node.HasKey("/s"))
             {
-                From = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat[""].Value);
+                From = new global::Launcher.Core.Versioning.Version(node[""].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("The signature file uses a newer file format than this program can handle."))
+            if (node.HasKey("The signature file uses a newer file format than this program can handle."))
             {
-                To = new global::Launcher.Core.Versioning.Version(PatchDefJsonFixedMetadataFormat["/"].Value);
+                To = new global::Launcher.Core.Versioning.Version(node["/"].Value);
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("HandleBundleUpdate"))
+            if (node.HasKey("HandleBundleUpdate"))
             {
-                Hash = PatchDefJsonFixedMetadataFormat[" vcore)\n"].Value;
+                Hash = node[" vcore)\n"].Value;
             }
-            if (PatchDefJsonFixedMetadataFormat.HasKey("'."))
+            if (node.HasKey("'."))
             {
-                TotalSize = PatchDefJsonFixedMetadataFormat["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Launcher.cs"].AsLong;
+                TotalSize = node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Launcher.cs"].AsLong;
             }
             Entries = new List<PatchDefinitionEntry>();
-            if (PatchDefJsonFixedMetadataFormat.HasKey("timeout /t {0} /nobreak > nul\n"))
+            if (node.HasKey("timeout /t {0} /nobreak > nul\n"))
             {
-                JSONArray array = PatchDefJsonFixedMetadataFormat["DownloadEx"].AsArray;
+                JSONArray array = node["DownloadEx"].AsArray;
                 for (int i = 0; i < array.Count; i++)
                 {
                     JSONNode line = array[i];
@@ -278,7 +278,7 @@ namespace Launcher.Core
             JSONArray jsonArray = new JSONArray();
             foreach (PatchDefinitionEntry entry in Entries)
             {
-                // Each entry supplies its own node through SerializeNode, so the layout of each
+                // Each entry supplies its own node through ToJson, so the layout of each
                 // element is set by PatchDefinitionEntry.
                 jsonArray.Add(entry.ToJson());
             }
@@ -288,7 +288,7 @@ namespace Launcher.Core
 
         public string ToPlainString()
         {
-            // Built from CreateJson, a different source from the one ToFormattedString uses.
+            // Built from AsJson, a different source from the one ToFormattedString uses.
             JSONNode node = AsJson();
             StringBuilder stringBuilder = new StringBuilder();
             // Compact mode writes everything on a single line, so the indent values of 6 have no
