@@ -45,8 +45,8 @@ namespace Launcher.Core
                 {
                     JSONNode entryNode = array[i];
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
-                    // Each entry is read with the same layout as the definition itself, so the
-                    // entries have to be written in the Load layout too.
+                    // Each entry is read with ExtractFromJson, so the entries have to be written
+                    // in the entry's ToJson layout.
                     item.ExtractFromJson(entryNode);
                     Entries.Add(item);
                 }
@@ -82,7 +82,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// This shares AsChangelog with ToStringChangelog. The two differ only in the numbers given
+        /// This shares AsJson with ToStringChangelog. The two differ only in the numbers given
         /// to the writer.
         /// </summary>
         public string ToStringChangelogWide()
@@ -94,8 +94,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Same shape as AsJson, but with the patch index keys, and each entry writes its own patch
-        /// index form.
+        /// Same shape as AsJson, but with the patch index keys; each entry is written with
+        /// ToJson.
         /// </summary>
         public JSONNode AsPatchIndex()
         {
@@ -180,8 +180,7 @@ namespace Launcher.Core
                 {
                     JSONNode entryNode = array[i];
                     PatchDefinitionEntry item = new PatchDefinitionEntry();
-                    // Entries use the alternate layout as well, so a definition and its entries
-                    // must share one layout.
+                    // Entries are read with ExtractFromJson, whatever the definition's layout.
                     item.ExtractFromJson(entryNode);
                     Entries.Add(item);
                 }
@@ -189,8 +188,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Same steps as Load, but using the legacy layout. Entries are read with LoadLegacy, so
-        /// they must be in the legacy layout too.
+        /// Same steps as Load, but using the legacy layout. Entries are read with
+        /// ExtractFromJson.
         /// </summary>
         public void LoadLegacy(JSONNode node)
         {

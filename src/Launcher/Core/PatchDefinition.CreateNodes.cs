@@ -79,7 +79,7 @@ namespace Launcher.Core
         /// <summary>
         /// All Create*Node builders call From.ToString() and To.ToString(), so both must be set
         /// before building. Entries must be non-null too, which Deserialize guarantees. The
-        /// builders differ only in their key names and in the per-entry method used.
+        /// builders differ only in their key names.
         /// </summary>
         public JSONNode CreatePatchNode()
         {
@@ -226,8 +226,7 @@ namespace Launcher.Core
 
         /// <summary>
         /// This method follows the same rules as Deserialize: fields are guarded by key presence,
-        /// and Entries is always rebuilt. Each entry is read with its own DeserializeLegacy, so
-        /// legacy and current entry layouts are never mixed within one definition.
+        /// and Entries is always rebuilt. Each entry is read with ExtractFromJson.
         /// </summary>
         public void DeserializeLegacy(JSONNode node)
         {

@@ -5,8 +5,7 @@ namespace Launcher.Core
         /// <summary>
         /// Builds one layout of this patch as a JSON object: From and To as version strings, Hash
         /// as a string, TotalSize as a number, and Entries as an array in list order. Each layout
-        /// uses its own key names and entry format, so a reader has to use the matching pair of
-        /// keys and entry format.
+        /// uses its own key names, so a reader has to use the matching keys.
         /// </summary>
         public JSONNode ToJsonNodeV1()
         {
@@ -23,7 +22,7 @@ namespace Launcher.Core
             for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry line = Entries[i];
-                // Each entry writes itself in its own layout. The array keeps the order of
+                // Each entry writes itself with ToJson. The array keeps the order of
                 // Entries.
                 array.Add(line.ToJson());
             }
@@ -163,7 +162,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Produces compact single-line text for the ToJsonNodeV7 layout.
+        /// Produces compact single-line text for the AsJson layout.
         /// </summary>
         public string ToJsonStringV1()
         {
@@ -211,7 +210,7 @@ namespace Launcher.Core
                 {
                     JSONNode s = lines[i];
                     PatchDefinitionEntry line = new PatchDefinitionEntry();
-                    // Entries here use the FromJsonNodeV4 format. Feeding them an array written in
+                    // Entries here are read with ExtractFromJson. Feeding them an array written in
                     // another entry layout gives entries with missing fields.
                     line.ExtractFromJson(s);
                     Entries.Add(line);
@@ -276,8 +275,7 @@ namespace Launcher.Core
             JSONNode node = AsJson();
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
-            // Same layout rules as ToJsonStringV4, with different indent values and the
-            // ToJsonNodeV10 layout.
+            // Same layout rules as ToJsonStringV4, with different indent values.
             node.WriteToStringBuilder(builder, 2, 1, JSONTextMode.Indent);
 
             return builder.ToString();

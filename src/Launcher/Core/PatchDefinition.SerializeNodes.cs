@@ -48,8 +48,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Same layout as Deserialize, but each entry is read with its versioned reader. A document
-        /// written in one layout should be read back with the matching entry reader.
+        /// Same steps as Deserialize5 with its own keys; each entry is read with ExtractFromJson.
         /// </summary>
         public void DeserializeVersioned(JSONNode node)
         {
@@ -109,8 +108,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Writes the same header as Serialize, but each entry is written through its
-        /// SerializeCorrupt form.
+        /// Same steps as Serialize5 with its own keys; each entry is written with ToJson.
         /// </summary>
         public JSONNode SerializeChunks()
         {
@@ -132,7 +130,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Produces single-line text from SerializeIndex. Compact mode writes no line breaks or
+        /// Produces single-line text from AsJson. Compact mode writes no line breaks or
         /// indentation, so the indent arguments have no effect on the output.
         /// </summary>
         public string ToJsonString()
@@ -156,8 +154,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Writes each entry in its detailed form. This is the entry layout that SerializeChunks
-        /// nests for every file.
+        /// Writes each entry with ToJson, the entry layout that SerializeChunks nests for every
+        /// file.
         /// </summary>
         public JSONNode SerializeCorrupt()
         {
@@ -198,7 +196,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Writes each entry in its download form, for the step that fetches files.
+        /// Writes each entry with ToJson.
         /// </summary>
         public JSONNode SerializeDownloads()
         {
@@ -220,7 +218,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads the legacy layout, using each entry's legacy reader. As with the other readers,
+        /// Reads the legacy layout, each entry with ExtractFromJson. As with the other readers,
         /// absent header keys leave the earlier values unchanged.
         /// </summary>
         public void DeserializeLegacy5(JSONNode node)

@@ -26,7 +26,7 @@ namespace Launcher.Core
 
         /// <summary>
         /// Requires From, To and Entries to be non-null; From.ToString() and Entries.Count throw
-        /// otherwise. Each entry is written with ToEntryJson.
+        /// otherwise. Each entry is written with ToJson.
         /// </summary>
         public JSONNode BuildLegacyJson()
         {
@@ -88,8 +88,8 @@ namespace Launcher.Core
                     var entry = entries[i];
                     var e = new PatchDefinitionEntry();
 
-                    // Each element is read by PatchDefinitionEntry.Parse, so entries must use the
-                    // same layout as this object.
+                    // Each element is read by PatchDefinitionEntry.ExtractFromJson, so entries must
+                    // use the entry's field-name layout.
                     e.ExtractFromJson(entry);
                     Entries.Add(e);
                 }
@@ -133,7 +133,7 @@ namespace Launcher.Core
                     var entry = entries[i];
                     var e = new PatchDefinitionEntry();
 
-                    // Entries in this layout are read with ParseLegacy, not Parse.
+                    // Entries in this layout are read with ExtractFromJson, as in Parse.
                     e.ExtractFromJson(entry);
                     Entries.Add(e);
                 }
@@ -163,7 +163,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Counterpart of the compact layout; each entry is read with ParseCompact. Absent keys
+        /// Counterpart of the compact layout; each entry is read with ExtractFromJson. Absent keys
         /// keep the current field values, and Entries always starts empty.
         /// </summary>
         public void ParseCompactJson(JSONNode data)
@@ -227,8 +227,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Entries are written with ToDetailedJsonNode, so the per-entry layout differs from the
-        /// one BuildJson writes. From, To and Entries must be non-null.
+        /// Entries are written with ToJson, so the per-entry layout is the one BuildJson writes.
+        /// From, To and Entries must be non-null.
         /// </summary>
         public JSONNode BuildDetailedJson()
         {
@@ -250,7 +250,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Writes each entry with ToSummaryJson. No parser for this layout appears here, so it is
+        /// Writes each entry with ToJson. No parser for this layout appears here, so it is
         /// output only within this class.
         /// </summary>
         public JSONNode BuildSummaryJson()
@@ -273,7 +273,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Entries are read with ParseDetailed; as in the other parsers, the list is reset even
+        /// Entries are read with ExtractFromJson; as in the other parsers, the list is reset even
         /// when no entries key is found.
         /// </summary>
         public void ParseDetailedJson(JSONNode data)
