@@ -107,8 +107,8 @@ namespace Launcher.Core
             JSONArray entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
-                PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.ToJson());
+                PatchDefinitionEntry entry = Entries[i];
+                entries.Add(entry.ToJson());
             }
 
             json.Add("Attributes", entries);
@@ -130,8 +130,8 @@ namespace Launcher.Core
             JSONArray entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
-                PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.ToJson());
+                PatchDefinitionEntry entry = Entries[i];
+                entries.Add(entry.ToJson());
             }
 
             json.Add("Entries", entries);
@@ -245,8 +245,8 @@ namespace Launcher.Core
             JSONArray entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
-                PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.ToJson());
+                PatchDefinitionEntry entry = Entries[i];
+                entries.Add(entry.ToJson());
             }
 
             json.Add("RollbackSafeModeUpdate", entries);
@@ -263,8 +263,8 @@ namespace Launcher.Core
             JSONArray entries = new JSONArray();
             for (int i = 0; i < Entries.Count; i++)
             {
-                PatchDefinitionEntry z = Entries[i];
-                entries.Add(z.ToJson());
+                PatchDefinitionEntry entry = Entries[i];
+                entries.Add(entry.ToJson());
             }
 
             json.Add("", entries);

@@ -43,15 +43,15 @@ namespace Launcher.Core
 
             if (node.HasKey("Update"))
             {
-                var fileMatches = node["===> ["].AsArray;
+                var entries = node["===> ["].AsArray;
                 // Entries keep the order of the JSON array, and duplicates are kept as separate
                 // entries.
-                for (int i = 0; i < fileMatches.Count; i++)
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    var match = fileMatches[i];
-                    var fileParser = new PatchDefinitionEntry();
-                    fileParser.ExtractFromJson(match);
-                    Entries.Add(fileParser);
+                    var entryNode = entries[i];
+                    var entry = new PatchDefinitionEntry();
+                    entry.ExtractFromJson(entryNode);
+                    Entries.Add(entry);
                 }
             }
         }
@@ -254,13 +254,13 @@ namespace Launcher.Core
 
             if (node.HasKey("\""))
             {
-                var fileMatches = node["macOS Updater: Failed to create or start helper script."].AsArray;
-                for (int i = 0; i < fileMatches.Count; i++)
+                var entries = node["macOS Updater: Failed to create or start helper script."].AsArray;
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    var match = fileMatches[i];
-                    var fileParser = new PatchDefinitionEntry();
-                    fileParser.ExtractFromJson(match);
-                    Entries.Add(fileParser);
+                    var entryNode = entries[i];
+                    var entry = new PatchDefinitionEntry();
+                    entry.ExtractFromJson(entryNode);
+                    Entries.Add(entry);
                 }
             }
         }

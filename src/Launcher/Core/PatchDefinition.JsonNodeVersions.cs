@@ -91,11 +91,11 @@ namespace Launcher.Core
                 JSONArray lines = node["Update process started."].AsArray;
                 for (int i = 0; i < lines.Count; i++)
                 {
-                    JSONNode s = lines[i];
+                    JSONNode element = lines[i];
                     PatchDefinitionEntry line = new PatchDefinitionEntry();
                     // Each entry must be read with the entry format that matches how it was
                     // written.
-                    line.ExtractFromJson(s);
+                    line.ExtractFromJson(element);
                     Entries.Add(line);
                 }
             }
@@ -208,11 +208,11 @@ namespace Launcher.Core
                 JSONArray lines = node["u"].AsArray;
                 for (int i = 0; i < lines.Count; i++)
                 {
-                    JSONNode s = lines[i];
+                    JSONNode element = lines[i];
                     PatchDefinitionEntry line = new PatchDefinitionEntry();
                     // Entries here are read with ExtractFromJson. Feeding them an array written in
                     // another entry layout gives entries with missing fields.
-                    line.ExtractFromJson(s);
+                    line.ExtractFromJson(element);
                     Entries.Add(line);
                 }
             }

@@ -86,12 +86,12 @@ namespace Launcher.Core
                 for (int i = 0; i < entries.Count; i++)
                 {
                     var entry = entries[i];
-                    var e = new PatchDefinitionEntry();
+                    var item = new PatchDefinitionEntry();
 
                     // Each element is read by PatchDefinitionEntry.ExtractFromJson, so entries must
                     // use the entry's field-name layout.
-                    e.ExtractFromJson(entry);
-                    Entries.Add(e);
+                    item.ExtractFromJson(entry);
+                    Entries.Add(item);
                 }
             }
         }
@@ -131,11 +131,11 @@ namespace Launcher.Core
                 for (int i = 0; i < entries.Count; i++)
                 {
                     var entry = entries[i];
-                    var e = new PatchDefinitionEntry();
+                    var item = new PatchDefinitionEntry();
 
                     // Entries in this layout are read with ExtractFromJson, as in Parse.
-                    e.ExtractFromJson(entry);
-                    Entries.Add(e);
+                    item.ExtractFromJson(entry);
+                    Entries.Add(item);
                 }
             }
         }
@@ -197,10 +197,10 @@ namespace Launcher.Core
                 for (int i = 0; i < entries.Count; i++)
                 {
                     var entry = entries[i];
-                    var e = new PatchDefinitionEntry();
+                    var item = new PatchDefinitionEntry();
 
-                    e.ExtractFromJson(entry);
-                    Entries.Add(e);
+                    item.ExtractFromJson(entry);
+                    Entries.Add(item);
                 }
             }
         }
@@ -307,10 +307,10 @@ namespace Launcher.Core
                 for (int i = 0; i < entries.Count; i++)
                 {
                     var entry = entries[i];
-                    var e = new PatchDefinitionEntry();
+                    var item = new PatchDefinitionEntry();
 
-                    e.ExtractFromJson(entry);
-                    Entries.Add(e);
+                    item.ExtractFromJson(entry);
+                    Entries.Add(item);
                 }
             }
         }
