@@ -43,15 +43,15 @@ namespace Launcher.Core
 
             if (node.HasKey("Update"))
             {
-                var fileMatches = node["===> ["].AsArray;
+                var entries = node["===> ["].AsArray;
                 // Entries keep the order of the JSON array, and duplicates are kept as separate
                 // entries.
-                for (int i = 0; i < fileMatches.Count; i++)
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    var match = fileMatches[i];
-                    var fileParser = new PatchDefinitionEntry();
-                    fileParser.ExtractFromJson(match);
-                    Entries.Add(fileParser);
+                    var entryNode = entries[i];
+                    var entry = new PatchDefinitionEntry();
+                    entry.ExtractFromJson(entryNode);
+                    Entries.Add(entry);
                 }
             }
         }
@@ -79,7 +79,7 @@ namespace Launcher.Core
         /// <summary>
         /// All Create*Node builders call From.ToString() and To.ToString(), so both must be set
         /// before building. Entries must be non-null too, which Deserialize guarantees. The
-        /// builders differ only in their key names and in the per-entry method used.
+        /// builders differ only in their key names.
         /// </summary>
         public JSONNode CreatePatchNode()
         {
@@ -226,8 +226,7 @@ namespace Launcher.Core
 
         /// <summary>
         /// This method follows the same rules as Deserialize: fields are guarded by key presence,
-        /// and Entries is always rebuilt. Each entry is read with its own DeserializeLegacy, so
-        /// legacy and current entry layouts are never mixed within one definition.
+        /// and Entries is always rebuilt. Each entry is read with ExtractFromJson.
         /// </summary>
         public void DeserializeLegacy(JSONNode node)
         {
@@ -255,13 +254,13 @@ namespace Launcher.Core
 
             if (node.HasKey("\""))
             {
-                var fileMatches = node["macOS Updater: Failed to create or start helper script."].AsArray;
-                for (int i = 0; i < fileMatches.Count; i++)
+                var entries = node["macOS Updater: Failed to create or start helper script."].AsArray;
+                for (int i = 0; i < entries.Count; i++)
                 {
-                    var match = fileMatches[i];
-                    var fileParser = new PatchDefinitionEntry();
-                    fileParser.ExtractFromJson(match);
-                    Entries.Add(fileParser);
+                    var entryNode = entries[i];
+                    var entry = new PatchDefinitionEntry();
+                    entry.ExtractFromJson(entryNode);
+                    Entries.Add(entry);
                 }
             }
         }
