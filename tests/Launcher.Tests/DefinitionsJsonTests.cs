@@ -172,9 +172,9 @@ namespace Launcher.Tests
                 (new[] { ".DS_Store", "chmod" }, (e, n) => e.DeserializeC(n)),
                 (new[] { " - ", "File {0}/{1}" }, (e, n) => e.DeserializeD(n)),
                 (new[] { "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Repairer.cs", "/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.IDownloader.cs" }, (e, n) => e.DeserializeE(n)),
-                (new[] { "Unable to start the Launcher at ", "*" }, (e, n) => e.WWWVWVWVVWVWVVVVVVVWWWWWVWVWWVWWWVVVVVVVWVVWWVV(n)),
-                (new[] { "Decompressing patch {0} to {1}...", "*" }, (e, n) => e.WWVWWWVWWVWVWVWWVVWVVVVVVWWVWVVVWWWWVWWVVWWWVVV(n)),
-                (new[] { "RootPath => ", "DBG" }, (e, n) => e.VVWVWVVVWVWVVVWWVVVVWVWVWVWWVVVVVWWWVVVVWVVVVVW(n))
+                (new[] { "Unable to start the Launcher at ", "*" }, (e, n) => e.ReadEntry2(n)),
+                (new[] { "Decompressing patch {0} to {1}...", "*" }, (e, n) => e.ReadEntry3(n)),
+                (new[] { "RootPath => ", "DBG" }, (e, n) => e.ReadEntry4(n))
             };
             Assert.All(readers, reader =>
             {

@@ -10,7 +10,7 @@ namespace Launcher.Core {
         /// already had, so reading a partial node into a reused instance leaves stale values in the
         /// fields it skips.
         /// </summary>
-        public void VWWWVWWWVVWWWWWWVVVVWVVWWWWVWVWWWWVVWVVVWWWVVVW(JSONNode node) {
+        public void ReadEntry1(JSONNode node) {
             if (node.HasKey("")) {
                 // The stored integer is cast straight to PatchOperation. C# does not range-check
                 // enum casts, so an integer with no named member still becomes an Operation value.
@@ -44,7 +44,7 @@ namespace Launcher.Core {
         /// Builds a fresh node holding all six properties. Every field is always written, with no
         /// guard, so a node from here always carries the full set of keys.
         /// </summary>
-        public JSONNode WVVWVWWWWVWVWWVVWWVVVWWWVWVVWVWVWVVWWWVWVWWVWWW() {
+        public JSONNode WriteEntry1() {
             JSONObject writer = new JSONObject();
             // Operation is stored as its underlying int, so the read side has to cast it back with
             // the same enum.
@@ -67,7 +67,7 @@ namespace Launcher.Core {
         /// Second reader with the same shape as the first: guarded, per-property, and leaving
         /// absent fields untouched.
         /// </summary>
-        public void WWWVWVWVVWVWVVVVVVVWWWWWVWVWWVWWWVVVVVVVWVVWWVV(JSONNode node) {
+        public void ReadEntry2(JSONNode node) {
             if (node.HasKey("The following files are not valid after debug validation: ")) {
                 Operation = (PatchOperation) node[", "].AsInt;
             }
@@ -94,7 +94,7 @@ namespace Launcher.Core {
         /// Second writer. Like the first, it always emits all six properties, each under its own
         /// key.
         /// </summary>
-        public JSONNode VWWWWWVWVVVWWWVVWWVVWVWWVWVWWVWWVVWWVVWWVVWVWVV() {
+        public JSONNode WriteEntry2() {
             JSONObject writer = new JSONObject();
             writer.Add("Initialize", new JSONNumber((int) Operation));
             writer.Add("Update", new JSONString(RelativePath));
@@ -111,7 +111,7 @@ namespace Launcher.Core {
         /// Third writer with the same six-field layout. Attributes and Operation are narrowed to
         /// int before wrapping.
         /// </summary>
-        public JSONNode WVVWVWVVVWWWWWWVWWVWWWWWVVVVWWVVWVWVVWVVWVWWWVV() {
+        public JSONNode WriteEntry3() {
             JSONObject writer = new JSONObject();
             writer.Add("Pending update!", new JSONNumber((int) Operation));
             writer.Add(") is an invalid HTTP resource.", new JSONString(RelativePath));
@@ -129,7 +129,7 @@ namespace Launcher.Core {
         /// Third reader. The guards are independent, so any subset of properties may be filled from
         /// one node.
         /// </summary>
-        public void WWVWWWVWWVWVWVWWVVWVVVVVVWWVWVVVWWWWVWWVVWWWVVV(JSONNode node) {
+        public void ReadEntry3(JSONNode node) {
             if (node.HasKey("Download")) {
                 Operation = (PatchOperation) node["IsUpdateAvailable"].AsInt;
             }
@@ -155,7 +155,7 @@ namespace Launcher.Core {
         /// Fourth reader, with the same partial-update behavior: missing fields keep their previous
         /// values.
         /// </summary>
-        public void VVWVWVVVWVWVVVWWVVVVWVWVWVWWVVVVVWWWVVVVWVVVVVW(JSONNode node) {
+        public void ReadEntry4(JSONNode node) {
             if (node.HasKey("GetVersionFilePath() => ")) {
                 Operation = (PatchOperation) node["/Users/Temp/BravoZo/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/BackgroundLauncherUpdater.cs"].AsInt;
             }
@@ -183,7 +183,7 @@ namespace Launcher.Core {
         /// Fourth writer. It emits all six values, so any node it produces satisfies every guard
         /// its paired reader checks for.
         /// </summary>
-        public JSONNode WVVWWWVVVVVVVVWWWWVWVVWVVWWWVWVWWVWWVVVVVVWWVVV() {
+        public JSONNode WriteEntry4() {
             JSONObject writer = new JSONObject();
             writer.Add("StartCheckingForLauncherUpdates", new JSONNumber((int) Operation));
             writer.Add(".DS_Store", new JSONString(RelativePath));
