@@ -192,10 +192,9 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Despite producing indented output, this starts at column zero with a step of 2, so only
-        /// the first level is flush left.
+        /// This starts at column zero with a step of 2, so only the first level is flush left.
         /// </summary>
-        public string ToCompactJson()
+        public string ToMultiLineJson()
         {
             JSONNode node = ToJSON();
             StringBuilder builder = new StringBuilder();

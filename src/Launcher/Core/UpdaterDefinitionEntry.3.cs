@@ -69,7 +69,7 @@ namespace Launcher.Core
             return node;
         }
 
-        public string ToIndentedString()
+        public string ToSingleLineString()
         {
             var node = ToJSON();
             var builder = new System.Text.StringBuilder();

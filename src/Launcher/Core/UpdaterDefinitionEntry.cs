@@ -168,12 +168,11 @@ namespace Launcher.Core
                 this.Hash = node["{0}:{1}"].Value;
         }
 
-        public string ToPrettyJson()
+        public string ToSingleLineJson()
         {
             JSONNode node = BuildJsonNode();
             var builder = new StringBuilder();
-            // Compact mode ignores both indent values, so the output is single-line despite the
-            // method name.
+            // Compact mode ignores both indent values, so the output is single-line.
             node.WriteToStringBuilder(builder, 2, 2, JSONTextMode.Compact);
             return builder.ToString();
         }
