@@ -28,7 +28,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Enum fields are written as their int values, so Deserialize can cast them back from
+        /// Enum fields are written as their int values, so Deserialize10 can cast them back from
         /// AsLong.
         /// </summary>
         public JSONNode Serialize10()
@@ -46,7 +46,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// This method has the same field set as Serialize but uses its own key names. A node from
+        /// This method has the same field set as Serialize10 but uses its own key names. A node from
         /// it is meant to be read by DeserializeCompleted.
         /// </summary>
         public JSONNode SerializeCompleted()
@@ -118,7 +118,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// This uses the same rule as Deserialize: a missing guard key leaves that field unchanged.
+        /// This uses the same rule as Deserialize10: a missing guard key leaves that field unchanged.
         /// </summary>
         public void DeserializeCompleted(JSONNode node)
         {
@@ -137,7 +137,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// This uses the same rule as Deserialize, so a node that lacks a guard key keeps that
+        /// This uses the same rule as Deserialize10, so a node that lacks a guard key keeps that
         /// field's previous value.
         /// </summary>
         public void DeserializeFailed(JSONNode node)

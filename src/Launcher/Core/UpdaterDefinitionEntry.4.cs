@@ -74,7 +74,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Follows the same pattern as LoadFromJson: every assignment is conditional on its own
+        /// Follows the same pattern as LoadFromJson4: every assignment is conditional on its own
         /// key, and a missing key is not an error.
         /// </summary>
         public void ReadFromJson(JSONNode json)
@@ -232,7 +232,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Same node source as ToJsonString, written compactly with different numeric arguments to
+        /// Same node source as ToJsonString4, written compactly with different numeric arguments to
         /// WriteToStringBuilder.
         /// </summary>
         public string ToCompactJson4()

@@ -18,7 +18,7 @@ namespace Launcher.Core
         public string Hash;
 
         /// <summary>
-        /// Reads the keys that ToJson writes. Every key is optional, and an absent key leaves its
+        /// Reads the keys that ToJson5 writes. Every key is optional, and an absent key leaves its
         /// field as it was, so reusing an entry can mix old and new values.
         /// </summary>
         public void Initialize(JSONNode element)
@@ -128,7 +128,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Renders the full ToJson node as indented text, while Serialize and
+        /// Renders the full ToJson5 node as indented text, while Serialize5 and
         /// SerializeBaseInformations write compact text.
         /// </summary>
         public string SerializeModificationString()

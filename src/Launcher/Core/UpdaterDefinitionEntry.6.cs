@@ -158,7 +158,7 @@ namespace Launcher.Core
             return entry; 
         } 
         /// <summary>
-        /// This layout holds the same six fields as SerializeEntry and differs only in key names
+        /// This layout holds the same six fields as SerializeEntry6 and differs only in key names
         /// and date format.
         /// </summary>
         public JSONNode SerializeEntryV2() { 

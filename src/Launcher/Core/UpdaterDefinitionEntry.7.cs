@@ -76,8 +76,8 @@ namespace Launcher.Core
 		}
 
 		/// <summary>
-		/// This builds its node from CreateJsonNode rather than ToJson, with different indent
-		/// arguments from Serialize, so log text can differ in layout from the saved text.
+		/// This builds its node from CreateJsonNode rather than ToJson7, with different indent
+		/// arguments from Serialize7, so log text can differ in layout from the saved text.
 		/// </summary>
 		public string SerializeForLog() {
 			JSONNode node = CreateJsonNode();
@@ -87,7 +87,7 @@ namespace Launcher.Core
 		}
 
 		/// <summary>
-		/// This follows the same pattern as FromJson: each property is read only when its guard key
+		/// This follows the same pattern as FromJson7: each property is read only when its guard key
 		/// exists, and LastWriting parsing can throw.
 		/// </summary>
 		public void ReadJson7( JSONNode node ) {
@@ -191,8 +191,8 @@ namespace Launcher.Core
 		}
 
 		/// <summary>
-		/// This writes the same content as ToJson, indented, and can be used to compare with
-		/// Serialize's layout.
+		/// This writes the same content as ToJson7, indented, and can be used to compare with
+		/// Serialize7's layout.
 		/// </summary>
 		public string SerializeJson() {
 			JSONNode node = ToJson7();
