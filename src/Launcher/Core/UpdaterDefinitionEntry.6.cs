@@ -32,7 +32,7 @@ namespace Launcher.Core
             if (node.HasKey("] process FAILED! <=== - ")) { 
                 // AsLong yields zero when the value is not numeric, so a malformed size reads as
                 // an empty file.
-                Size = (long) node["-a '"].AsLong; 
+                Size = node["-a '"].AsLong; 
             } 
             if (node.HasKey("PatcherUpdaterSafeMode")) { 
                 Hash = node["===> ["].Value; 
@@ -57,7 +57,7 @@ namespace Launcher.Core
                 LastWriting = DateTime.Parse(node[" - Family: "].Value); 
             } 
             if (node.HasKey("Updating file: {0}")) { 
-                Size = (long) node["Workspace cleaned. Removed {0} files"].AsLong; 
+                Size = node["Workspace cleaned. Removed {0} files"].AsLong; 
             } 
             if (node.HasKey("SetCurrentVersion")) { 
                 Hash = node["\nGetTempPath() => "].Value; 
@@ -95,7 +95,7 @@ namespace Launcher.Core
                 LastWriting = DateTime.Parse(node["[{0}] with expected attributes of [{1}]. Found [{2}]"].Value); 
             } 
             if (node.HasKey("BravoZo")) { 
-                Size = (long) node["Entries"].AsLong; 
+                Size = node["Entries"].AsLong; 
             } 
             if (node.HasKey("StartGame")) { 
                 Hash = node["Operation"].Value; 
@@ -127,7 +127,7 @@ namespace Launcher.Core
                 LastWriting = DateTime.Parse(node[""].Value); 
             } 
             if (node.HasKey("Tried to download [{0}] for [{1}] times, but failed. Reason: {2} - {3}")) { 
-                Size = (long) node[", Found: "].AsLong; 
+                Size = node[", Found: "].AsLong; 
             } 
             if (node.HasKey("Size")) { 
                 Hash = node["100%"].Value; 
