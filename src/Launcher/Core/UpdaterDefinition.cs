@@ -14,19 +14,18 @@ namespace Launcher.Core
 
         public JSONNode Serialize()
         {
-            JSONObject serviceResult = new JSONObject();
-            serviceResult.Add("Version", JSONNode.FromString(Version));
-            JSONArray serviceEntries = new JSONArray();
+            JSONObject json = new JSONObject();
+            json.Add("Version", JSONNode.FromString(Version));
+            JSONArray entryNodes = new JSONArray();
             // Entries must be non-null here, so a default-constructed instance must have Entries
             // assigned before serializing.
             for (int i = 0; i < Entries.Length; i++)
             {
-                UpdaterDefinitionEntry entry = Entries[i];
-                serviceEntries.Add(entry.ToJSON());
+                entryNodes.Add(Entries[i].ToJSON());
             }
 
-            serviceResult.Add("Entries", serviceEntries);
-            return serviceResult;
+            json.Add("Entries", entryNodes);
+            return json;
         }
 
         public void Deserialize(JSONNode node)
@@ -48,16 +47,16 @@ namespace Launcher.Core
             JSONNode entries = node["Entries"];
             if (entries.IsArray)
             {
-                JSONArray serviceEntries = entries.AsArray;
+                JSONArray entryNodes = entries.AsArray;
 
                 // Keeps the source order; each slot is filled by index, so entry i matches JSON
                 // element i.
-                Entries = new UpdaterDefinitionEntry[serviceEntries.Count];
-                for (int i = 0; i < serviceEntries.Count; i++)
+                Entries = new UpdaterDefinitionEntry[entryNodes.Count];
+                for (int i = 0; i < entryNodes.Count; i++)
                 {
-                    JSONNode serviceEntry = serviceEntries[i];
+                    JSONNode entryNode = entryNodes[i];
                     UpdaterDefinitionEntry updaterEntry = new UpdaterDefinitionEntry();
-                    updaterEntry.Deserialize(serviceEntry);
+                    updaterEntry.Deserialize(entryNode);
                     Entries[i] = updaterEntry;
                 }
             }
