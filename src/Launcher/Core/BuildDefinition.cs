@@ -39,7 +39,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// One path node per entry, all under one key, in Entries order.
+        /// One ToJsonNode per entry, all under one key, in Entries order.
         /// </summary>
         public JSONNode CreateRepairerNode()
         {
@@ -92,7 +92,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// One system node per entry under a single key, in Entries order.
+        /// One ToJsonNode per entry under a single key, in Entries order.
         /// </summary>
         public JSONNode CreateUpdaterNode()
         {
@@ -152,7 +152,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Writes one relative-path node per entry under "RelativePath", in the same order as
+        /// Writes each entry's ToJsonNode under "RelativePath", in the same order as
         /// Entries.
         /// </summary>
         public JSONNode CreateRelativePathNode()
@@ -410,7 +410,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads each element with LoadHyperV. When the guard key is absent, Entries becomes empty.
+        /// Reads each element with FromJsonNode. When the guard key is absent, Entries becomes
+        /// empty.
         /// </summary>
         public void LoadLauncher(JSONNode node)
         {
@@ -504,7 +505,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Collects each entry's missing-version node into one array, one element per entry.
+        /// Collects each entry's ToJsonNode into one array, one element per entry.
         /// </summary>
         public JSONNode CreateHashAlgorithmNode()
         {
@@ -655,8 +656,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Each entry contributes its info node under "LastWriting". This is a write-only view;
-        /// nothing in this class reads this shape back into Entries.
+        /// Each entry contributes its ToJsonNode under "LastWriting". LoadLastWriting reads this
+        /// shape back into Entries.
         /// </summary>
         public JSONNode CreateLastWritingNode()
         {
@@ -805,7 +806,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Collects each entry's signatures node into one array, keeping Entries order.
+        /// Collects each entry's ToJsonNode into one array, keeping Entries order.
         /// </summary>
         public JSONNode CreateSafeModeNode()
         {
@@ -873,7 +874,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Writes one patch node per entry under "Patches", in Entries order. An empty Entries
+        /// Writes each entry's ToJsonNode under "Patches", in Entries order. An empty Entries
         /// gives an empty array, not a missing key.
         /// </summary>
         public JSONNode CreatePatchesNode()
@@ -961,7 +962,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Fills every slot, from 0 to Count - 1, with an entry loaded through LoadRemoteUrl. A
+        /// Fills every slot, from 0 to Count - 1, with an entry loaded through FromJsonNode. A
         /// missing guard key gives zero entries.
         /// </summary>
         public void LoadUpdateSummary(JSONNode node)
@@ -1012,8 +1013,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Each element is read with LoadSizes into the slot of the same index, so the source order
-        /// is kept.
+        /// Each element is read with FromJsonNode into the slot of the same index, so the source
+        /// order is kept.
         /// </summary>
         public void LoadEntries(JSONNode node)
         {
@@ -1075,7 +1076,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads each element with LoadTransfer into the slot of the same index. When the guard key
+        /// Reads each element with FromJsonNode into the slot of the same index. When the guard key
         /// is absent, Entries becomes empty.
         /// </summary>
         public void LoadTransfers(JSONNode node)
@@ -1096,8 +1097,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads each element with LoadSizes into the slot of the same index. When the guard key is
-        /// absent, Entries becomes empty.
+        /// Reads each element with FromJsonNode into the slot of the same index. When the guard key
+        /// is absent, Entries becomes empty.
         /// </summary>
         public void LoadBackups(JSONNode node)
         {
@@ -1193,7 +1194,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Collects each entry's details node; the output array length equals Entries.Length.
+        /// Collects each entry's ToJsonNode; the output array length equals Entries.Length.
         /// </summary>
         public JSONNode CreateInNode()
         {
@@ -1208,8 +1209,8 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads each element with LoadSizes into the slot of the same index. When the guard key is
-        /// absent, Entries becomes empty.
+        /// Reads each element with FromJsonNode into the slot of the same index. When the guard key
+        /// is absent, Entries becomes empty.
         /// </summary>
         public void LoadMacUpdater(JSONNode node)
         {
@@ -1229,7 +1230,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Same shape as LoadPath: each element is read with LoadLocation, and every slot is
+        /// Same shape as LoadPath: each element is read with FromJsonNode, and every slot is
         /// filled.
         /// </summary>
         public void LoadDefault(JSONNode node)
@@ -1263,7 +1264,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// Reads each element with LoadLocation. The resulting array length always equals the
+        /// Reads each element with FromJsonNode. The resulting array length always equals the
         /// source Count.
         /// </summary>
         public void LoadPath(JSONNode node)
@@ -1339,7 +1340,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// One entry per element, each read with LoadWriting; the source order is kept.
+        /// One entry per element, each read with FromJsonNode; the source order is kept.
         /// </summary>
         public void LoadOperation(JSONNode node)
         {
@@ -1409,7 +1410,7 @@ namespace Launcher.Core
         }
 
         /// <summary>
-        /// One entry per element of the index array, each read with LoadBuild. Without the guard
+        /// One entry per element of the index array, each read with FromJsonNode. Without the guard
         /// key, Entries becomes empty rather than null.
         /// </summary>
         public void LoadBuildsIndex(JSONNode node)
