@@ -362,8 +362,8 @@ namespace Launcher.Tests
             Assert.Equal(3, index.AvailableBuilds.Count);
             Assert.Equal(new Version("1.0.0"), index.GetOldestVersion());
             Assert.Equal(new Version("2.0.1"), index.GetLatestVersion());
-            Assert.True(index.CheckIfLatestVersionNumber(new Version("1.2.0")));
-            Assert.False(index.CheckIfLatestVersionNumber(new Version("1.3.0")));
+            Assert.True(index.IsVersionAvailable(new Version("1.2.0")));
+            Assert.False(index.IsVersionAvailable(new Version("1.3.0")));
 
             var copy = new BuildsIndex();
             copy.Parse(JSONNode.Parse(index.ToJson().ToString()));
@@ -375,7 +375,7 @@ namespace Launcher.Tests
             Assert.Empty(empty.AvailableBuilds);
             Assert.Null(empty.GetOldestVersion());
             Assert.Null(empty.GetLatestVersion());
-            Assert.False(empty.CheckIfLatestVersionNumber(new Version("1.0.0")));
+            Assert.False(empty.IsVersionAvailable(new Version("1.0.0")));
         }
     }
 }

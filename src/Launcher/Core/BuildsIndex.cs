@@ -72,7 +72,7 @@ namespace Launcher.Core
         /// <summary>
         /// Tests if the version is among the available builds.
         /// </summary>
-        public bool CheckIfLatestVersionNumber (IVersion remoteVersion)
+        public bool IsVersionAvailable (IVersion remoteVersion)
         {
             // Throws if Parse has not run, since AvailableBuilds is then null, unlike the getters,
             // which check for null.
