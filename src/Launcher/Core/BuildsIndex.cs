@@ -40,8 +40,7 @@ namespace Launcher.Core
                 foreach (var o in obj.AsArray.Children) {
                     if (o != null && o.IsString) {
                         try {
-                            var v = new Version(o.Value);
-                            AvailableBuilds.Add(v);
+                            AvailableBuilds.Add(new Version(o.Value));
                         }
                         catch {
                             // Do nothing, the version just can't be parsed
