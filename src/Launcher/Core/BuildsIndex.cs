@@ -40,8 +40,7 @@ namespace Launcher.Core
                 foreach (var o in obj.AsArray.Children) {
                     if (o != null && o.IsString) {
                         try {
-                            var v = new Version(o.Value);
-                            AvailableBuilds.Add(v);
+                            AvailableBuilds.Add(new Version(o.Value));
                         }
                         catch {
                             // Do nothing, the version just can't be parsed
@@ -72,7 +71,7 @@ namespace Launcher.Core
         /// <summary>
         /// Tests if the version is among the available builds.
         /// </summary>
-        public bool CheckIfLatestVersionNumber (IVersion remoteVersion)
+        public bool IsVersionAvailable (IVersion remoteVersion)
         {
             // Throws if Parse has not run, since AvailableBuilds is then null, unlike the getters,
             // which check for null.
