@@ -12,7 +12,7 @@ namespace Launcher.Launcher.Scripts.Core
 
         private void Start()
         {
-            SetupPath();
+            CacheLauncherData();
         }
 
         private void Update()
@@ -20,7 +20,7 @@ namespace Launcher.Launcher.Scripts.Core
             
         }
 
-        private void SetupPath()
+        private void CacheLauncherData()
         {
             // Stays null if no LauncherData component is on this GameObject.
             _launcherData = gameObject.GetComponent(typeof(LauncherData)) as LauncherData;
