@@ -97,9 +97,9 @@ namespace Launcher.Launcher.Scripts
                 // Clamping to at least 1 avoids dividing by zero when the total size is still 0.
                 // Example: 0 of 0 bytes gives 0/1, so the bar shows 0.
                 long total = Math.Max(progress.TotalBytes, 1L);
-                // Both values are cast to float first so the division keeps its fraction. Example:
+                // The bytes are cast to float first so the division keeps its fraction. Example:
                 // 512 of 2048 bytes gives 0.25, where integer division would give 0.
-                PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
+                PbTotal.Progress = (float)progress.CurrentBytes / total;
                 // The percentage text comes from progress.Percentage, not from the ratio above, so
                 // the text and the bar can differ if the two values disagree.
                 CompletedTxt.text = progress.Percentage.ToString() + "%";
@@ -123,7 +123,7 @@ namespace Launcher.Launcher.Scripts
             Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
-                PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
+                PbTotal.Progress = (float)progress.CurrentBytes / total;
                 CompletedTxt.text = progress.Percentage.ToString() + "%";
                 SizeProgressTxt.text = FormatUtility.FormatSize(progress.CurrentBytes, 2) + "/" + FormatUtility.FormatSize(progress.TotalBytes, 2);
             });
@@ -219,7 +219,7 @@ namespace Launcher.Launcher.Scripts
             Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
-                PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
+                PbTotal.Progress = (float)progress.CurrentBytes / total;
                 CompletedTxt.text = progress.Percentage.ToString() + "%";
                 SizeProgressTxt.text = FormatUtility.FormatSize(progress.CurrentBytes, 2) + "/" + FormatUtility.FormatSize(progress.TotalBytes, 2);
             });
@@ -274,7 +274,7 @@ namespace Launcher.Launcher.Scripts
             Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
-                PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
+                PbTotal.Progress = (float)progress.CurrentBytes / total;
                 CompletedTxt.text = progress.Percentage.ToString() + "%";
                 SizeProgressTxt.text = FormatUtility.FormatSize(progress.CurrentBytes, 2) + "/" + FormatUtility.FormatSize(progress.TotalBytes, 2);
             });
@@ -337,7 +337,7 @@ namespace Launcher.Launcher.Scripts
             Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
-                PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
+                PbTotal.Progress = (float)progress.CurrentBytes / total;
                 CompletedTxt.text = progress.Percentage.ToString() + "%";
                 SizeProgressTxt.text = FormatUtility.FormatSize(progress.CurrentBytes, 2) + "/" + FormatUtility.FormatSize(progress.TotalBytes, 2);
             });
@@ -396,7 +396,7 @@ namespace Launcher.Launcher.Scripts
             Dispatcher.EnqueueAction(() =>
             {
                 long total = Math.Max(progress.TotalBytes, 1L);
-                PbTotal.Progress = (float)progress.CurrentBytes / (float)total;
+                PbTotal.Progress = (float)progress.CurrentBytes / total;
                 CompletedTxt.text = progress.Percentage.ToString() + "%";
                 SizeProgressTxt.text = FormatUtility.FormatSize(progress.CurrentBytes, 2) + "/" + FormatUtility.FormatSize(progress.TotalBytes, 2);
             });
