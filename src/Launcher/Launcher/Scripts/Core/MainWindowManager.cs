@@ -4,7 +4,7 @@ using Launcher.Launcher.Scripts;
 namespace launcher.launcher.scripts.Core
 {
     /// <summary>
-    /// A static holder for a shared LauncherData. Nothing shown here assigns it.
+    /// A static holder for a shared LauncherData. Nothing in the launcher assigns it.
     /// </summary>
     static class MainWindowManager
     {
