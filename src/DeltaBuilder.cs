@@ -217,13 +217,11 @@ internal sealed partial class DeltaBuilder
 		deltaWriter.Finish();
 	}
 
-	[global::System.Runtime.CompilerServices.SpecialName]
 	public IProgressReporter GetProgressReporter()
 	{
 		return this.progressReporter;
 	}
 
-	[global::System.Runtime.CompilerServices.SpecialName]
 	public void SetProgressReporter(IProgressReporter reporter)
 	{
 		this.progressReporter = reporter;
@@ -318,7 +316,6 @@ internal sealed partial class DeltaBuilder
 		return dictionary;
 	}
 
-	[global::System.Runtime.CompilerServices.SpecialName]
 	public void SetProgressReporter2(IProgressReporter reporter)
 	{
 		this.progressReporter = reporter;
